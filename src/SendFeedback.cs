@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class SendFeedback : MonoBehaviour {
+	public bool sendEmail;
+	public string subject;
+
+	public void OnClicked(){
+		if(sendEmail)
+			SendEmail();
+		else
+			Facebook();
+	}
+
+	public void SendEmail(){
+		// The subject goes into the mailto link unescaped.
+		Application.OpenURL("mailto:feedback@studio.example?subject=" + subject);
+	}
+
+	public void Facebook(){
+		Application.OpenURL("https://social.example/pages/game-page");
+	}
+}
