@@ -50,7 +50,7 @@ public class HelpItemView : MonoBehaviour {
 			valuesLB[2].gameObject.SetActive(false);
 		}
 
-		if(energy != 0)
+		if(energy > 0)
 		{
 			valuesLB[3].text = Localization.Get("skill_energy")+energy;
 		}

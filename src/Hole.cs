@@ -35,13 +35,13 @@ public class Hole : MonoBehaviour
 
             // Online, only the owner of the tank runs the fall; others get the effect through
             // HoleFX.
-            if (BattleManager.Instance.battleMode != BattleMode.Online || tank.photonView.isMine)
+            if (BattleManager.Instance.battleMode != RaceMode.Online || tank.photonView.isMine)
             {
                 _attacker = tank;
                 tankDying = true;
                 HitTank();
 
-                if (BattleManager.Instance.battleMode == BattleMode.Online)
+                if (BattleManager.Instance.battleMode == RaceMode.Online)
                 {
                     _attacker.photonView.RPC("HoleFX", PhotonTargets.Others);
                 }

@@ -69,7 +69,7 @@ public class Mine : MonoBehaviour
             if (distance < attackDistance)
             {
                 // Online, damage is applied only by the hit tank's owner so it lands once.
-                if ((BattleManager.Instance.battleMode != BattleMode.Online || _attacker.photonView.isMine))
+                if ((BattleManager.Instance.battleMode != RaceMode.Online || _attacker.photonView.isMine))
                 {
                     _attacker.TakeHit(power,_tank);    
                 }

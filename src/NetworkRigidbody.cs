@@ -35,7 +35,7 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 		{
 			base.enabled = false;
 		}
-		if (BattleManager.Instance.battleMode != BattleMode.Multiplayer)
+		if (BattleManager.Instance.battleMode != RaceMode.Online)
 		{
 			base.enabled = false;
 		}

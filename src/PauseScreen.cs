@@ -20,7 +20,7 @@ public class PauseScreen : BaseCanvas
     public override void Show()
     {
         base.Show();
-        if (BattleManager.Instance.battleMode != BattleManager.BattleMode.Campaign)
+        if (BattleManager.Instance.battleMode != RaceMode.Campaign)
         {
             Time.timeScale = 0;
             GameController.Instance.PauseAllCars(false);
@@ -51,7 +51,7 @@ public class PauseScreen : BaseCanvas
     {
         Hide();
         GUIManager.Instance.HUD.Show();
-        if (BattleManager.Instance.battleMode != BattleManager.BattleMode.Campaign)
+        if (BattleManager.Instance.battleMode != RaceMode.Campaign)
         {
             Time.timeScale = 1;
             GameController.Instance.PauseAllCars(true);

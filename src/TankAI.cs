@@ -121,7 +121,7 @@ public class TankAI : TankControl
 		// Frees the grid cell this tank held as a wall, so other tanks can path through it.
 		this.nav.PathController.RemoveWall((int)this.nav.currentGridPos.x, (int)this.nav.currentGridPos.y);
 		this.Disable();
-		if (deathType == DeathType.Normal)
+		if (deathType == DeathType.Explosion)
 		{
 			this.tankAnim.ExplosionParticle();
 		}
@@ -184,7 +184,7 @@ public class TankAI : TankControl
 			{
 				if (raycastHit2D.collider == trackable.GetCollider())
 				{
-					if (trackable.GetTargetType() != TargetType.PLAYER)
+					if (trackable.GetTargetType() != TargetType.PlayerTank)
 					{
 						this.turret.RequestFire();
 						return;

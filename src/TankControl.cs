@@ -63,7 +63,7 @@ public class TankControl : MonoBehaviour, ITrackable {
             }
 
                         
-            if (BattleManager.Instance.battleMode == BattleManager.BattleMode.RANDOM) {
+            if (BattleManager.Instance.battleMode == RaceMode.Online) {
                 GUIManager.Instance.HUD.SetDialog("YOU", physics.Tr, Vector3.up * .1f, 3f, 0f);
             }
         }

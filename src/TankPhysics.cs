@@ -36,7 +36,7 @@ public class TankPhysics : MonoBehaviour {
 
     void Start() {
         shouldMove = false;
-        if (BattleManager.Instance.battleMode != BattleManager.BattleMode.RANDOM) {
+        if (BattleManager.Instance.battleMode != RaceMode.Online) {
             shouldMove = true;
         } else if (tank.photonView.isMine) {
             shouldMove = true;
@@ -188,7 +188,7 @@ public class TankPhysics : MonoBehaviour {
     }
 
     void OnTriggerEnter2D(Collider2D other) {
-        if (BattleManager.Instance.battleMode != BattleManager.BattleMode.RANDOM || tank.photonView.isMine) {
+        if (BattleManager.Instance.battleMode != RaceMode.Online || tank.photonView.isMine) {
             if (other.tag.Equals("Floor")) {
                 Floor f = other.GetComponent<Floor>();
                 if (floor == f) return;
@@ -204,7 +204,7 @@ public class TankPhysics : MonoBehaviour {
     }
 
     void OnTriggerExit2D(Collider2D other) {
-        if (BattleManager.Instance.battleMode != BattleManager.BattleMode.RANDOM || tank.photonView.isMine) {
+        if (BattleManager.Instance.battleMode != RaceMode.Online || tank.photonView.isMine) {
             if (other.tag.Equals("Floor")) {
                 _floorCount--;
                 if (_floorCount <= 0) {

@@ -155,7 +155,7 @@ public class WaitingPlayerScreen : BaseCanvas {
 	
 	public void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
 	{
-		if(BattleManager.Instance.State==RaceState.None||
+		if(BattleManager.Instance.State==RaceState.Ready||
 		   BattleManager.Instance.State==RaceState.Aborted||
 		   BattleManager.Instance.State==RaceState.SetupFailed){
 			

@@ -1,0 +1,77 @@
+// The start: builds the boot scene and runs the frame loop on commands read one a line.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public class Program
+{
+	public static void Main(string[] args)
+	{
+		BootScene.Build(args.Length > 0 ? File.ReadAllText(args[0]) : null);
+		Engine.Run(0.1f);
+		for (string line; !Engine.quitRequested && (line = Console.ReadLine()) != null;)
+		{
+			var a = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+			if (a.Length == 0 || a[0].StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line.Trim());
+			if (a[0] == "quit")
+				break;
+			try
+			{
+				Run(a);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("Error: " + a[0] + ": " + e.Message);
+			}
+		}
+	}
+
+	// Each command but show is followed by a few frames so the game reacts.
+	static void Run(string[] a)
+	{
+		switch (a[0])
+		{
+			case "click":
+				BootScene.Click(a[1], a[2], a.Length > 3 ? a[3] : null);
+				break;
+			case "key":
+				Input.Press(Key(a[1]));
+				Engine.Step();
+				Input.Release(Key(a[1]));
+				break;
+			case "hold":
+				Input.Press(Key(a[1]));
+				Engine.Run(Seconds(a[2]));
+				Input.Release(Key(a[1]));
+				break;
+			case "wait":
+				Engine.Run(Seconds(a[1]));
+				break;
+			case "join":
+				PhotonNetwork.AddRemotePlayer(a[1]);
+				break;
+			case "show":
+				Console.Write(BootScene.Shown());
+				return;
+			default:
+				Console.WriteLine("Error: unknown command " + a[0]);
+				return;
+		}
+		Engine.Run(0.1f);
+	}
+
+	static KeyCode Key(string name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+	}
+
+	static float Seconds(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+}

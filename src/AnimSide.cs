@@ -1,0 +1,6 @@
+public enum AnimSide
+{
+	RightInOut,
+	RightInLeftOut,
+	UpInOut
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ApplicationManager : MonoBehaviour
+{
+	public static ApplicationManager Instance;
+	public bool isOuya;
+	public bool isMobile;
+	public bool isTestingRemote;
+	public List<BaseStore> stores = new List<BaseStore>();
+
+	void Awake()
+	{
+		Instance = this;
+		isMobile = Application.isMobilePlatform;
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of every screen: shown while its panel is enabled, and listed in GUIManager's active
+/// canvases while shown.
+/// </summary>
+public class BaseCanvas : MonoBehaviour
+{
+	public UIPanel panel;
+	public Animator _animator;
+	public bool noAnimation;
+	public AnimSide animSide;
+	public bool fadeAlpha;
+	public float delayTime;
+	public float fadeTime;
+
+	public virtual void Awake()
+	{
+		_animator = GetComponent<Animator>();
+	}
+
+	/// <summary>
+	/// Every screen starts hidden; the main menu is shown by GSManager once all have started.
+	/// </summary>
+	public virtual void Start()
+	{
+		GUIManager.Instance.Register(this);
+		Hide();
+	}
+
+	public virtual void Show()
+	{
+		panel.enabled = true;
+		if (!GUIManager.Instance.activeCanvas.Contains(this))
+			GUIManager.Instance.activeCanvas.Add(this);
+		if (_animator && !noAnimation)
+			_animator.Play(fadeAlpha ? "Fade In" : animSide + " In");
+	}
+
+	public virtual void Hide()
+	{
+		panel.enabled = false;
+		GUIManager.Instance.activeCanvas.Remove(this);
+	}
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A list of item views under this object, one copy of itemView per item.
+/// </summary>
+public class BaseItemListView : MonoBehaviour
+{
+	/// <summary>
+	/// Inactive template view with a BaseItemView component.
+	/// </summary>
+	public GameObject itemView;
+	public Action<BaseItem> onItemClicked;
+	public List<BaseItemView> baseItemViewList = new List<BaseItemView>();
+	public ItemAdapter adapter;
+
+	void Awake()
+	{
+		adapter = new ItemAdapter(this);
+	}
+
+	public class ItemAdapter
+	{
+		BaseItemListView listView;
+
+		public ItemAdapter(BaseItemListView p_listView)
+		{
+			listView = p_listView;
+		}
+
+		public void Reset()
+		{
+			foreach (BaseItemView view in listView.baseItemViewList)
+				Destroy(view.gameObject);
+			listView.baseItemViewList.Clear();
+		}
+
+		public void Populate(List<BaseItem> items)
+		{
+			foreach (BaseItem item in items)
+			{
+				GameObject go = (GameObject)Instantiate(listView.itemView);
+				go.transform.parent = listView.transform;
+				go.SetActive(true);
+				BaseItemView view = go.GetComponent<BaseItemView>();
+				view.Setup(item);
+				view.SetOnClickListener(listView.onItemClicked);
+				listView.baseItemViewList.Add(view);
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Floor : MonoBehaviour
+{
+	public float speedFactor;
+	public bool ice;
+}

@@ -1,0 +1,124 @@
+// Stand-in for the Unity engine: renderers, Animator, ParticleSystem, audio, TextMesh, Camera, assets, Gizmos, WWW.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		public bool IsName(string name) { return state == name; }
+	}
+
+	public class Animator : Behaviour
+	{
+		public float speed = 1;
+		Dictionary<int, string> states = new Dictionary<int, string>();
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<int, float> weights = new Dictionary<int, float>();
+		public void Play(string state, int layer = -1, float normalizedTime = 0) { states[Math.Max(layer, 0)] = state; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { states.TryGetValue(layer, out var s); return new AnimatorStateInfo { state = s }; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public void SetTrigger(string name) { parameters[name] = true; }
+		public void SetLayerWeight(int layer, float weight) { weights[layer] = weight; }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool enableEmission = true;
+		public bool isPlaying { get; private set; }
+		public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.isPlaying = true; }
+		public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.isPlaying = false; }
+		ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool loop;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+	}
+
+	public class TextMesh : Component
+	{
+		public string text;
+		public Color color = Color.white;
+	}
+
+	public class Camera : Behaviour { }
+
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public TextureFormat format = TextureFormat.RGBA32;
+		public byte[] bytes;
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
+		public bool LoadImage(byte[] data)
+		{
+			bytes = data;
+			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+			width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+			height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+			return true;
+		}
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture;
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public class WWW : IDisposable
+	{
+		public string url, error;
+		public byte[] bytes = new byte[0];
+		public bool isDone { get { return true; } }
+		public WWW(string url)
+		{
+			this.url = url;
+			var path = url.StartsWith("file://") ? url.Substring(7) : url;
+			if (url.Contains("://") && !url.StartsWith("file://")) error = "No network: " + url;
+			else if (!File.Exists(path)) error = "File not found: " + path;
+			else bytes = File.ReadAllBytes(path);
+		}
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public Texture2D texture { get { var t = new Texture2D(8, 8); t.LoadImage(bytes); t.name = url; return t; } }
+		public void LoadImageIntoTexture(Texture2D t) { t.LoadImage(bytes); }
+		public void Dispose() { }
+	}
+}
