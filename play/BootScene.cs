@@ -161,7 +161,9 @@ public class BootScene
 		PlayWidget(menu.gameObject).recwidget = true;
 
 		var settings = gui.Settings = Screen<SettingsScreen>("Settings");
-		Add<SendFeedback>(settings.gameObject, "Email Button").sendEmail = true;
+		var mail = Add<SendFeedback>(settings.gameObject, "Email Button");
+		mail.sendEmail = true;
+		mail.subject = "Feedback";
 		Add<SendFeedback>(settings.gameObject, "Page Button");
 		gui.Credits = Screen<CreditsScreen>("Credits");
 		gui.HowToPlay = Screen<HowToPlayDialog>("HowToPlay");
@@ -205,16 +207,17 @@ public class BootScene
 			}
 		Add<UIButton>(tracks.gameObject, "Help Button").gameObject.AddComponent<HelpOnClick>().panel = tracks;
 
+		// The help shows the four player tanks' skills and the invincible block.
 		var help = Screen<HelpScreen>("HelpScreen");
-		foreach (TankType t in Enum.GetValues(typeof(TankType)))
+		foreach (var (n, speed, rate, energy) in new[] { ("Hyper", 3, 0.35f, 4), ("Overload", 2.5f, 0.5f, 6), ("Thunder", 2, 0.8f, 8), ("DoubleTrouble", 2.5f, 0.6f, 5), ("Block", 0, 0, -1) })
 		{
-			var v = Go(help.gameObject, "Help " + t);
+			var v = Go(help.gameObject, "Help " + n);
 			Arr<UILabel>(Go(v, "Grid Help Skills").AddComponent<UITable>().gameObject, "Speed", "Fire Rate", "Damage", "Energy");
 			var h = v.AddComponent<HelpItemView>();
-			h.speed = new[] { 3, 2.5f, 2, 2.5f, 1.5f }[(int)t];
-			h.fireRate = new[] { 0.35f, 0.5f, 0.8f, 0.6f, 1 }[(int)t];
-			h.damage = t == TankType.Boss ? 0 : 1;
-			h.energy = new[] { 4, 6, 8, 5, -1 }[(int)t];
+			h.speed = speed;
+			h.fireRate = rate;
+			h.damage = speed > 0 ? 1 : 0;
+			h.energy = energy;
 		}
 
 		var store = Screen<StoreScreen>("StoreScreen");
@@ -329,8 +332,9 @@ public class BootScene
 		return s;
 	}
 
-	// Prefabs live under an inactive holder (their clones wake); the loaded ones are registered
-	// under "Prefabs/<name>" as AssetsManager asks for them.
+	// Prefabs live under an inactive holder (their clones wake), registered under "Prefabs/<name>" as
+	// AssetsManager asks for them: Tank (GameController.tankPrefab), NPC_<TankType>, Turret_<TankType>,
+	// Bullet, Item_<PWType>, Hostage, Mine, TurretDefense, FX_<effect>, and Level under every track name.
 	static GameObject Prefab(string name)
 	{
 		var g = Go(prefabs, name);
@@ -371,6 +375,13 @@ public class BootScene
 				item.type = t;
 				item.fxParticle = fx[3];
 			}
+
+		var hostage = Prefab("Hostage");
+		hostage.AddComponent<BoxCollider2D>().isTrigger = true;
+		hostage.AddComponent<Animator>();
+		var sh = hostage.AddComponent<SoldierHostage>();
+		sh.fxParticle = fx[0];
+		Fill(sh);
 
 		var mine = Prefab("Mine");
 		mine.AddComponent<Animator>();

@@ -14,21 +14,27 @@ public class Program
 		Engine.Run(0.1f);
 		for (string line; !Engine.quitRequested && (line = Console.ReadLine()) != null;)
 		{
-			var a = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
-			if (a.Length == 0 || a[0].StartsWith("#"))
-				continue;
-			Console.WriteLine("> " + line.Trim());
-			if (a[0] == "quit")
+			if (line.Trim() == "quit")
 				break;
 			try
 			{
-				Run(a);
+				Command(line);
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("Error: " + a[0] + ": " + e.Message);
+				Console.WriteLine("Error: " + e.Message);
 			}
 		}
+	}
+
+	// One typed command; the tests drive the game through it too.
+	public static void Command(string line)
+	{
+		var a = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+		if (a.Length == 0 || a[0].StartsWith("#"))
+			return;
+		Console.WriteLine("> " + line.Trim());
+		Run(a);
 	}
 
 	// Each command but show is followed by a few frames so the game reacts.

@@ -17,6 +17,8 @@ public class GMBase : MonoBehaviour
 		playerList = BattleManager.Instance.playerList;
 		podium = new Stack<Player>();
 		finished = false;
+		// Tanks wait paused from their setup until the match starts.
+		GameController.Instance.PauseAllCars(true);
 	}
 
 	public virtual void TankDied(TankControl tank)

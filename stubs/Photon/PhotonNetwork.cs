@@ -65,7 +65,7 @@ public static class PhotonNetwork
 	public static Room room { get { return inRoom ? _room : null; } }
 	public static PhotonPlayer[] playerList { get { return inRoom ? _room.players.ToArray() : new[] { player }; } }
 	public static int countOfPlayers { get { return inRoom ? _room.playerCount : connected ? 1 : 0; } }
-	public static bool isMasterClient { get { return !inRoom || _room.players.Min(p => p.ID) == player.ID; } }
+	public static bool isMasterClient { get { return inRoom && _room.players.Min(p => p.ID) == player.ID; } }
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{

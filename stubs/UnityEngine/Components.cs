@@ -27,14 +27,12 @@ namespace UnityEngine
 	{
 		public float speed = 1;
 		Dictionary<int, string> states = new Dictionary<int, string>();
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		Dictionary<int, float> weights = new Dictionary<int, float>();
 		public void Play(string state, int layer = -1, float normalizedTime = 0) { states[Math.Max(layer, 0)] = state; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { states.TryGetValue(layer, out var s); return new AnimatorStateInfo { state = s }; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetLayerWeight(int layer, float weight) { weights[layer] = weight; }
+		public void SetFloat(string name, float value) { }
+		public void SetInteger(string name, int value) { }
+		public void SetTrigger(string name) { }
+		public void SetLayerWeight(int layer, float weight) { }
 	}
 
 	public class ParticleSystem : Component

@@ -88,7 +88,7 @@ namespace UnityEngine
 			if (methods.TryGetValue((type, name), out var m)) return m;
 			for (var t = type; t != null && m == null; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethod);
+					.Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethod).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 			return methods[(type, name)] = m;
 		}
 
@@ -220,5 +220,4 @@ namespace UnityEngine
 	public class SerializeField : Attribute { }
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

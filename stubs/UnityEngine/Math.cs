@@ -111,7 +111,6 @@ namespace UnityEngine
 				var e = new Vector3(Mathf.Asin(Mathf.Clamp(-m12, -1, 1)), Mathf.Atan2(m02, m22), Mathf.Atan2(m10, m11)) * Mathf.Rad2Deg;
 				return new Vector3(Mathf.Repeat(e.x, 360), Mathf.Repeat(e.y, 360), Mathf.Repeat(e.z, 360));
 			}
-			set { this = Euler(value); }
 		}
 	}
 

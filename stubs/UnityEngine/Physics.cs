@@ -81,6 +81,7 @@ namespace UnityEngine
 
 		static void Send(Collider2D to, Collider2D other, string msg)
 		{
+			if (!to.go.activeInHierarchy) return;
 			var rb = to.GetComponentInParent<Rigidbody2D>();
 			foreach (var c in to.go.components.ToArray()) if (c is MonoBehaviour m) m.Call(msg, other);
 			if (rb != null && rb.go != to.go)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: PlayerPrefs (in memory, saved to a file), Resources, SystemInfo, Screen.
+// Stand-in for the Unity engine: PlayerPrefs (in memory, saved to a file), Resources, SystemInfo.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,15 +14,13 @@ namespace UnityEngine
 		static PlayerPrefs() { Load(); }
 
 		public static int GetInt(string key, int def = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : def; }
-		public static float GetFloat(string key, float def = 0) { return values.TryGetValue(key, out var v) && v is float f ? f : def; }
 		public static string GetString(string key, string def = "") { return values.TryGetValue(key, out var v) && v is string s ? s : def; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 
 		public static void Save()
 		{
-			File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
+			File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
 				+ Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
 		}
 
@@ -35,7 +33,7 @@ namespace UnityEngine
 				var p = line.Split('\t');
 				if (p.Length < 3) continue;
 				var v = Uri.UnescapeDataString(p[2]);
-				values[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+				values[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v) : (object)v;
 			}
 		}
 	}

@@ -5,16 +5,13 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics
 	{
 		public static List<(string name, IDictionary<string, object> data)> events = new List<(string, IDictionary<string, object>)>();
-		public static AnalyticsResult CustomEvent(string name, IDictionary<string, object> data)
+		public static void CustomEvent(string name, IDictionary<string, object> data)
 		{
 			events.Add((name, data));
 			Debug.Log("Analytics: " + name + " " + string.Join(", ", (data ?? new Dictionary<string, object>()).Select(kv => kv.Key + "=" + kv.Value)));
-			return AnalyticsResult.Ok;
 		}
 	}
 }
@@ -30,7 +27,7 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public enum DebugLevel { NONE, ERROR, WARNING, INFO, DEBUG }
+		public enum DebugLevel { ERROR, INFO }
 		public static bool ready;
 		public static ShowResult nextResult = ShowResult.Finished;
 		public static DebugLevel debugLevel;
