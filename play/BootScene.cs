@@ -19,11 +19,15 @@ public class BootScene
 	public static GameObject Build(string gsStateJson = null)
 	{
 		Engine.Reset();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		PhotonNetwork.Reset();
 		Everyplay.Reset();
+		MNPopup.shown.Clear();
+		OuyaSDK.gamer = null;
 		GSServer.Reset();
 		if (gsStateJson != null)
 			GSServer.Load(gsStateJson);
+		Localization.language = "English";
 		root = new GameObject("Boot");
 		root.SetActive(false);
 		prefabs = new GameObject("Prefabs");
@@ -31,6 +35,7 @@ public class BootScene
 		var gc = Managers();
 		Prefabs(gc);
 		Screens();
+		Add<Designer>(root, "Designer");
 		root.SetActive(true);
 		return root;
 	}
@@ -150,7 +155,7 @@ public class BootScene
 		menu.selectedBt.AddComponent<ButtonActivator>();
 		Add<UIWidget>(menu.selectedBt, "Selection Background");
 		Add<UIWidget>(menu.gameObject, "Console Button").gameObject.AddComponent<DisableConsoleBt>().offsetX = 100;
-		Fill(Add<BonusWidget>(menu.gameObject, "BonusWidget"));
+		Label(Fill(Add<BonusWidget>(menu.gameObject, "BonusWidget")).claimButton, "Label", "Claim bonus");
 		var promo = Add<PromotionWidget>(menu.gameObject, "PromotionWidget");
 		promo.tween = Add<TweenPosition>(promo.gameObject, "Banner");
 		promo.tween.enabled = false;
@@ -277,7 +282,10 @@ public class BootScene
 		var panel = Add<PlayerPanelController>(root, "PlayerPanelController");
 		panel.timerLB = Add<UILabel>(panel.gameObject, "Timer");
 		panel.players = Enum.GetNames(typeof(TankColor)).Take(4).Select(n => Status(panel.gameObject, "Player Status " + n)).ToArray();
-		Fill(Add<BattleStatusHUD>(root, "BattleStatusHUD")).waitTime = 0.5f;
+		// The battle status box shows its two texts.
+		var status = Fill(Add<BattleStatusHUD>(root, "BattleStatusHUD"));
+		status.waitTime = 0.5f;
+		status.text1.transform.parent = status.text2.transform.parent = status.animator.transform;
 	}
 
 	// Four sign-up slots as PlayerSelectWidget finds its children; the lobby's also show credits and platform.
@@ -382,6 +390,56 @@ public class BootScene
 		var sh = hostage.AddComponent<SoldierHostage>();
 		sh.fxParticle = fx[0];
 		Fill(sh);
+
+		// Campaign pieces a level designer places: an NPC base (energy bar in "Status/Bkg/Fill") and a block that frees a hostage.
+		var npcBase = Prefab("NPCBase");
+		npcBase.AddComponent<SpriteRenderer>();
+		npcBase.AddComponent<BoxCollider2D>();
+		Add<SpriteRenderer>(npcBase, "Shadow");
+		Add<SpriteRenderer>(Add<SpriteRenderer>(Go(npcBase, "Status"), "Bkg").gameObject, "Fill");
+		var nb = npcBase.AddComponent<NPCStructure>();
+		nb.energy = 3;
+		nb.fxParticle = fx[0];
+		var block = Prefab("HostageBlock");
+		block.AddComponent<SpriteRenderer>();
+		block.AddComponent<BoxCollider2D>();
+		Add<SpriteRenderer>(block, "Shadow");
+		var bs = block.AddComponent<Structure>();
+		bs.energy = 1;
+		bs.spawnItem = sh;
+
+		// Hazard and game mode pieces: a block, an invincible wall, an explosive block, a flag's point, a
+		// headquarters and a domination point (bars in "Status/Bkg/Fill"), a hole and a flag.
+		foreach (var (n, t) in new[] { ("Block", typeof(Structure)), ("Wall", typeof(Structure)), ("Explosive", typeof(Explosive)),
+			("FlagBase", typeof(FlagStructure)), ("HQ", typeof(HQStructure)), ("DOM", typeof(DOMStructure)) })
+		{
+			var g = Prefab(n);
+			g.AddComponent<SpriteRenderer>();
+			Add<SpriteRenderer>(g, "Shadow");
+			if (n != "FlagBase" && n != "DOM")
+				g.AddComponent<BoxCollider2D>();
+			if (n == "HQ" || n == "DOM")
+				Add<SpriteRenderer>(Add<SpriteRenderer>(Go(g, "Status"), "Bkg").gameObject, "Fill");
+			var s = (Structure)g.AddComponent(t);
+			s.energy = n == "HQ" ? 5 : 1;
+			s.invincible = n == "Wall";
+			s.fxParticle = fx[0];
+			if (s is Explosive e)
+			{
+				e.tiles = 3;
+				e.power = 1;
+				e.propagateFX = fx[5];
+			}
+		}
+		foreach (var t in new[] { typeof(Hole), typeof(Flag) })
+		{
+			var g = Prefab(t.Name);
+			g.AddComponent<SpriteRenderer>();
+			var c = g.AddComponent<CircleCollider2D>();
+			c.isTrigger = true;
+			c.radius = 0.2f;
+			g.AddComponent(t);
+		}
 
 		var mine = Prefab("Mine");
 		mine.AddComponent<Animator>();
@@ -518,6 +576,27 @@ public class BootScene
 		return g;
 	}
 
+	// A level designer's hand for the start: "click Designer Place "NPC_Hyper 8 -2"" puts a prefab's piece at a cell of the level being played;
+	// a fourth word gives a structure the power-up it drops ("Block 8 -2 Shield").
+	public class Designer : MonoBehaviour
+	{
+		public void Place(string piece)
+		{
+			var a = piece.Split(' ');
+			var p = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
+			var g = Instantiate(Resources.Load<GameObject>("Prefabs/" + a[0]), p, Quaternion.identity);
+			g.transform.parent = LevelController.Instance.ctr;
+			// Listed with the level's structures as if it had been there when the level started.
+			if (g.GetComponent<Structure>() is Structure s)
+			{
+				LevelController.Instance.structures.Add(s);
+				LevelController.Instance.dictStructures[s.id] = s;
+				if (a.Length > 3)
+					s.spawnItem = Resources.Load<GameObject>("Prefabs/Item_" + a[3]).GetComponent<PWItem>();
+			}
+		}
+	}
+
 	// Looks an object up by name or path ("PlayerSelection/Player 1"): active ones anywhere first, then
 	// the boot scene's inactive ones.
 	public static GameObject Find(string path)
@@ -563,6 +642,21 @@ public class BootScene
 					if (l.enabled && !string.IsNullOrEmpty(l.text))
 						sb.AppendLine("  " + l.text);
 			}
+		// During a match, each player's panel and the battle status box.
+		if (GUIManager.Instance.HUD.panel.enabled)
+		{
+			foreach (var s in Object.FindObjectsOfType<PlayerStatus>())
+				if (s.playerName.gameObject.activeSelf)
+					sb.AppendLine("[" + s.name + "] " + s.playerName.text + (s.diedCtr.activeSelf ? " out" : " rank " + s.rank.text + " lives " + s.life.text
+						+ " energy " + s.energyBar.Count(e => e.redBar.enabled) + " shield " + s.energyBar.Count(e => e.shieldBar.enabled)
+						+ " powerup " + (s.powerup.enabled && s.powerup.sprite ? s.powerup.sprite.name : "-"))
+						+ (s.flagCtr.activeSelf ? " flags " + s.flags.Count(f => f.enabled) : "") + (s.baseCtr.activeSelf ? " bases " + s.GetBase() : ""));
+			if (PlayerPanelController.Instance.timerLB.gameObject.activeSelf)
+				sb.AppendLine("[Timer] " + PlayerPanelController.Instance.timerLB.text);
+			var b = BattleStatusHUD.instance;
+			if (b.animator.gameObject.activeSelf)
+				sb.AppendLine("[BattleStatusHUD] " + b.text1.text + " " + b.text2.text);
+		}
 		return sb.ToString();
 	}
 }

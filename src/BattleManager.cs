@@ -160,11 +160,14 @@ public class BattleManager : MonoBehaviour
 		State = RaceState.SettingUp;
 	}
 
-	/// Tells the room whether this client has the map, with its rank and points for the podium.
+	/// Tells the room whether this client has the map, with its rank and points for the podium and
+	/// its credits and platform for the lobby.
 	public void PlayerHaveMap(bool haveMap)
 	{
 		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
 		props["map"] = haveMap;
+		props["credits"] = GSManager.Instance.creditsHandler.Credits;
+		props["platform"] = Application.platform.ToString();
 		props["rank"] = LeaderboardController.Instance.rank;
 		props["points"] = LeaderboardController.Instance.totalScore;
 		PhotonNetwork.player.SetCustomProperties(props);

@@ -38,6 +38,9 @@ public class GameBalance : MonoBehaviour
 
 	public int GetMaxEnergy(TankType type)
 	{
+		// One shot one kill: every tank, reborn too, has the mode's energy.
+		if (GameController.Instance.gameMode == GameMode.OneShotOneKill)
+			return ((GMOneShot)GameController.Instance.gameModes[(int)GameMode.OneShotOneKill]).startEnergy;
 		return maxEnergy[(int)type];
 	}
 

@@ -9,6 +9,16 @@ public class HUDScreen : BaseCanvas
 	/// </summary>
 	public UILabel dialogLB;
 
+	// Escape pauses the match: the HUD gives way to the pause screen, shown once this frame's keys are read.
+	void Update()
+	{
+		if (panel.enabled && Input.GetKeyDown(KeyCode.Escape))
+		{
+			Hide();
+			this.WaitForEndOfFrame(GUIManager.Instance.canvasDict["PauseScreen"].Show);
+		}
+	}
+
 	/// <summary>
 	/// After delay seconds a label with text follows target (plus offset) for time seconds.
 	/// </summary>

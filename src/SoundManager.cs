@@ -92,6 +92,7 @@ public class SoundManager : MonoBehaviour
 		isSoundFXDisabled = !enable;
 		PlayerPrefs.SetInt("SoundFXDisabled", enable ? 0 : 1);
 		PlayerPrefs.Save();
+		Debug.Log("Sound FX " + (enable ? "on" : "off"));
 	}
 
 	public void ToggleMusic(bool enable)
@@ -99,6 +100,7 @@ public class SoundManager : MonoBehaviour
 		isMusicDisabled = !enable;
 		PlayerPrefs.SetInt("MusicDisabled", enable ? 0 : 1);
 		PlayerPrefs.Save();
+		Debug.Log("Music " + (enable ? "on" : "off"));
 		if (enable)
 			musicSource.Play();
 		else

@@ -1,4 +1,4 @@
-// Stand-in for the GameSparks cloud (stand-in only). Load's JSON: {"account":{"userId","displayName","country"},"credits":n,"scriptData":{...},"virtualGoods":[{"shortCode","name","currency1Cost"}],"leaderboards":{"<shortCode>":[{"userId","userName","country","score"}]},"downloadables":{"<shortCode>":"<url>"}}, each key optional.
+// Stand-in for the GameSparks cloud (stand-in only). Load's JSON: {"available":false (offline),"account":{"userId","displayName","country"},"credits":n,"scriptData":{...},"virtualGoods":[{"shortCode","name","currency1Cost"}],"leaderboards":{"<shortCode>":[{"userId","userName","country","score"}]},"downloadables":{"<shortCode>":"<url>"}}, each key optional.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,8 +13,13 @@ namespace GameSparks.Core
 		public static Dictionary<string, object> goods, scriptData, leaderboards, downloadables;
 		public static List<object> catalogue;
 
+		static long started;
+		// The server's clock in Unix seconds: the time of the last Reset, run on by the frame driver's real time.
+		static long Now() { return started + (long)UnityEngine.Time.realtimeSinceStartup; }
+
 		public static void Reset()
 		{
+			started = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			GS.Available = GS.Authenticated = true;
 			userId = "test-user";
 			displayName = "Player";
@@ -45,6 +50,7 @@ namespace GameSparks.Core
 				if (a.ContainsKey("displayName")) displayName = (string)a["displayName"];
 				if (a.ContainsKey("country")) country = (string)a["country"];
 			}
+			if (d.TryGetValue("available", out v)) GS.Available = (bool)v;
 			if (d.TryGetValue("credits", out v)) goods[Credits] = Convert.ToInt64(v);
 			if (d.TryGetValue("scriptData", out v)) scriptData = (Dictionary<string, object>)v;
 			if (d.TryGetValue("virtualGoods", out v)) catalogue = (List<object>)v;
@@ -79,12 +85,24 @@ namespace GameSparks.Core
 			return new Dictionary<string, object> { { "userId", userId }, { "displayName", displayName } };
 		}
 
+		// The daily bonus script: with a lastLogin, "bonus" is given (added to the credits) only once lastLogin + dayTime has passed, and lastLogin restarts.
 		internal static Dictionary<string, object> AccountDetails()
 		{
+			var data = new Dictionary<string, object>(scriptData);
+			if (data.ContainsKey("bonus") && data.ContainsKey("lastLogin"))
+			{
+				if (Now() < Convert.ToInt64(data["lastLogin"]) + Convert.ToInt64(data["dayTime"]))
+					data.Remove("bonus");
+				else
+				{
+					goods[Credits] = Held(Credits) + Convert.ToInt64(data["bonus"]);
+					scriptData["lastLogin"] = data["lastLogin"] = Now();
+				}
+			}
 			return new Dictionary<string, object> {
 				{ "userId", userId }, { "displayName", displayName },
 				{ "virtualGoods", new Dictionary<string, object>(goods) },
-				{ "scriptData", new Dictionary<string, object>(scriptData) } };
+				{ "scriptData", data } };
 		}
 
 		internal static Dictionary<string, object> ChangeDisplayName(string name)

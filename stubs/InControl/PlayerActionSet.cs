@@ -31,8 +31,9 @@ namespace InControl
 
 	public abstract class PlayerActionSet
 	{
-		// The device read by device bindings; null reads InputManager.ActiveDevice.
-		public InputDevice Device;
+		// The device read by device bindings; unset, it is InputManager.ActiveDevice.
+		InputDevice device;
+		public InputDevice Device { get { return device ?? InputManager.ActiveDevice; } set { device = value; } }
 		// Stand-in only: the BindingSourceType value of the binding that went down last; the game reads it
 		// as LastInputType through an extension property in src (C# 14).
 		public int LastInputTypeValue;
@@ -92,7 +93,7 @@ namespace InControl
 
 		bool Read(bool wentDown)
 		{
-			InputDevice device = owner.Device ?? InputManager.ActiveDevice;
+			InputDevice device = owner.Device;
 			foreach (BindingSource binding in bindings)
 			{
 				if (binding.Read(device, wentDown))

@@ -98,7 +98,8 @@ public class UIPopupList : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	public string value = "";
+	// A property, so that the start can type: click <input> set_value <text>.
+	public string value { get; set; } = "";
 }
 
 public class UIKeyBinding : MonoBehaviour

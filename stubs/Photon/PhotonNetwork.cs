@@ -143,6 +143,7 @@ public static class PhotonNetwork
 
 	internal static void Record(PhotonView view, string method, PhotonTargets target, byte code, object[] args)
 	{
+		Debug.Log("Photon sends " + (method ?? "event " + code) + " (" + string.Join(", ", method == null && args[0] is object[] c ? c : args) + ")");
 		sent.Add(new PhotonMessage { view = view, method = method, target = target, eventCode = code, args = args });
 	}
 

@@ -37,11 +37,11 @@ namespace SettlersEngine
 			return Heuristic(inStart, inEnd);
 		}
 
-		// The path from start to end, both included; the start and end cells need not be walkable, the cells between must.
+		// The path from start to end, both included (null when they are the same cell); the start and end cells need not be walkable, the cells between must.
 		public LinkedList<TPathNode> Search(Vector2 inStartNode, Vector2 inEndNode)
 		{
 			PathNode start = At((int)inStartNode.x, (int)inStartNode.y), end = At((int)inEndNode.x, (int)inEndNode.y);
-			if (start == null || end == null) return null;
+			if (start == null || end == null || start == end) return null;
 			var g = new Dictionary<PathNode, float> { { start, 0 } };
 			var from = new Dictionary<PathNode, PathNode>();
 			var closed = new HashSet<PathNode>();

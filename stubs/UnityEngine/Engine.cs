@@ -28,6 +28,7 @@ namespace UnityEngine
 			Time.Reset(); Input.Reset(); Resources.Reset(); Physics2D.Reset(); PlayerPrefs.Load();
 			Analytics.Analytics.events.Clear();
 			Advertisements.Advertisement.ready = false;
+			Advertisements.Advertisement.isSupported = true;
 			Advertisements.Advertisement.nextResult = Advertisements.ShowResult.Finished;
 			Random.rng = new System.Random(0);
 		}

@@ -11,7 +11,8 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> values = new Dictionary<string, object>();
 		static string file { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
-		static PlayerPrefs() { Load(); }
+		// Like Unity, what is set is written when the application ends.
+		static PlayerPrefs() { Load(); AppDomain.CurrentDomain.ProcessExit += (s, e) => Save(); }
 
 		public static int GetInt(string key, int def = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : def; }
 		public static string GetString(string key, string def = "") { return values.TryGetValue(key, out var v) && v is string s ? s : def; }

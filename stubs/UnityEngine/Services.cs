@@ -31,7 +31,7 @@ namespace UnityEngine.Advertisements
 		public static bool ready;
 		public static ShowResult nextResult = ShowResult.Finished;
 		public static DebugLevel debugLevel;
-		public static bool isSupported { get { return true; } }
+		public static bool isSupported = true;
 		public static void Initialize(string gameId) { Debug.Log("Advertisement.Initialize " + gameId); }
 		public static bool IsReady(string zone) { return ready; }
 		public static void Show(string zone, ShowOptions options)
