@@ -24,6 +24,7 @@ public class BootScene
 		Everyplay.Reset();
 		MNPopup.shown.Clear();
 		OuyaSDK.gamer = null;
+		InputManager.ActiveDevice = new InputDevice("Default");
 		GSServer.Reset();
 		if (gsStateJson != null)
 			GSServer.Load(gsStateJson);
@@ -440,6 +441,16 @@ public class BootScene
 			c.radius = 0.2f;
 			g.AddComponent(t);
 		}
+		// Floor tiles: ice that slides, and a road that adds speed.
+		foreach (var n in new[] { "Ice", "Road" })
+		{
+			var g = Prefab(n);
+			g.tag = "Floor";
+			g.AddComponent<BoxCollider2D>().isTrigger = true;
+			var f = g.AddComponent<Floor>();
+			f.ice = n == "Ice";
+			f.speedFactor = n == "Ice" ? 0 : 1;
+		}
 
 		var mine = Prefab("Mine");
 		mine.AddComponent<Animator>();
@@ -465,7 +476,10 @@ public class BootScene
 		td.turret = Turret(Go(def, "Turret"), typeof(Turret), TankType.DoubleTrouble);
 		td.turret.enabled = false;
 		td.turret.rate = 1;
-		td.turret.transform.Find("BulletSpawnPoint").localRotation = Quaternion.Euler(0, 0, 90);
+		// It aims its up at the tank, so its shots leave along its up.
+		var tsp = td.turret.transform.Find("BulletSpawnPoint");
+		tsp.localRotation = Quaternion.Euler(0, 0, 90);
+		tsp.localPosition = new Vector3(0, 0.6f);
 
 		gc.tankPrefab = Tank("Tank", typeof(TankPlayer), TankType.Hyper, fx, mine, def);
 		foreach (TankType t in Enum.GetValues(typeof(TankType)))

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +9,16 @@ public class CampaignTests : GameTest
 	public void Explore()
 	{
 		Boot("{\"credits\":2}");
-		Do("click MainMenu OnCampaignClicked", "wait 3", "click Campaign OnNextClicked", "wait 1", "click Designer Place \"NPCBase 7 -2\"", "wait 2");
-		var s = GMCampaign.Instance.scoreCamp;
-		Console.WriteLine($"before hs={s.highscore} last={s.lastHighscore} score={s.score}");
-		Do("hold Mouse0 3");
-		s = GMCampaign.Instance.scoreCamp;
-		Console.WriteLine($"after hs={s.highscore} last={s.lastHighscore} score={s.score} t={s.timeAmount} pref={PlayerPrefs.GetInt("CampaignHighscore", -5)}");
-		Do("wait 8");
-		Console.WriteLine(Shown());
+		Do("click MainMenu OnCampaignClicked", "wait 3", "click Campaign OnNextClicked", "wait 1", "click Designer Place \"NPC_Boss 7 -2\"");
+		var npc = UnityEngine.Object.FindObjectOfType<TankAI>();
+		var me = GameController.Instance.tankList[0];
+		var nav = npc.GetComponent<TankAINav>();
+		for (int i = 0; i < 20; i++)
+		{
+			Do("wait 0.5");
+			Console.WriteLine($"npc {npc.transform.position} r {npc.transform.right} cell {nav.currentGridPos} end {nav.endGridPos} next {nav.nextGridPos} mv {nav.moveVec} tgt {nav.targetName} me {me.transform.position} lifes {me.lifes} e {me.Energy} npcE {npc.Energy} won {GMCampaign.Instance.PlayerWon} fin {GMCampaign.Instance.finished}");
+			if (i == 10) Do("hold Mouse0 3");
+		}
 		throw new Exception("x");
 	}
 }

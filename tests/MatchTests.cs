@@ -8,18 +8,19 @@ public class MatchTests : GameTest
 	ITestOutputHelper o;
 	public MatchTests(ITestOutputHelper o) { this.o = o; }
 
-	[Fact]
-	public void Explore()
+	void Go(string floor)
 	{
-		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnNextClicked", "wait 1", "click TrackSelection OnNextClicked", "wait 2");
-		var gc = GameController.Instance;
-		foreach (var t in gc.tankList)
-			o.WriteLine($"{t.name} {t.tankAnim.color} en={t.Energy} lifes={t.lifes} pos={t.transform.position} enabled={t.enabled} input={t.input?.Type} inv={t.Invencible}");
-		Do("click Designer Place \"Block 5 -2 Shield\"", "click Designer Place \"Block 7 -2 Health\"");
-		foreach (var st in Object.FindObjectsOfType<Structure>()) o.WriteLine($"{st.name} {st.transform.position} {st.energy} {st.spawnItem} {st.GetComponent<Collider2D>().enabled}");
-		Do("hold Keypad8 0.5");
-		foreach (var st in Object.FindObjectsOfType<Structure>()) o.WriteLine($"{st.name} {st.transform.position} {st.energy} {st.spawnItem}");
-		foreach (var st in Object.FindObjectsOfType<PWItem>()) o.WriteLine($"{st.name} {st.transform.position}");
-		o.WriteLine(string.Join(",", Object.FindObjectsOfType<Bullet>().Select(b => b.transform.position.ToString())));
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnNextClicked", "wait 1", "click TrackSelection OnNextClicked", "wait 3");
+		if (floor != null) for (int x = 2; x < 14; x++) Do($"click Designer Place \"{floor} {x} -2\"");
+		var r = GameController.Instance.tankList[0];
+		var p0 = r.transform.position.x;
+		Do("hold RightArrow 1");
+		var p1 = r.transform.position.x;
+		Do("wait 1");
+		o.WriteLine($"{floor}: {p1 - p0} then {r.transform.position.x - p1} floor={r.physics.floor}");
 	}
+
+	[Fact] public void E1() { Go(null); }
+	[Fact] public void E2() { Go("Ice"); }
+	[Fact] public void E3() { Go("Road"); }
 }

@@ -1,21 +1,236 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Analytics;
 using Xunit;
-using Xunit.Abstractions;
 
 public class ServicesTests : GameTest
 {
-	ITestOutputHelper o;
-	public ServicesTests(ITestOutputHelper o) { this.o = o; }
+	static readonly string[] LocalMatch = { "click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnNextClicked", "wait 1",
+		"click TrackSelection OnChangeTrack Map_OperationDustEyes", "click TrackSelection OnNextClicked", "wait 3" };
+
+	// What the game logs while the commands run.
+	static string Logged(params string[] commands)
+	{
+		var w = new StringWriter();
+		var old = Console.Out;
+		Console.SetOut(w);
+		try { Do(commands); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
+	// The app ends (prefs saved) and starts again on the same device.
+	static void Restart(string gsState = null, bool mobile = false)
+	{
+		PlayerPrefs.Save();
+		BootScene.Build(gsState);
+		ApplicationManager.Instance.isMobile = mobile;
+		Engine.Run(0.1f);
+	}
+
+	static string AppData(string data, string downloadable = null)
+	{
+		return "{\"scriptData\":{\"appData\":{" + data + "}}" + (downloadable == null ? "" : ",\"downloadables\":{\"promoTest\":\"" + downloadable + "\"}") + "}";
+	}
+
+	// A PNG header as far as an image's size goes.
+	static byte[] Png(byte width)
+	{
+		var b = new byte[24];
+		b[1] = (byte)'P'; b[2] = (byte)'N'; b[3] = (byte)'G'; b[19] = width; b[23] = 16;
+		return b;
+	}
+
+	static object LastEvent(string key)
+	{
+		return Analytics.events.Last().data[key];
+	}
+
+	// Job 6
+	[Fact]
+	public void HelpButtonSwapsTrackSelectionForHelpAndBack()
+	{
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "click PlayerSelection OnNextClicked", "wait 1", "click \"Help Button\" OnClick", "wait 1");
+		var shown = Shown();
+		Assert.StartsWith("[HelpScreen]", shown);
+		Assert.DoesNotContain("[TrackSelection]", shown);
+		Assert.Contains("  Speed:3\n  Fire rate:0.35\n  Damage:1\n  Energy:4\n", shown.Replace("\r", ""));
+		Assert.EndsWith("  Energy:5\n  Invincible\n", shown.Replace("\r", ""));
+		Do("click HelpScreen OnBackClicked");
+		Assert.StartsWith("[TrackSelection]", Shown());
+		Assert.DoesNotContain("[HelpScreen]", Shown());
+	}
 
 	[Fact]
-	public void Explore()
+	public void HelpCloseCallbackRunsOnce()
 	{
-		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnNextClicked", "wait 1", "click TrackSelection OnChangeTrack Map_OperationDustEyes", "click TrackSelection OnNextClicked", "wait 3");
-		var gc = GameController.Instance;
-		foreach (var t in gc.tankList)
-			o.WriteLine($"{t.name} {t.tankAnim.color} en={t.Energy} pos={t.transform.position} right={t.transform.right} input={t.input?.Type}");
-		for (int k = 0; k < 10; k++) { Do("hold F 0.5", "hold Keypad8 0.5"); o.WriteLine($"t={Time.time} " + string.Join(" | ", gc.tankList.Select(g => $"en={g.Energy} pos={g.transform.position} dead={g.Dead}")) + $" bullets={Object.FindObjectsOfType<Bullet>().Length}"); }
-		o.WriteLine(Shown());
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "click PlayerSelection OnNextClicked", "wait 1", "click \"Help Button\" OnClick",
+			"click HelpScreen OnBackClicked", "click TrackSelection OnBackClicked", "click HelpScreen OnBackClicked");
+		Assert.StartsWith("[PlayerSelection]", Shown());
+		Assert.DoesNotContain("[TrackSelection]", Shown());
+	}
+
+	// Job 7
+	[Fact]
+	public void PromotionBannerDownloadsShowsCachesAndOpensItsLink()
+	{
+		var png = Png(64);
+		var file = Path.Combine(Application.persistentDataPath, "banner.png");
+		File.WriteAllBytes(file, png);
+		Boot(AppData("\"use_default_url\":true,\"default_url\":\"https://example.com/game\"", file));
+		Do("wait 1");
+		Assert.Contains(Analytics.events, e => e.name == "Cross Promotion" && (string)e.data["show"] == "show");
+		Assert.Equal(64, PromotionWidget.Instance.texture.mainTexture.width);
+		Assert.Equal(png, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "promotion.png")));
+
+		var log = Logged("click PromotionWidget OnBannerClicked", "wait 3");
+		Assert.Equal("CLICKED", LastEvent("result"));
+		Assert.Contains("OpenURL: https://example.com/game", log);
+		Assert.False(PromotionWidget.Instance.tween);
+	}
+
+	[Fact]
+	public void PromotionUsesTheCacheOnlyForAnUnchangedLink()
+	{
+		var file = Path.Combine(Application.persistentDataPath, "banner.png");
+		File.WriteAllBytes(file, Png(48));
+		Boot(AppData("\"use_default_url\":true,\"default_url\":\"https://example.com/a\"", file));
+		Do("wait 1");
+
+		// Same link, no downloadable any more: the cached image shows.
+		Restart(AppData("\"use_default_url\":true,\"default_url\":\"https://example.com/a\""));
+		Do("wait 1");
+		Assert.Equal(48, PromotionWidget.Instance.texture.mainTexture.width);
+		Assert.Single(Analytics.events, e => e.name == "Cross Promotion");
+
+		// A new store link (this platform keeps default_url): the old image is not used, nothing to fetch, no banner.
+		Restart(AppData("\"use_default_url\":false,\"default_url\":\"https://example.com/b\",\"android\":\"market://b\""));
+		Do("wait 1");
+		Assert.Null(PromotionWidget.Instance.texture.mainTexture);
+		Assert.Empty(Analytics.events);
+		Assert.Equal("https://example.com/b", PlayerPrefs.GetString("urlPromotion"));
+		var log = Logged("click PromotionWidget OnBannerClicked");
+		Assert.Equal("CLICKED", LastEvent("result_store_link"));
+		Assert.Contains("OpenURL: https://example.com/b", log);
+	}
+
+	// Job 8
+	[Fact]
+	public void EveryplayRecordsMatchesAndShareButtonsSendTheScore()
+	{
+		Boot("{\"leaderboards\":{\"highscore\":[{\"userId\":\"test-user\",\"userName\":\"Player\",\"country\":\"US\",\"score\":1234}]}}");
+		Do("click \"MainMenu/EveryplayWidget\" OnRecBtClicked");
+		Assert.Equal("everyStop", BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName);
+		Do(LocalMatch);
+		Assert.Equal(new[] { "StartRecording" }, Everyplay.calls);
+		Do("hold Keypad8 10", "wait 1");
+		Assert.Contains("[EndGame]", Shown());
+		Assert.True(EveryplayController.Instance.HasVideo);
+
+		var log = Logged("click \"EndGame/EveryplayWidget\" OnShareClicked", "click \"EndGame/EveryplayWidget\" OnEveryPlayClicked",
+			"click \"EndGame/shareCtr\" OnShareClicked", "click \"EndGame/shareCtr\" OnTwitterClicked", "click \"EndGame/shareCtr\" OnFacebookClicked",
+			"click \"Settings/Email Button\" OnClicked", "click \"Settings/Page Button\" OnClicked");
+		Assert.Equal(new[] { "StartRecording", "StopRecording", "ShowSharingModal", "Show" }, Everyplay.calls.Where(c => !c.StartsWith("SetMetadata")));
+		foreach (var app in new[] { "any", "twi", "facebook.katana" })
+			Assert.Contains("Share (" + app + "): My Tank Battle score: 1234 http://www.google.com", log);
+		Assert.Contains("OpenURL: mailto:feedback@studio.example?subject=Feedback", log);
+		Assert.Contains("OpenURL: https://social.example/pages/game-page", log);
+	}
+
+	[Fact]
+	public void RecordSwitchIsKeptOverARestartAndOffRecordsNothing()
+	{
+		Do("click \"MainMenu/EveryplayWidget\" OnRecBtClicked");
+		Restart();
+		Do("wait 1");
+		Assert.True(EveryplayController.Instance.ShouldRec);
+		Do("click \"MainMenu/EveryplayWidget\" OnRecBtClicked");
+		Assert.Equal("Stop", LastEvent("Rec"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Everyplay_Rec"));
+		Assert.Equal("everyRec", BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName);
+		Do(LocalMatch);
+		Assert.Contains("[HUD]", Shown());
+		Assert.Empty(Everyplay.calls);
+	}
+
+	// Job 9
+	[Fact]
+	public void NewerAppVersionShowsTheUpdateAlertWhoseCloseQuits()
+	{
+		Boot(AppData("\"version\":\"1.2\""));
+		Assert.Contains("[ErrorDialog]\n  Warning\n  Update Game\n\nYou must update game to play\n  OK\n", Shown().Replace("\r", ""));
+		Assert.Equal("Update Game", MNPopup.shown.Single().title);
+		Do("click ErrorDialog OnYesClicked");
+		Assert.True(Engine.quitRequested);
+	}
+
+	[Fact]
+	public void UpdateAlertOnlyForANewerVersionAndItsNativeDialogQuitsToo()
+	{
+		Boot(AppData("\"version\":\"1.0\""));
+		Assert.DoesNotContain("[ErrorDialog]", Shown());
+		Assert.Empty(MNPopup.shown);
+		Boot(AppData("\"version\":\"1.0.1\""));
+		MNPopup.Answer(MNDialogResult.NO);
+		Assert.True(Engine.quitRequested);
+	}
+
+	[Fact]
+	public void RatingIsCountedEachStartButNeverAskedHereNorAfterRatedOrDeclined()
+	{
+		for (int i = 0; i < 4; i++)
+			Restart();
+		Assert.Equal(5, PlayerPrefs.GetInt("rateApp"));
+		Assert.Empty(MNPopup.shown);
+		Assert.DoesNotContain(Analytics.events, e => e.name == "RateAppAsked");
+		PlayerPrefs.SetInt("rateApp", -1);
+		Restart();
+		Assert.Equal(-1, PlayerPrefs.GetInt("rateApp"));
+	}
+
+	[Fact]
+	public void PushAlertOnFirstMobileStartOnlyAndYesRegisters()
+	{
+		Restart(null, true);
+		Assert.Equal("Notifications", MNPopup.shown.Single().title);
+		MNPopup.Answer(MNDialogResult.NO);
+		Assert.False(PushNotificationsController.Instance.pushEnabled);
+		Restart(null, true);
+		Assert.Empty(MNPopup.shown);
+
+		Boot();
+		Restart(null, true);
+		MNPopup.Answer(MNDialogResult.YES);
+		Assert.True(PushNotificationsController.Instance.pushEnabled);
+		Restart();
+		Assert.True(PushNotificationsController.Instance.pushEnabled);
+	}
+
+	// Job 10
+	[Fact]
+	public void OuyaPartsOffOnThisPlatformAndNoGamerInfoWithoutConsole()
+	{
+		Do("wait 1");
+		Assert.False(OuyaUserInfo.Instance.infoRetrieved);
+		Assert.Null(OuyaUserInfo.Instance.GamerUUID);
+		var console = BootScene.Find("MainMenu/Console Button");
+		Assert.False(console.GetComponent<UIWidget>().enabled);
+		Assert.Equal(-100f, console.transform.localPosition.x);
+		var selected = GUIManager.Instance.MainMenu.selectedBt;
+		Assert.False(selected.GetComponent<ButtonActivator>().enabled);
+		Assert.False(selected.transform.Find("Selection Background").GetComponent<UIWidget>().enabled);
+	}
+
+	[Fact]
+	public void OuyaGamerInfoKeptOnSuccessAndKeptOnLaterFailure()
+	{
+		OuyaSDK.gamer = new OuyaSDK.GamerInfo { uuid = "u-1", username = "ouyaFan" };
+		Do("wait 1");
+		OuyaSDK.gamer = null;
+		OuyaUserInfo.Instance.UpdateGamerInfo();
+		Assert.True(OuyaUserInfo.Instance.infoRetrieved);
+		Assert.Equal("u-1", OuyaUserInfo.Instance.GamerUUID);
+		Assert.Equal("ouyaFan", OuyaUserInfo.Instance.GamerUserName);
 	}
 }
