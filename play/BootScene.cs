@@ -25,6 +25,7 @@ public class BootScene
 		MNPopup.shown.Clear();
 		OuyaSDK.gamer = null;
 		InputManager.ActiveDevice = new InputDevice("Default");
+		TouchManager.ControlsEnabled = true;
 		GSServer.Reset();
 		if (gsStateJson != null)
 			GSServer.Load(gsStateJson);

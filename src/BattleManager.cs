@@ -49,7 +49,8 @@ public class BattleManager : MonoBehaviour
 		if (battleMode == RaceMode.Campaign)
 			game.gameMode = GameMode.Campaign;
 
-		game.tankList = new List<TankControl>();
+		// The same list: the level's bases already hold it while they wait for the tanks.
+		game.tankList.Clear();
 		game.tankDict = new Dictionary<int, TankControl>();
 		PlayerPanelController.Instance.Init(playerList);
 
@@ -178,10 +179,7 @@ public class BattleManager : MonoBehaviour
 	{
 		GUIManager.Instance.Loading.ShowLoading(Localization.Get("loading"));
 		yield return new WaitForEndOfFrame();
-		GameController.Instance.CreateTrack((int)track);
-		PlayerHaveMap(true);
-		yield return new WaitForSeconds(0.1f);
-
+		// The players are listed before the level wakes: its bases wait for a tank per player.
 		photonPlayers = new List<PhotonPlayer>(PhotonNetwork.playerList);
 		photonPlayers.Sort((a, b) => a.ID.CompareTo(b.ID));
 		playerList = new List<Player>();
@@ -196,6 +194,9 @@ public class BattleManager : MonoBehaviour
 			playerList.Add(player);
 		}
 
+		GameController.Instance.CreateTrack((int)track);
+		PlayerHaveMap(true);
+		yield return new WaitForSeconds(0.1f);
 		CreateLocalRace();
 		GUIManager.Instance.Loading.HideLoading(Localization.Get("loading"));
 	}

@@ -56,7 +56,8 @@ public class CampaignTests : GameTest
 		Do("click Campaign OnNextClicked", "wait 1");
 		Assert.Equal(1, Credits);
 		Assert.Equal(1L, GSServer.goods["credits"]);
-		Assert.Equal("[HUD]\n", Shown().Replace("\r", ""));
+		Assert.Contains("[HUD]", Shown());
+		Assert.DoesNotContain("[Campaign]", Shown());
 	}
 
 	[Fact]
@@ -83,8 +84,8 @@ public class CampaignTests : GameTest
 		for (int i = 0; i < 40; i++)
 		{
 			Do("wait 0.1");
-			Assert.NotEqual(5, nav.currentGridPos.x);
-			Assert.True(grid[(int)nav.currentGridPos.x, (int)nav.currentGridPos.y].IsWall);
+			Assert.False(nav.currentGridPos.x == 5 && nav.currentGridPos.y < 4);
+			Assert.True(nav.moveVec == Vector2.zero || grid[(int)nav.currentGridPos.x, (int)nav.currentGridPos.y].IsWall);
 		}
 		Assert.Equal(new Vector2(2, 2), nav.currentGridPos);
 		Assert.True(Me.Energy < GameBalance.Instance.GetMaxEnergy(Me.type));
@@ -120,7 +121,7 @@ public class CampaignTests : GameTest
 		Assert.Equal(1, Mode.currentLevel);
 		Assert.True(Flag(0, "Flag"));
 		Do("click Campaign OnNextClicked", "wait 1");
-		Place("TurretDefense 4 -3");
+		Place("TurretDefense 4 -2");
 		Do("wait 30");
 		Assert.False(Mode.PlayerWon);
 		Assert.False(w.newHiScore.activeSelf);

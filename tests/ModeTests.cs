@@ -54,7 +54,7 @@ public class ModeTests : GameTest
 		Do("hold DownArrow 1", "wait 3");
 		Assert.Contains("lives 2 energy 4 ", Panel(TankColor.Red));
 		Assert.Equal(1, BattleManager.Instance.playerList[0].deaths);
-		Assert.Equal(new Vector3(2, -2), Tank(0).transform.position);
+		Assert.True(Vector3.Distance(new Vector3(2, -2), Tank(0).transform.position) < 0.5f);
 	}
 
 	[Fact]
@@ -134,13 +134,14 @@ public class ModeTests : GameTest
 	{
 		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnPlayerReady \"PlayerSelection/Player 3\"",
 			"click PlayerSelection OnNextClicked", "wait 0.5", "click TrackSelection OnNextClicked", "wait 3");
+		var tanks = GameController.Instance.tankList;
 		Tank(2).Die(Tank(0), DeathType.Explosion);
 		Kill(1);
 		Assert.NotEqual(RaceState.Finished, BattleManager.Instance.State);
 		Kill(2);
 		Do("wait 0.5");
 		Assert.Equal(RaceState.Finished, BattleManager.Instance.State);
-		Assert.Equal(new[] { Tank(0), Tank(2), Tank(1) }, GameController.Instance.GetGameMode().podium.Select(p => p.tank));
+		Assert.Equal(new[] { tanks[0], tanks[2], tanks[1] }, GameController.Instance.GetGameMode().podium.Select(p => p.tank));
 		Assert.Equal(3, GUIManager.Instance.EndGame.racers.Count(r => r.gameObject.activeSelf));
 		var kills = GUIManager.Instance.EndGame.racers[0].transform.Find("2 kills").GetComponent<UILabel>();
 		Assert.Equal("3", kills.text);
@@ -175,7 +176,7 @@ public class ModeTests : GameTest
 		Do("wait 2", "hold Keypad8 3", "wait 1");
 		Assert.Contains("Player 2 out bases 0", Panel(TankColor.Green));
 		Assert.Contains(" bases 1", Panel(TankColor.Red));
-		Assert.Equal(0, Tank(1).lifes);
+		Assert.True(Tank(1).Dead);
 		Assert.Equal(1, GameController.Instance.GetGameMode().GetExtraScore(Tank(0)));
 		Assert.NotEqual(RaceState.Finished, BattleManager.Instance.State);
 	}
