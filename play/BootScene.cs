@@ -591,7 +591,8 @@ public class BootScene
 		return g;
 	}
 
-	// A level designer's hand for the start: "click Designer Place "NPC_Hyper 8 -2"" puts a prefab's piece at a cell of the level being played;
+	// A level designer's hand for the start: "click Designer Place "NPC_Hyper 8 -2"" puts a prefab's piece at a cell of the level being played
+	// (before a track is made: of the placeholder level it is made from, so the track starts with it);
 	// a fourth word gives a structure the power-up it drops ("Block 8 -2 Shield").
 	public class Designer : MonoBehaviour
 	{
@@ -599,13 +600,14 @@ public class BootScene
 		{
 			var a = piece.Split(' ');
 			var p = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
+			var level = LevelController.Instance ? LevelController.Instance : Resources.Load<GameObject>("Prefabs/Level").GetComponent<LevelController>();
 			var g = Instantiate(Resources.Load<GameObject>("Prefabs/" + a[0]), p, Quaternion.identity);
-			g.transform.parent = LevelController.Instance.ctr;
+			g.transform.parent = level.ctr;
 			// Listed with the level's structures as if it had been there when the level started.
 			if (g.GetComponent<Structure>() is Structure s)
 			{
-				LevelController.Instance.structures.Add(s);
-				LevelController.Instance.dictStructures[s.id] = s;
+				level.structures.Add(s);
+				level.dictStructures[s.id] = s;
 				if (a.Length > 3)
 					s.spawnItem = Resources.Load<GameObject>("Prefabs/Item_" + a[3]).GetComponent<PWItem>();
 			}
@@ -662,10 +664,7 @@ public class BootScene
 		{
 			foreach (var s in Object.FindObjectsOfType<PlayerStatus>())
 				if (s.playerName.gameObject.activeSelf)
-					sb.AppendLine("[" + s.name + "] " + s.playerName.text + (s.diedCtr.activeSelf ? " out" : " rank " + s.rank.text + " lives " + s.life.text
-						+ " energy " + s.energyBar.Count(e => e.redBar.enabled) + " shield " + s.energyBar.Count(e => e.shieldBar.enabled)
-						+ " powerup " + (s.powerup.enabled && s.powerup.sprite ? s.powerup.sprite.name : "-"))
-						+ (s.flagCtr.activeSelf ? " flags " + s.flags.Count(f => f.enabled) : "") + (s.baseCtr.activeSelf ? " bases " + s.GetBase() : ""));
+					sb.AppendLine("[" + s.name + "] " + Panel(s));
 			if (PlayerPanelController.Instance.timerLB.gameObject.activeSelf)
 				sb.AppendLine("[Timer] " + PlayerPanelController.Instance.timerLB.text);
 			var b = BattleStatusHUD.instance;
@@ -673,5 +672,14 @@ public class BootScene
 				sb.AppendLine("[BattleStatusHUD] " + b.text1.text + " " + b.text2.text);
 		}
 		return sb.ToString();
+	}
+
+	// A player's panel: the name, then "out" or rank, lives, lit energy and shield bars and the power-up icon;
+	// flags and bases in the modes that show them.
+	static string Panel(PlayerStatus s)
+	{
+		var state = s.diedCtr.activeSelf ? " out" : " rank " + s.rank.text + " lives " + s.life.text + " energy " + s.energyBar.Count(e => e.redBar.enabled)
+			+ " shield " + s.energyBar.Count(e => e.shieldBar.enabled) + " powerup " + (s.powerup.enabled && s.powerup.sprite ? s.powerup.sprite.name : "-");
+		return s.playerName.text + state + (s.flagCtr.activeSelf ? " flags " + s.flags.Count(f => f.enabled) : "") + (s.baseCtr.activeSelf ? " bases " + s.GetBase() : "");
 	}
 }

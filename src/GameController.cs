@@ -65,6 +65,9 @@ public class GameController : MonoBehaviour
 
 		if (LevelController.Instance)
 			Destroy(LevelController.Instance.gameObject);
+		// The level's walls and targets (a hostage left alive) go with it.
+		PathController.Instance.ClearWalls();
+		AIController.Instance.targetList.Clear();
 	}
 
 	public void PauseAllCars(bool enable)

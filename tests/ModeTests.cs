@@ -6,16 +6,21 @@ using Xunit;
 public class ModeTests : GameTest
 {
 	// Two players (the keypad one, then the second keyboard with F) on the track so many right arrows
-	// along, with the pieces a level designer places, three seconds into the match.
+	// along, whose level a designer gave these pieces, three seconds into the match.
 	static void Match(int rights, params string[] pieces)
 	{
 		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnNextClicked", "wait 0.5");
+		Track(rights, pieces);
+		Do("wait 3");
+	}
+
+	static void Track(int rights, params string[] pieces)
+	{
 		for (int i = 0; i < rights; i++)
 			Do("click TrackSelection OnRightArrowClicked");
-		Do("click TrackSelection OnNextClicked", "wait 0.5");
 		foreach (var p in pieces)
 			Do("click Designer Place \"" + p + "\"");
-		Do("wait 3");
+		Do("click TrackSelection OnNextClicked", "wait 0.5");
 	}
 
 	static TankControl Tank(int i)
@@ -33,6 +38,7 @@ public class ModeTests : GameTest
 		return LevelController.Instance.ctr.GetComponentsInChildren<T>(true).FirstOrDefault(p => p.transform.position == new Vector3(x, y));
 	}
 
+	// The tank's last life goes to the first player's shot.
 	static void Kill(int i)
 	{
 		Tank(i).lifes = 1;
@@ -166,9 +172,7 @@ public class ModeTests : GameTest
 	{
 		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnPlayerReady \"PlayerSelection/Player 3\"",
 			"click PlayerSelection OnNextClicked", "wait 0.5");
-		for (int i = 0; i < 4; i++)
-			Do("click TrackSelection OnRightArrowClicked");
-		Do("click TrackSelection OnNextClicked", "wait 0.5", "click Designer Place \"HQ 12 -2\"", "click Designer Place \"HQ 8 -6\"", "wait 1");
+		Track(4, "HQ 12 -2", "HQ 8 -6");
 		Assert.Equal(Tank(1), Piece<HQStructure>(12, -2).tank);
 		// A base with no tank near it is nobody's and goes.
 		Assert.True(Piece<HQStructure>(8, -6).Dead);

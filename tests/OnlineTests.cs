@@ -26,9 +26,16 @@ public class OnlineTests : GameTest
 	}
 
 	// Bob (rank 7, 900 points) joins and, as the earlier starter, sends the map; his copy stands at (14, -2).
-	static PhotonPlayer Match(TrackType track)
+	// A piece ("HQ 12 -2") is put in the level as a level designer would.
+	static PhotonPlayer Match(TrackType track, string piece = null)
 	{
 		EnterLobby();
+		if (piece != null)
+		{
+			var a = piece.Split(' ');
+			var g = Object.Instantiate(Resources.Load<GameObject>("Prefabs/" + a[0]), new Vector3(int.Parse(a[1]), int.Parse(a[2])), Quaternion.identity);
+			g.transform.parent = Resources.Load<GameObject>("Prefabs/Level").transform;
+		}
 		var bob = PhotonNetwork.AddRemotePlayer("Bob");
 		bob.customProperties["rank"] = 7;
 		bob.customProperties["points"] = 900;
@@ -250,9 +257,11 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void DominationAndBaseDamageAreSentByTheOwnerAndReceived()
 	{
-		Match(TrackType.Map_GoodDayWin);
-		Do("click Designer Place \"DOM 2 -2\"", "click Designer Place \"DOM 14 -2\"", "click Designer Place \"HQ 12 -2\"", "wait 0.5", "key Mouse0", "wait 3.5");
-		var hq = (HQStructure)Level.dictStructures[212];
+		// Bob's headquarters in the level is his from the start, in a first online match too.
+		Match(TrackType.Map_GoodDayWin, "HQ 12 -2");
+		var hq = Object.FindObjectOfType<HQStructure>();
+		Assert.Equal(Tank(1), hq.tank);
+		Do("click Designer Place \"DOM 2 -2\"", "click Designer Place \"DOM 14 -2\"", "key Mouse0", "wait 4");
 		Assert.Equal(4, hq.energy);
 		Assert.Equal(new object[] { (short)212, (short)1 }, Sent("SyncBaseEnergy").Single());
 		Level.SyncBaseEnergy(212, 2);
