@@ -11,6 +11,7 @@ public class CampaignTests : GameTest
 	static GMCampaign Mode { get { return GMCampaign.Instance; } }
 	static TankControl Me { get { return GameController.Instance.tankList[0]; } }
 	static int Credits { get { return GSManager.Instance.creditsHandler.Credits; } }
+	static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
 	// The first level started with credits left, and pieces placed in it as a level designer would.
 	static void Level(int credits = 2, params string[] pieces)
@@ -31,11 +32,16 @@ public class CampaignTests : GameTest
 		return Camp.levels[level].GetCurrentAnimatorStateInfo(0).IsName(state);
 	}
 
-	// The base falls to the player's shots; the score widget counts, then is closed.
-	static void WinLevel()
+	// The base falls to the player's shots, or the NPC turret beside the player's spawn takes its lives.
+	static void Play(bool win)
 	{
-		Place("NPCBase 7 -2");
-		Do("hold Mouse0 2", "wait 7", "click \"Score Widget\" OnClosedClicked", "wait 1");
+		Place(win ? "NPCBase 7 -2" : "TurretDefense 4 -2");
+		Do(win ? "hold Mouse0 2" : "wait 30", "wait 7", "click \"Score Widget\" OnClosedClicked", "wait 1");
+	}
+
+	static string LastEvent(string name, string key)
+	{
+		return Analytics.events.Last(e => e.name == name).data[key].ToString();
 	}
 
 	[Fact]
@@ -61,6 +67,36 @@ public class CampaignTests : GameTest
 	}
 
 	[Fact]
+	public void WithoutCreditsTheStartShowsTheErrorAndBackClosesWithoutAsking()
+	{
+		Boot();
+		Do("click MainMenu OnCampaignClicked", "wait 2", "click Campaign OnNextClicked");
+		Assert.Contains("You need a credit", Shown());
+		Assert.False(LevelController.Instance);
+		Do("click ErrorDialog OnNoClicked", "click Campaign OnBackClicked", "wait 1");
+		Assert.StartsWith("[MainMenu]", Shown());
+		Assert.DoesNotContain("[Campaign]", Shown());
+	}
+
+	[Fact]
+	public void BackAsksOnlyMidCampaignAfterAWin()
+	{
+		Level();
+		Play(true);
+		Do("click Campaign OnBackClicked");
+		Assert.Contains("progress", Shown());
+		Do("click ErrorDialog OnNoClicked");
+		Assert.StartsWith("[Campaign]", Shown());
+		Assert.True(Camp.flags[0].gameObject.activeSelf);
+		Do("click Campaign OnBackClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Assert.StartsWith("[MainMenu]", Shown());
+		Level();
+		Play(false);
+		Do("click Campaign OnBackClicked", "wait 1");
+		Assert.StartsWith("[MainMenu]", Shown());
+	}
+
+	[Fact]
 	public void NextBuildsTheLevelWithThePlayersTankAndItsNPCBases()
 	{
 		Level(2, "NPCBase 7 -2");
@@ -75,11 +111,24 @@ public class CampaignTests : GameTest
 	}
 
 	[Fact]
+	public void NextLevelHasNoneOfTheLastLevelsWallsOrHostages()
+	{
+		Level(2, "HostageBlock 4 -2", "Wall 9 -6");
+		Do("key Mouse0", "wait 1");
+		Assert.True(One<SoldierHostage>());
+		Play(false);
+		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 3");
+		Assert.False(PathController.Instance.grid[9, 6].IsWall);
+		Place("NPC_Hyper 6 -3");
+		Do("wait 0.5");
+		Assert.Equal(Me.GetTr().name, One<TankAINav>().targetName);
+	}
+
+	[Fact]
 	public void NPCPlansAroundWallsDrivesToThePlayerAndFires()
 	{
-		Level(2, "HostageBlock 5 -1", "HostageBlock 5 -2", "HostageBlock 5 -3", "NPC_Hyper 7 -3");
-		var npc = Object.FindObjectOfType<TankAI>();
-		var nav = npc.GetComponent<TankAINav>();
+		Level(2, "Wall 5 -1", "Wall 5 -2", "Wall 5 -3", "NPC_Hyper 7 -3");
+		var nav = One<TankAINav>();
 		var grid = PathController.Instance.grid;
 		for (int i = 0; i < 40; i++)
 		{
@@ -92,67 +141,141 @@ public class CampaignTests : GameTest
 	}
 
 	[Fact]
+	public void AHitWidensTheRadarAndAlertsNearbyNPCsAndATargetPastTheRadarIsLost()
+	{
+		Level(2, "NPC_Hyper 10 -2", "NPC_Overload 10 -6", "NPC_Thunder 15 -8");
+		Do("wait 1");
+		var navs = Object.FindObjectsOfType<TankAINav>().OrderBy(n => n.name).ToArray();
+		Assert.All(navs, n => Assert.Null(n.target));
+		Do("key Mouse0", "wait 1");
+		Assert.Equal(new[] { true, true, false }, navs.Select(n => n.target != null));
+		Assert.True(navs[0].transform.Find("Tank Sprite/Status").GetComponent<SpriteRenderer>().enabled);
+		Level(2, "Wall 5 -5", "Wall 7 -5", "Wall 6 -4", "Wall 6 -6", "NPC_Hyper 6 -5");
+		Do("wait 2");
+		var nav = One<TankAINav>();
+		Assert.NotNull(nav.target);
+		Do("hold LeftArrow 1.5");
+		Assert.Null(nav.target);
+	}
+
+	[Fact]
+	public void TheBossFiresBurstsAndExplodesAfterItsDelay()
+	{
+		Level(2, "NPC_Boss 7 -2");
+		int most = 0;
+		for (int i = 0; i < 100; i++)
+		{
+			Do("wait 0.05");
+			most = Mathf.Max(most, Object.FindObjectsOfType<Bullet>().Length);
+		}
+		Assert.Equal(2, most);
+		var sprite = One<TankAnimBoss>().GetComponent<SpriteRenderer>();
+		Place("NPCBase 7 -2");
+		Do("hold Mouse0 2");
+		Assert.True(Mode.PlayerWon);
+		Assert.True(GameObject.Find("FX_PreExplosion(Clone)"));
+		Assert.True(sprite.enabled);
+		Do("wait 3");
+		Assert.False(sprite.enabled);
+	}
+
+	[Fact]
 	public void HostageIsRescuedAndNPCTurretDestroyedAreCounted()
 	{
 		Level(2, "HostageBlock 4 -2");
 		Do("key Mouse0", "wait 1");
-		Assert.NotNull(Object.FindObjectOfType<SoldierHostage>());
+		Assert.True(One<SoldierHostage>());
 		Do("hold RightArrow 1", "wait 0.5");
-		Assert.Null(Object.FindObjectOfType<SoldierHostage>());
+		Assert.False(One<SoldierHostage>());
 		Assert.Equal(1, Mode.scoreCamp.rescueAmount);
 		Place("TurretDefense 11 -2");
 		Do("hold Mouse0 2");
-		Assert.Null(Object.FindObjectOfType<TurretDefense>());
+		Assert.False(One<TurretDefense>());
 		Assert.Equal(1, Mode.scoreCamp.turretAmount);
+	}
+
+	[Fact]
+	public void AHostageDiesToBulletsOnceBornAndToAnotherTank()
+	{
+		Level(2, "HostageBlock 4 -2");
+		Do("key Mouse0", "hold Mouse0 0.4");
+		Assert.True(One<SoldierHostage>());
+		Do("wait 1", "key Mouse0", "wait 0.5");
+		Assert.False(One<SoldierHostage>());
+		Place("Hostage 4 -6", "NPC_Hyper 8 -6");
+		Do("wait 3");
+		Assert.False(One<SoldierHostage>());
+		Assert.Equal(0, Mode.scoreCamp.rescueAmount);
 	}
 
 	[Fact]
 	public void WinningAdvancesTheLevelAndLosingShowsTheLoseFlag()
 	{
-		Level(2, "NPCBase 7 -2");
-		Do("hold Mouse0 2", "wait 7");
+		Level(2, "NPC_Hyper 5 -2", "NPCBase 8 -2");
+		Do("hold Mouse0 3", "wait 7");
 		var w = Camp.scoreWidget;
 		var s = Mode.scoreCamp;
-		Assert.True(w.gameObject.activeSelf);
-		Assert.Equal(s.score.ToString(), w.scoreLB.GetComponent<UILabel>().text);
-		Assert.Equal(s.timeScore.ToString(), w.scores[3].scoreLB.text);
-		Assert.True(s.score > 0 && w.newHiScore.activeSelf);
+		Assert.Equal(new[] { "1", "0", "0", s.timeAmount.ToString() }, w.scores.Select(x => x.amountLB.text));
+		Assert.Equal(new[] { "100", "0", "0", s.timeScore.ToString() }, w.scores.Select(x => x.scoreLB.text));
+		Assert.Equal((100 + s.timeScore).ToString(), w.scoreLB.GetComponent<UILabel>().text);
+		Assert.True(w.newHiScore.activeSelf);
+		Assert.Equal("1", LastEvent("Campaign", "tanks"));
 		Do("click \"Score Widget\" OnClosedClicked", "wait 1");
 		Assert.Equal(1, Mode.currentLevel);
 		Assert.True(Flag(0, "Flag"));
 		Do("click Campaign OnNextClicked", "wait 1");
-		Place("TurretDefense 4 -2");
-		Do("wait 30");
-		Assert.False(Mode.PlayerWon);
+		Play(false);
 		Assert.False(w.newHiScore.activeSelf);
-		Do("click \"Score Widget\" OnClosedClicked", "wait 1");
 		Assert.Equal(1, Mode.currentLevel);
 		Assert.True(Flag(1, "Flag Lose"));
-		var e = Analytics.events.Last(x => x.name == "Campaign").data;
-		Assert.Equal(1, e["level"]);
-		Assert.Equal(false, e["won"]);
+		Assert.Equal("False", LastEvent("Campaign", "won"));
+	}
+
+	[Fact]
+	public void AfterALossNextOffersAVideoThenACreditThenTheError()
+	{
+		Level();
+		Play(false);
+		Advertisement.ready = true;
+		Advertisement.nextResult = ShowResult.Skipped;
+		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Assert.StartsWith("[Campaign]", Shown());
+		Advertisement.nextResult = ShowResult.Finished;
+		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Assert.Contains("[HUD]", Shown());
+		Assert.Equal("2 video continue", LastEvent("Campaign", "amount"));
+		Level();
+		Play(false);
+		Do("click Campaign OnNextClicked", "click ErrorDialog OnNoClicked", "wait 1");
+		Assert.Equal(1, Credits);
+		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Assert.Equal(0, Credits);
+		Assert.Contains("[HUD]", Shown());
+		Assert.Equal("2 credit continue", LastEvent("Campaign", "amount"));
+		Level(1);
+		Play(false);
 		Do("click Campaign OnNextClicked");
-		Assert.Contains("Use a credit", Shown());
+		Assert.Contains("You need a credit", Shown());
 	}
 
 	[Fact]
 	public void WinningTheLastLevelFinishesTheCampaign()
 	{
 		Level();
-		WinLevel();
+		Play(true);
 		Do("click levelsPopup set_value \"Level 9\"", "click Campaign OnNextClicked", "wait 1");
-		WinLevel();
+		Play(true);
 		Assert.Equal(2, Credits);
 		Assert.True(Camp.wonAnim.activeSelf);
 		Assert.False(Camp.parentMap.activeSelf);
 		var music = SoundManager.Instance.GetComponents<AudioSource>()[1];
 		Assert.True(music.isPlaying);
 		Assert.EndsWith("Soundtrack_5", music.clip.name);
-		var e = Analytics.events.Single(x => x.name == "Campaign_Finish").data;
-		Assert.Equal("0 credit continue", e["creditContinue"]);
+		Assert.Equal("0 credit continue", LastEvent("Campaign_Finish", "creditContinue"));
 		Do("click Campaign OnBackClicked", "wait 3");
 		Assert.StartsWith("[MainMenu]", Shown());
 		Assert.True(GUIManager.Instance.MainMenu.coins[0].activeSelf);
+		Assert.Equal("2", GUIManager.Instance.MainMenu.creditsInfo.text);
 	}
 
 	[Fact]
