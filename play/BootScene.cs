@@ -612,6 +612,13 @@ public class BootScene
 					s.spawnItem = Resources.Load<GameObject>("Prefabs/Item_" + a[3]).GetComponent<PWItem>();
 			}
 		}
+
+		// The ad service's side for the start: "click Designer AdReady Finished" readies an ad that ends so.
+		public void AdReady(UnityEngine.Advertisements.ShowResult result)
+		{
+			UnityEngine.Advertisements.Advertisement.ready = true;
+			UnityEngine.Advertisements.Advertisement.nextResult = result;
+		}
 	}
 
 	// Looks an object up by name or path ("PlayerSelection/Player 1"): active ones anywhere first, then

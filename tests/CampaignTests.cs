@@ -113,8 +113,7 @@ public class CampaignTests : GameTest
 	[Fact]
 	public void NextLevelHasNoneOfTheLastLevelsWallsOrHostages()
 	{
-		Level(2, "HostageBlock 4 -2", "Wall 9 -6");
-		Do("key Mouse0", "wait 1");
+		Level(2, "Hostage 8 -6", "Wall 9 -6");
 		Assert.True(One<SoldierHostage>());
 		Play(false);
 		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 3");
