@@ -1,7 +1,6 @@
 using System.Linq;
 using GameSparks.Core;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
 using Xunit;
 
@@ -140,7 +139,7 @@ public class CampaignTests : GameTest
 	}
 
 	[Fact]
-	public void AHitWidensTheRadarAndAlertsNearbyNPCsAndATargetPastTheRadarIsLost()
+	public void AHitWidensTheRadarAndAlertsNearbyNPCsAWalledNPCHoldsFireAndLosesATargetPastItsRadar()
 	{
 		Level(2, "NPC_Hyper 10 -2", "NPC_Overload 10 -6", "NPC_Thunder 15 -8");
 		Do("wait 1");
@@ -153,6 +152,8 @@ public class CampaignTests : GameTest
 		Do("wait 2");
 		var nav = One<TankAINav>();
 		Assert.NotNull(nav.target);
+		// Its box cast toward the player meets a wall first, so it holds its fire.
+		Assert.True(nav.tankAI.timer > 1);
 		Do("hold LeftArrow 1.5");
 		Assert.Null(nav.target);
 	}
@@ -235,12 +236,9 @@ public class CampaignTests : GameTest
 	{
 		Level();
 		Play(false);
-		Advertisement.ready = true;
-		Advertisement.nextResult = ShowResult.Skipped;
-		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Do("click Designer AdReady Skipped", "click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
 		Assert.StartsWith("[Campaign]", Shown());
-		Advertisement.nextResult = ShowResult.Finished;
-		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
+		Do("click Designer AdReady Finished", "click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 1");
 		Assert.Contains("[HUD]", Shown());
 		Assert.Equal("2 video continue", LastEvent("Campaign", "amount"));
 		Level();
