@@ -16,7 +16,7 @@ public class BootScene
 
 	// Fresh engine and services (optionally the GameSparks stand-in's first state), the scene built
 	// under an inactive root, then the root activated so Awake, OnEnable and Start run.
-	public static GameObject Build(string gsStateJson = null)
+	public static void Build(string gsStateJson = null)
 	{
 		Engine.Reset();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -39,7 +39,6 @@ public class BootScene
 		Screens();
 		Add<Designer>(root, "Designer");
 		root.SetActive(true);
-		return root;
 	}
 
 	public static GameObject Go(GameObject parent, string name)
@@ -633,14 +632,14 @@ public class BootScene
 	}
 
 	// A button press: sends the method to the object, the argument converted to the method's parameter
-	// (an object name for a GameObject). False when the object is missing.
-	public static bool Click(string obj, string method, string arg = null)
+	// (an object name for a GameObject).
+	public static void Click(string obj, string method, string arg = null)
 	{
 		var g = Find(obj);
 		if (!g)
 		{
 			Debug.LogError("click: no object named " + obj);
-			return false;
+			return;
 		}
 		object a = null;
 		if (arg != null)
@@ -651,7 +650,6 @@ public class BootScene
 			a = t == typeof(GameObject) ? Find(arg) : t.IsEnum ? Enum.Parse(t, arg) : Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
 		}
 		g.SendMessage(method, a);
-		return true;
 	}
 
 	// The canvases whose panel is shown, each with the texts of its shown labels.

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// What the NPC tanks may chase and shoot at, and the news that one of those died.
-/// </summary>
+// What the NPC tanks may chase and shoot at, and the news that one of those died.
 public class AIController : MonoBehaviour
 {
 	public static AIController Instance;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Assets by name from Resources: "Prefabs/", "Sprites/", "Textures/" and "Sounds/".
-/// </summary>
+// Assets by name from Resources: "Prefabs/", "Sprites/", "Textures/" and "Sounds/".
 public static class AssetsManager
 {
 	public static GameObject GetPrefabs(string name)

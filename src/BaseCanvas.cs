@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Base of every screen: shown while its panel is enabled, and listed in GUIManager's active
-/// canvases while shown.
-/// </summary>
+// Base of every screen: shown while its panel is enabled, and listed in GUIManager's active
+// canvases while shown.
 public class BaseCanvas : MonoBehaviour
 {
 	public UIPanel panel;
@@ -19,9 +17,7 @@ public class BaseCanvas : MonoBehaviour
 		_animator = GetComponent<Animator>();
 	}
 
-	/// <summary>
-	/// Every screen starts hidden; the main menu is shown by GSManager once all have started.
-	/// </summary>
+	// Every screen starts hidden; the main menu is shown by GSManager once all have started.
 	public virtual void Start()
 	{
 		GUIManager.Instance.Register(this);

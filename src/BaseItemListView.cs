@@ -2,14 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// A list of item views under this object, one copy of itemView per item.
-/// </summary>
+// A list of item views under this object, one copy of itemView per item.
 public class BaseItemListView : MonoBehaviour
 {
-	/// <summary>
-	/// Inactive template view with a BaseItemView component.
-	/// </summary>
+	// Inactive template view with a BaseItemView component.
 	public GameObject itemView;
 	public Action<BaseItem> onItemClicked;
 	public List<BaseItemView> baseItemViewList = new List<BaseItemView>();

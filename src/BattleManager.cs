@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// Sets up races: the players, their tanks at the level's spawn points, the online room.
+// Sets up races: the players, their tanks at the level's spawn points, the online room.
 public class BattleManager : MonoBehaviour
 {
 	public static BattleManager Instance;
@@ -51,7 +51,6 @@ public class BattleManager : MonoBehaviour
 
 		// The same list: the level's bases already hold it while they wait for the tanks.
 		game.tankList.Clear();
-		game.tankDict = new Dictionary<int, TankControl>();
 		PlayerPanelController.Instance.Init(playerList);
 
 		for (int i = 0; i < playerList.Count; i++)
@@ -161,8 +160,8 @@ public class BattleManager : MonoBehaviour
 		State = RaceState.SettingUp;
 	}
 
-	/// Tells the room whether this client has the map, with its rank and points for the podium and
-	/// its credits and platform for the lobby.
+	// Tells the room whether this client has the map, with its rank and points for the podium and
+	// its credits and platform for the lobby.
 	public void PlayerHaveMap(bool haveMap)
 	{
 		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
@@ -174,7 +173,7 @@ public class BattleManager : MonoBehaviour
 		PhotonNetwork.player.SetCustomProperties(props);
 	}
 
-	/// Every client builds the same track with a tank per room player, in the order of their ids.
+	// Every client builds the same track with a tank per room player, in the order of their ids.
 	public IEnumerator SyncTrack(TrackType track)
 	{
 		GUIManager.Instance.Loading.ShowLoading(Localization.Get("loading"));

@@ -1,10 +1,8 @@
 using UnityEngine;
 
-/// <summary>
-/// Flies along the right of the spawn point it was fired from. Online, a tank's own client hurts it
-/// and the shooter's client hurts structures and items (their deaths are sent on). Pooled under its
-/// name, which GameObjectPool gives it from the turret's prefabName.
-/// </summary>
+// Flies along the right of the spawn point it was fired from. Online, a tank's own client hurts it
+// and the shooter's client hurts structures and items (their deaths are sent on). Pooled under its
+// name, which GameObjectPool gives it from the turret's prefabName.
 public class Bullet : MonoBehaviour
 {
 	public float speed = 10f;

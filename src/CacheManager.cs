@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.IO;
 
-/// <summary>
-/// Images kept as files under Application.persistentDataPath.
-/// </summary>
+// Images kept as files under Application.persistentDataPath.
 public class CacheManager : MonoBehaviour
 {
 	public static CacheManager Instance;

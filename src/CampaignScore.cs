@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// Counts of one campaign level and their score; score adds up over the campaign.
+// Counts of one campaign level and their score; score adds up over the campaign.
 public class CampaignScore
 {
 	public int tankAmount, turretAmount, rescueAmount, timeAmount;

@@ -10,9 +10,7 @@ public class ErrorDialog : BaseDialog
 	public GameObject noBt;
 	Action<bool> _callback;
 
-	/// <summary>
-	/// An empty no text hides the no button. Any earlier callback is dropped; SetCallback follows.
-	/// </summary>
+	// An empty no text hides the no button. Any earlier callback is dropped; SetCallback follows.
 	public void SetError(string msg, string title, string yes, string no)
 	{
 		messageLB.text = msg;
@@ -39,9 +37,7 @@ public class ErrorDialog : BaseDialog
 		Close(false);
 	}
 
-	/// <summary>
-	/// The callback runs once; it is cleared before it runs, so it may open the dialog again.
-	/// </summary>
+	// The callback runs once; it is cleared before it runs, so it may open the dialog again.
 	void Close(bool result)
 	{
 		Hide();

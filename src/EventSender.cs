@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// BattleManager's Photon events: sent to the other clients of the room, and received from them.
+// BattleManager's Photon events: sent to the other clients of the room, and received from them.
 public class EventSender
 {
 	const byte ItemCode = 1;

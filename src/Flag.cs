@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The flag of capture the flag: a tank touching it carries it until it dies or the flag is
-/// returned on a capture; either way it goes back to where it stood.
-/// </summary>
+// The flag of capture the flag: a tank touching it carries it until it dies or the flag is
+// returned on a capture; either way it goes back to where it stood.
 public class Flag : MonoBehaviour
 {
 	public TankControl tank;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// Base of the game modes: a tank out of lives is pushed on the podium, and when one tank is left
-/// the match ends, so the last pushed (the winner) is shown on top.
+// Base of the game modes: a tank out of lives is pushed on the podium, and when one tank is left
+// the match ends, so the last pushed (the winner) is shown on top.
 public class GMBase : MonoBehaviour
 {
 	public List<Player> playerList = new List<Player>();

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
 
-/// Campaign of ten levels: a level is won when all its NPC bases fall and lost when the player's
-/// tank is out of lives.
+// Campaign of ten levels: a level is won when all its NPC bases fall and lost when the player's
+// tank is out of lives.
 public class GMCampaign : GMBase
 {
 	public static GMCampaign Instance;

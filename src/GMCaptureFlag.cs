@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using UnityEngine;
 
-/// A tank that brings a flag back to its own point scores it; the first to flagsToWin wins.
+// A tank that brings a flag back to its own point scores it; the first to flagsToWin wins.
 public class GMCaptureFlag : GMBase
 {
 	public int flagsToWin = 3;

@@ -1,6 +1,4 @@
-using UnityEngine;
-
-/// Last tank standing: the elimination and the podium are GMBase's.
+// Last tank standing: the elimination and the podium are GMBase's.
 public class GMDeathMatch : GMBase
 {
 	public GMDeathMatch() {}

@@ -4,10 +4,8 @@ using GameSparks.Core;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 
-/// <summary>
-/// Start-up: saved credits first, then the main menu, then (with GameSparks available) the
-/// account: app data, bonus, credits and the virtual goods list; finished is set at the end.
-/// </summary>
+// Start-up: saved credits first, then the main menu, then (with GameSparks available) the
+// account: app data, bonus, credits and the virtual goods list; finished is set at the end.
 public class GSManager : MonoBehaviour
 {
 	public static GSManager Instance;
@@ -68,9 +66,7 @@ public class GSManager : MonoBehaviour
 		});
 	}
 
-	/// <summary>
-	/// The script data's "appData" holds the promotion links and the game's latest "version".
-	/// </summary>
+	// The script data's "appData" holds the promotion links and the game's latest "version".
 	public void ReadAppData(GSData scriptData)
 	{
 		GSData appData = scriptData.GetGSData("appData");
@@ -82,9 +78,7 @@ public class GSManager : MonoBehaviour
 			EtceteraController.Instance.ShowUpdateAppAlert();
 	}
 
-	/// <summary>
-	/// Each error's value names its text, e.g. {"error":"timeout"} shows "error_timeout".
-	/// </summary>
+	// Each error's value names its text, e.g. {"error":"timeout"} shows "error_timeout".
 	public void CheckErrors(GSTypedResponse response)
 	{
 		if (!response.HasErrors)

@@ -22,13 +22,9 @@ public class GUIManager : MonoBehaviour
 	public TrackSelectionScreen TrackSelection;
 	public EndGameScreen EndGame;
 
-	/// <summary>
-	/// Every registered canvas by its GameObject's name, e.g. "ChangeNameDialog".
-	/// </summary>
+	// Every registered canvas by its GameObject's name, e.g. "ChangeNameDialog".
 	public Dictionary<string, BaseCanvas> canvasDict = new Dictionary<string, BaseCanvas>();
-	/// <summary>
-	/// The canvases shown now.
-	/// </summary>
+	// The canvases shown now.
 	public List<BaseCanvas> activeCanvas = new List<BaseCanvas>();
 
 	void Awake()

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Maps come in blocks of 1000 (see TrackType): the block number is the game mode.
 public enum GameMode
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Inactive instances kept by group and name; an empty pool instantiates the named prefab.
-/// </summary>
+// Inactive instances kept by group and name; an empty pool instantiates the named prefab.
 public class GameObjectPool : MonoBehaviour
 {
 	public static GameObjectPool instance;
@@ -14,9 +12,7 @@ public class GameObjectPool : MonoBehaviour
 		instance = this;
 	}
 
-	/// <summary>
-	/// Returns an active instance; with parentToPool false it is taken out of the pool's hierarchy.
-	/// </summary>
+	// Returns an active instance; with parentToPool false it is taken out of the pool's hierarchy.
 	public GameObject GetPrefab(string group, string name, bool parentToPool)
 	{
 		Stack<GameObject> stack;

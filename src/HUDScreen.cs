@@ -4,9 +4,7 @@ using System.Collections;
 public class HUDScreen : BaseCanvas
 {
 	public GameObject background;
-	/// <summary>
-	/// Inactive template label, copied for each dialog.
-	/// </summary>
+	// Inactive template label, copied for each dialog.
 	public UILabel dialogLB;
 
 	// Escape pauses the match: the HUD gives way to the pause screen, shown once this frame's keys are read.
@@ -19,9 +17,7 @@ public class HUDScreen : BaseCanvas
 		}
 	}
 
-	/// <summary>
-	/// After delay seconds a label with text follows target (plus offset) for time seconds.
-	/// </summary>
+	// After delay seconds a label with text follows target (plus offset) for time seconds.
 	public void SetDialog(string text, Transform target, Vector3 offset, float time, float delay)
 	{
 		StartCoroutine(ShowDialog(text, target, offset, time, delay));

@@ -2,16 +2,12 @@ using UnityEngine;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 
-/// <summary>
-/// The postScore event posts the player's running totals, each to the leaderboard of the same
-/// name: highscore (total score), total_wins, total_kills and total_matches.
-/// </summary>
+// The postScore event posts the player's running totals, each to the leaderboard of the same
+// name: highscore (total score), total_wins, total_kills and total_matches.
 public class LeaderboardController : MonoBehaviour
 {
 	public static LeaderboardController Instance;
-	/// <summary>
-	/// Match score by podium position, first place at 0.
-	/// </summary>
+	// Match score by podium position, first place at 0.
 	public int[] positionScores = { 100, 50, 25, 10 };
 	public int totalScore;
 	public int rank;
@@ -36,9 +32,7 @@ public class LeaderboardController : MonoBehaviour
 		});
 	}
 
-	/// <summary>
-	/// Wins, kills and matches are counted in PlayerPrefs and posted as totals.
-	/// </summary>
+	// Wins, kills and matches are counted in PlayerPrefs and posted as totals.
 	public void SaveAllLeaderboards(int position, int kills)
 	{
 		new LogEventRequest_postScore()
@@ -55,9 +49,7 @@ public class LeaderboardController : MonoBehaviour
 		return total;
 	}
 
-	/// <summary>
-	/// Reads the player's own total score and rank from the highscore board.
-	/// </summary>
+	// Reads the player's own total score and rank from the highscore board.
 	public void ReadRank()
 	{
 		new LeaderboardDataRequest_highscore().SetEntryCount(100).Send((response) =>

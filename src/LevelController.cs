@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// The level's root: registries of its structures and items by cell id, its container, camera and
-/// spawn points, and the level's RPCs.
+// The level's root: registries of its structures and items by cell id, its container, camera and
+// spawn points, and the level's RPCs.
 public class LevelController : MonoBehaviour
 {
 	public static LevelController Instance;

@@ -1,9 +1,6 @@
-using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Loading overlay: stays shown until every message shown has been hidden again.
-/// </summary>
+// Loading overlay: stays shown until every message shown has been hidden again.
 public class LoadingScreen : BaseCanvas
 {
 	public UILabel messageLB;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class MainMenuScreen : BaseCanvas
 {
 	public UILabel creditsInfo;
@@ -16,10 +14,8 @@ public class MainMenuScreen : BaseCanvas
 		creditsInfo.text = GSManager.Instance.creditsHandler.Credits.ToString();
 	}
 
-	/// <summary>
-	/// Opens the online lobby; a room is made now when connected, otherwise the lobby makes it on
-	/// OnConnectedToMaster.
-	/// </summary>
+	// Opens the online lobby; a room is made now when connected, otherwise the lobby makes it on
+	// OnConnectedToMaster.
 	public void OnQuickMatchClicked()
 	{
 		BattleManager.Instance.battleMode = RaceMode.Online;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The grid the NPC tanks search: cell (x, y) is grid[x, y], at world (x, -y) from gridBox.
-/// </summary>
+// The grid the NPC tanks search: cell (x, y) is grid[x, y], at world (x, -y) from gridBox.
 public class PathController : MonoBehaviour
 {
 	public static PathController Instance;

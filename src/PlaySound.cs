@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Plays its clip through SoundManager when enabled.
-/// </summary>
+// Plays its clip through SoundManager when enabled.
 public class PlaySound : MonoBehaviour
 {
 	public AudioClip clip;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// The four players' panels, indexed by TankColor; NPC tanks have none.
+// The four players' panels, indexed by TankColor; NPC tanks have none.
 public class PlayerPanelController : MonoBehaviour
 {
 	public static PlayerPanelController Instance;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Push switch kept in PlayerPrefs; local notifications are only logged on this platform.
-/// </summary>
+// Push switch kept in PlayerPrefs; local notifications are only logged on this platform.
 public class PushNotificationsController : MonoBehaviour
 {
 	public static PushNotificationsController Instance;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Counts the label on this object up from a start value to a target over duration seconds.
-/// </summary>
+// Counts the label on this object up from a start value to a target over duration seconds.
 public class ScoreIncreaser : MonoBehaviour
 {
 	public float duration = 1;

@@ -47,9 +47,7 @@ public class SoundManager : MonoBehaviour
 		PlayMusic(AssetsManager.GetAudioClip("Soundtrack_Menu"));
 	}
 
-	/// <summary>
-	/// One soundtrack a block of 1000 track numbers, e.g. "Soundtrack_5" for EndCampaign.
-	/// </summary>
+	// One soundtrack a block of 1000 track numbers, e.g. "Soundtrack_5" for EndCampaign.
 	public void PlaySoundTrack(TrackType track)
 	{
 		PlayMusic(AssetsManager.GetAudioClip("Soundtrack_" + (int)track / 1000));
@@ -75,9 +73,7 @@ public class SoundManager : MonoBehaviour
 		musicSource.Stop();
 	}
 
-	/// <summary>
-	/// A clip already playing goes on; with music off the clip is only kept for ToggleMusic.
-	/// </summary>
+	// A clip already playing goes on; with music off the clip is only kept for ToggleMusic.
 	void PlayMusic(AudioClip clip)
 	{
 		if (musicSource.clip == clip && musicSource.isPlaying)

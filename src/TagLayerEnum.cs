@@ -3,9 +3,7 @@ using InControl;
 
 public static class TagLayerEnum
 {
-	/// <summary>
-	/// Short code of the credits virtual good.
-	/// </summary>
+	// Short code of the credits virtual good.
 	public static string creditsItem = "credits";
 
 	public static Color ConvertTankColor(this TankColor color)
@@ -25,26 +23,20 @@ public static class TagLayerEnum
 		}
 	}
 
-	/// <summary>
-	/// Pool name of a tank type's turret prefab, e.g. "Turret_Hyper".
-	/// </summary>
+	// Pool name of a tank type's turret prefab, e.g. "Turret_Hyper".
 	public static string ConvertTankName(TankType type)
 	{
 		return "Turret_" + type;
 	}
 
-	/// <summary>
-	/// Prefab name of a campaign level, "Campaign_0" to "Campaign_9".
-	/// </summary>
+	// Prefab name of a campaign level, "Campaign_0" to "Campaign_9".
 	public static string GetTrackPrefab(int level)
 	{
 		return "Campaign_" + level;
 	}
 
-	/// <summary>
-	/// The second keyboard player uses WASD and the mouse; otherwise the scheme follows the last
-	/// input: keys the arrows and keypad, a device the pad (touch on mobile), else keyboard and mouse.
-	/// </summary>
+	// The second keyboard player uses WASD and the mouse; otherwise the scheme follows the last
+	// input: keys the arrows and keypad, a device the pad (touch on mobile), else keyboard and mouse.
 	public static PlayerInputSetup.InputType CheckInputType(BindingSourceType lastInputType, bool alternativeKeyboard)
 	{
 		if (alternativeKeyboard)

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Setting localizationKey types that key's text into the label on this object.
-/// </summary>
+// Setting localizationKey types that key's text into the label on this object.
 public class TypeWriterActivator : MonoBehaviour
 {
 	public float charTime = 0.03f;
 	UILabel label;
-	string key;
 	IEnumerator coroutine;
 
 	void Awake()
@@ -18,13 +15,11 @@ public class TypeWriterActivator : MonoBehaviour
 
 	public string localizationKey
 	{
-		get { return key; }
 		set
 		{
-			key = value;
 			if (coroutine != null)
 				StopCoroutine(coroutine);
-			coroutine = Type(Localization.Get(key));
+			coroutine = Type(Localization.Get(value));
 			StartCoroutine(coroutine);
 		}
 	}

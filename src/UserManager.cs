@@ -18,9 +18,7 @@ public class UserManager : MonoBehaviour
 		new AccountDetailsRequest().Send(ReadAccount);
 	}
 
-	/// <summary>
-	/// The display name is also the name other players see online.
-	/// </summary>
+	// The display name is also the name other players see online.
 	public void ReadAccount(AccountDetailsResponse response)
 	{
 		if (response.HasErrors)

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The campaign's intro video: its container shows from Show until the video ends or is skipped.
-/// </summary>
+// The campaign's intro video: its container shows from Show until the video ends or is skipped.
 public class VideoWidget : MonoBehaviour
 {
 	public GameObject ctr;

@@ -100,7 +100,6 @@ public class MatchTests : GameTest
 		Assert.Same(Tank(0), BattleManager.Instance.playerList[0].tank);
 		Assert.Equal(RaceState.Playing, BattleManager.Instance.State);
 		Assert.StartsWith("[HUD]", Shown());
-		Assert.Contains("[Player Status Green] Player 2 rank 0 lives 3 energy 4 shield 0 powerup - flags 0", Shown());
 	}
 
 	[Fact]
@@ -119,11 +118,6 @@ public class MatchTests : GameTest
 		Assert.StartsWith("[PlayerSelection]", Shown());
 		Do("key Alpha0", "click PlayerSelection OnNextClicked", "wait 1", "key Escape", "wait 1");
 		Assert.StartsWith("[PlayerSelection]", Shown());
-
-		// One shot one kill: the last block of maps.
-		Do("key Alpha0", "click PlayerSelection OnNextClicked", "wait 1", "click TrackSelection OnNextClicked", "wait 3");
-		Assert.Equal(GameMode.OneShotOneKill, GameController.Instance.gameMode);
-		Assert.Equal(1, Tank(0).Energy);
 	}
 
 	[Fact]

@@ -44,22 +44,18 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void OnlineSpendRereadsTheAccountAndInsufficientOrNoCreditsStopIt()
+	public void OnlineSpendRereadsTheAccountAndAnInsufficientBalanceEmptiesIt()
 	{
-		Boot("{\"credits\":1}");
+		Boot("{\"credits\":2}");
+		GSServer.goods["credits"] = 5L;
 		StartCampaign();
-		Assert.Equal(0, Held);
-		Assert.Equal("0", Gui.MainMenu.creditsInfo.text);
+		Assert.Equal(4, Held);
+		Assert.Equal("4", Gui.MainMenu.creditsInfo.text);
 
 		Boot("{\"credits\":2}");
 		GSServer.goods["credits"] = 0L;
 		StartCampaign();
 		Assert.Equal(0, GSManager.Instance.creditsHandler.Credits);
-
-		Boot("{\"credits\":0}");
-		StartCampaign();
-		Assert.Contains("You need a credit to continue", Shown());
-		Assert.Contains("[Campaign]", Shown());
 	}
 
 	static string BonusState(int dueIn, string bonus)

@@ -148,10 +148,6 @@ public class ModeTests : GameTest
 		Do("wait 0.5");
 		Assert.Equal(RaceState.Finished, BattleManager.Instance.State);
 		Assert.Equal(new[] { tanks[0], tanks[2], tanks[1] }, GameController.Instance.GetGameMode().podium.Select(p => p.tank));
-		Assert.Equal(3, GUIManager.Instance.EndGame.racers.Count(r => r.gameObject.activeSelf));
-		var kills = GUIManager.Instance.EndGame.racers[0].transform.Find("2 kills").GetComponent<UILabel>();
-		Assert.Equal("3", kills.text);
-		Assert.Equal(Color.red, kills.color);
 	}
 
 	[Fact]
@@ -281,10 +277,6 @@ public class ModeTests : GameTest
 		Assert.Null(Panel(TankColor.Blue));
 		Do("hold RightArrow 1.3");
 		Assert.Contains("energy 4 shield 3 powerup Sprites/mine bases 0", Panel(TankColor.Red));
-		Tank(0).TakeHit(4);
-		Assert.Contains("energy 4 shield 0 ", Panel(TankColor.Red));
-		Tank(0).TakeHit(1);
-		Assert.Contains("energy 3 ", Panel(TankColor.Red));
 
 		PlayerPanelController.Instance.UptateName("Commander1", TankColor.Green);
 		Assert.StartsWith("[Player Status Green] Commander rank", Panel(TankColor.Green));

@@ -1,15 +1,13 @@
 // Stand-in for Cartoon FX's CFX_SpawnSystem: pooled instances of a prefab, reused when inactive.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 public static class CFX_SpawnSystem
 {
 	static readonly Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
 
-	public static GameObject GetNextObject(GameObject sourceObj, bool activateObject = true)
+	public static GameObject GetNextObject(GameObject sourceObj, bool activateObject)
 	{
-		foreach (var dead in pools.Keys.Where(k => k == null).ToList()) pools.Remove(dead);
 		List<GameObject> pool;
 		if (!pools.TryGetValue(sourceObj, out pool)) pools[sourceObj] = pool = new List<GameObject>();
 		pool.RemoveAll(o => o == null);
@@ -20,7 +18,7 @@ public static class CFX_SpawnSystem
 			go.SetActive(false);
 			pool.Add(go);
 		}
-		if (activateObject) go.SetActive(true);
+		go.SetActive(true);
 		return go;
 	}
 }

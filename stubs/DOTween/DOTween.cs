@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public class Tween
+	public class Tweener
 	{
 		internal float duration, elapsed;
 		internal int loops = 1, loopsDone;
@@ -54,13 +54,9 @@ namespace DG.Tweening
 		}
 	}
 
-	public class Tweener : Tween
-	{
-	}
-
 	public static class DOTween
 	{
-		static List<Tween> tweens = new List<Tween>();
+		static List<Tweener> tweens = new List<Tweener>();
 		static DOTweenComponent runner;
 
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -88,7 +84,7 @@ namespace DG.Tweening
 
 		internal static void Update()
 		{
-			foreach (Tween t in tweens.ToArray())
+			foreach (Tweener t in tweens.ToArray())
 			{
 				if (!t.killed && !t.complete)
 					t.Tick();
@@ -117,25 +113,25 @@ namespace DG.Tweening.Core
 // In the global namespace: HQStructure calls DOMove, SetAutoKill and OnComplete without importing DG.Tweening.
 public static class TweenSettingsExtensions
 {
-	public static T SetLoops<T>(this T t, int loops) where T : Tween
+	public static T SetLoops<T>(this T t, int loops) where T : Tweener
 	{
 		t.loops = loops;
 		return t;
 	}
 
-	public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
+	public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tweener
 	{
 		t.autoKill = autoKillOnCompletion;
 		return t;
 	}
 
-	public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+	public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tweener
 	{
 		t.unscaled = isIndependentUpdate;
 		return t;
 	}
 
-	public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+	public static T OnComplete<T>(this T t, TweenCallback action) where T : Tweener
 	{
 		t.onComplete = action;
 		return t;

@@ -11,7 +11,7 @@ namespace GameSparks.Core
 		public const string Credits = "credits";
 		public static string userId, displayName, country;
 		public static Dictionary<string, object> goods, scriptData, leaderboards, downloadables;
-		public static List<object> catalogue;
+		static List<object> catalogue;
 
 		static long started;
 		// The server's clock in Unix seconds: the time of the last Reset, run on by the frame driver's real time.

@@ -40,7 +40,7 @@ namespace InControl
 
 		protected PlayerAction CreatePlayerAction(string name)
 		{
-			return new PlayerAction(name, this);
+			return new PlayerAction(this);
 		}
 
 		protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction negativeX, PlayerAction positiveX, PlayerAction negativeY, PlayerAction positiveY)
@@ -51,13 +51,11 @@ namespace InControl
 
 	public class PlayerAction
 	{
-		public string Name;
 		PlayerActionSet owner;
 		List<BindingSource> bindings = new List<BindingSource>();
 
-		public PlayerAction(string name, PlayerActionSet owner)
+		internal PlayerAction(PlayerActionSet owner)
 		{
-			Name = name;
 			this.owner = owner;
 		}
 
@@ -84,7 +82,7 @@ namespace InControl
 		// True on the frame one of its bindings goes down; that binding's kind becomes the set's LastInputTypeValue.
 		public bool WasPressed { get { return Read(true); } }
 
-		public float Value { get { return IsPressed ? 1f : 0f; } }
+		internal float Value { get { return IsPressed ? 1f : 0f; } }
 
 		public static implicit operator bool(PlayerAction action)
 		{
@@ -111,7 +109,7 @@ namespace InControl
 	{
 		PlayerAction left, right, down, up;
 
-		public PlayerTwoAxisAction(PlayerAction negativeX, PlayerAction positiveX, PlayerAction negativeY, PlayerAction positiveY)
+		internal PlayerTwoAxisAction(PlayerAction negativeX, PlayerAction positiveX, PlayerAction negativeY, PlayerAction positiveY)
 		{
 			left = negativeX;
 			right = positiveX;

@@ -102,20 +102,14 @@ public class UIInput : MonoBehaviour
 	public string value { get; set; } = "";
 }
 
+// Only switched on and off by the game (HowToPlayDialog); no key is ever bound.
 public class UIKeyBinding : MonoBehaviour
 {
-	public KeyCode keyCode;
-
-	void Update()
-	{
-		if (Input.GetKeyDown(keyCode))
-			gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
 }
 
 public static class UICamera
 {
-	public enum ControlScheme { Mouse, Touch, Controller }
+	public enum ControlScheme { Mouse, Controller }
 
 	public static ControlScheme currentScheme;
 	static GameObject selected;

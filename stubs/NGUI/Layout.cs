@@ -49,12 +49,10 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
 	public OnCenterCallback onCenter;
-	public GameObject centeredObject;
 
 	public void CenterOn(Transform target)
 	{
-		centeredObject = target.gameObject;
 		if (onCenter != null)
-			onCenter(centeredObject);
+			onCenter(target.gameObject);
 	}
 }

@@ -1,15 +1,13 @@
 // Stand-in for NGUI: tweens (UITweener, TweenPosition, TweenRotation), played while enabled, in unscaled time.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
 	public float delay;
-	public float tweenFactor;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	int direction = 1;
+	float tweenFactor;
 	float wait;
 
 	public void PlayForward()
@@ -45,10 +43,7 @@ public abstract class UITweener : MonoBehaviour
 		tweenFactor = Math.Clamp(tweenFactor + direction * Time.unscaledDeltaTime / duration, 0f, 1f);
 		OnUpdate(tweenFactor);
 		if (tweenFactor == (direction > 0 ? 1 : 0))
-		{
 			enabled = false;
-			EventDelegate.Execute(onFinished);
-		}
 	}
 
 	protected abstract void OnUpdate(float factor);

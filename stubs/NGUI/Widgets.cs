@@ -1,7 +1,7 @@
-// Stand-in for NGUI: rects, widgets (labels, sprites, textures) and panels, holding their state.
+// Stand-in for NGUI: widgets (labels, sprites, textures) and panels, holding their state.
 using UnityEngine;
 
-public class UIRect : MonoBehaviour
+public class UIWidget : MonoBehaviour
 {
 	public class AnchorPoint
 	{
@@ -9,10 +9,6 @@ public class UIRect : MonoBehaviour
 	}
 
 	public AnchorPoint rightAnchor = new AnchorPoint();
-}
-
-public class UIWidget : UIRect
-{
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
@@ -40,6 +36,6 @@ public class UI2DSprite : UIWidget
 	public Sprite sprite2D;
 }
 
-public class UIPanel : UIRect
+public class UIPanel : MonoBehaviour
 {
 }

@@ -2,12 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
-public enum CloudRegionCode { eu, us, asia, jp, au, none }
+public enum PhotonTargets { Others }
+public enum CloudRegionCode { eu }
 
 public class NetworkingPeer { public CloudRegionCode CloudRegion = CloudRegionCode.eu; }
 
@@ -28,7 +27,6 @@ public class PhotonMessage
 {
 	public string method;
 	public PhotonView view;
-	public PhotonTargets target;
 	public byte eventCode;
 	public object[] args;
 }
@@ -65,7 +63,7 @@ public static class PhotonNetwork
 	public static Room room { get { return inRoom ? _room : null; } }
 	public static PhotonPlayer[] playerList { get { return inRoom ? _room.players.ToArray() : new[] { player }; } }
 	public static int countOfPlayers { get { return inRoom ? _room.playerCount : connected ? 1 : 0; } }
-	public static bool isMasterClient { get { return inRoom && _room.players.Min(p => p.ID) == player.ID; } }
+	internal static bool isMasterClient { get { return inRoom && _room.players.Min(p => p.ID) == player.ID; } }
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
@@ -80,7 +78,7 @@ public static class PhotonNetwork
 		if (connectionState == ConnectionState.Disconnected) return;
 		_room = null;
 		connectionState = ConnectionState.Disconnecting;
-		Later(() => { connectionState = ConnectionState.Disconnected; Broadcast("OnDisconnectedFromPhoton"); });
+		Later(() => connectionState = ConnectionState.Disconnected);
 	}
 
 	// The machine's one room: a random join fails while there is none, a create fails while there is one.
@@ -102,7 +100,6 @@ public static class PhotonNetwork
 			if (_room != r) return;
 			player.ID = ++lastId;
 			r.players.Add(player);
-			if (create) Broadcast("OnCreatedRoom");
 			Broadcast("OnJoinedRoom");
 		});
 		return true;
@@ -112,7 +109,7 @@ public static class PhotonNetwork
 	{
 		if (!inRoom) return false;
 		_room = null;
-		Later(() => { Broadcast("OnLeftRoom"); Broadcast("OnConnectedToMaster"); });
+		Later(() => Broadcast("OnConnectedToMaster"));
 		return true;
 	}
 
@@ -137,14 +134,14 @@ public static class PhotonNetwork
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
 	{
 		if (!inRoom) return false;
-		Record(null, null, PhotonTargets.Others, eventCode, new[] { eventContent });
+		Record(null, null, eventCode, new[] { eventContent });
 		return true;
 	}
 
-	internal static void Record(PhotonView view, string method, PhotonTargets target, byte code, object[] args)
+	internal static void Record(PhotonView view, string method, byte code, object[] args)
 	{
 		Debug.Log("Photon sends " + (method ?? "event " + code) + " (" + string.Join(", ", method == null && args[0] is object[] c ? c : args) + ")");
-		sent.Add(new PhotonMessage { view = view, method = method, target = target, eventCode = code, args = args });
+		sent.Add(new PhotonMessage { view = view, method = method, eventCode = code, args = args });
 	}
 
 	internal static void Later(Action a)
@@ -161,17 +158,10 @@ public static class PhotonNetwork
 	}
 
 	// Like Unity's SendMessage, to every active MonoBehaviour; private methods too.
-	internal static void Broadcast(string method, params object[] args)
+	internal static void Broadcast(string method, object arg = null)
 	{
 		foreach (var mb in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
-			for (Type t = mb.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
-			{
-				var m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (m == null) continue;
-				try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : args); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-				break;
-			}
+			mb.Call(method, arg);
 	}
 }
 

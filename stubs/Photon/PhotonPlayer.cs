@@ -29,36 +29,20 @@ public class PhotonPlayer
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
+// Only reading: states arrive from the others (PhotonView.Deliver); this client's own are not sent.
 public class PhotonStream
 {
-	readonly List<object> data;
+	readonly object[] data;
 	int next;
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		isWriting = write;
-		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-	}
-	public bool isWriting { get; private set; }
-	public void SendNext(object obj) { data.Add(obj); }
-	public object ReceiveNext() { return data[next++]; }
-	public void Serialize<T>(ref T obj)
-	{
-		if (isWriting) SendNext(obj);
-		else obj = (T)ReceiveNext();
-	}
+	internal PhotonStream(object[] data) { this.data = data; }
+	public bool isWriting { get { return false; } }
+	public void Serialize<T>(ref T obj) { obj = (T)data[next++]; }
 }
 
 public struct PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
 	public readonly double timestamp;
-	public readonly PhotonView photonView;
-	public PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView view)
-	{
-		this.sender = sender;
-		this.timestamp = timestamp;
-		photonView = view;
-	}
+	internal PhotonMessageInfo(double timestamp) { this.timestamp = timestamp; }
 }
 
 namespace ExitGames.Client.Photon

@@ -5,14 +5,10 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class Renderer : Component
+	public class SpriteRenderer : Component
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-	}
-
-	public class SpriteRenderer : Renderer
-	{
 		public Sprite sprite;
 		public Color color = Color.white;
 	}
@@ -38,10 +34,8 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public bool isPlaying { get; private set; }
-		public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.isPlaying = true; }
-		public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.isPlaying = false; }
-		ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
+		public void Play(bool withChildren) { }
+		public void Stop(bool withChildren) { }
 	}
 
 	public class AudioClip : Object { }
@@ -50,7 +44,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
@@ -66,7 +59,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour { }
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 }
 
 	public class Texture : Object
 	{
@@ -76,12 +69,10 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public TextureFormat format = TextureFormat.RGBA32;
-		public byte[] bytes;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		public bool LoadImage(byte[] data)
 		{
-			bytes = data;
 			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
 			width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
 			height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
@@ -101,11 +92,10 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public string url, error;
 		public byte[] bytes = new byte[0];
-		public bool isDone { get { return true; } }
 		public WWW(string url)
 		{
 			this.url = url;

@@ -68,8 +68,9 @@ namespace UnityEngine
 			endPhase = true;
 			RunCoroutines(true);
 			endPhase = false;
-			foreach (var o in pendingDestroy.ToArray())
-				if (o.destroyAt <= Time.time + 1e-5f) { pendingDestroy.Remove(o); DoDestroy(o); }
+			var dead = pendingDestroy.ToArray();
+			pendingDestroy.Clear();
+			foreach (var o in dead) DoDestroy(o);
 			behaviours.RemoveAll(b => b.destroyed);
 			coroutines.RemoveAll(c => c.done);
 		}
@@ -159,7 +160,6 @@ namespace UnityEngine
 				if (c.done || c.atEnd != end || Time.frameCount < c.frame) continue;
 				if (c.wait is WaitForSeconds && Time.time + 1e-5f < c.until) continue;
 				if (c.wait is Coroutine child && !child.done) continue;
-				if (c.wait is WWW www && !www.isDone) continue;
 				Advance(c);
 			}
 		}
@@ -196,8 +196,8 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 20 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer, WP8Player }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{

@@ -14,13 +14,11 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] types)
+		public GameObject(string name)
 		{
 			this.name = name;
 			components.Add(new Transform { gameObject = this });
 			Engine.objects.Add(this);
-			foreach (var t in types) AddComponent(t);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -103,21 +101,9 @@ namespace UnityEngine
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (var g in Engine.objects.ToArray())
-					if (g.name == parts[0] && g.transform.parent == null && g.activeInHierarchy)
-					{
-						var t = g.transform.Find(parts[1]);
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
 			return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 	}

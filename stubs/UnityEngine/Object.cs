@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		string _name = "";
 		internal bool destroyed;
-		internal float destroyAt = -1;
 		public virtual string name { get { return _name; } set { _name = value; } }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -25,13 +24,7 @@ namespace UnityEngine
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || o == null && destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object o) { Destroy(o, 0); }
-		public static void Destroy(Object o, float t)
-		{
-			if (IsNull(o)) return;
-			o.destroyAt = Time.time + t;
-			Engine.pendingDestroy.Add(o);
-		}
+		public static void Destroy(Object o) { if (!IsNull(o)) Engine.pendingDestroy.Add(o); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -52,12 +45,6 @@ namespace UnityEngine
 
 		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
-			if (!(original is GameObject) && !(original is Component))
-			{
-				var copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			var srcGo = original is Component oc ? oc.gameObject : (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			var go = CloneTree(srcGo, map);

@@ -108,12 +108,12 @@ namespace UnityEngine
 			return Mathf.Abs(d.x) < a.half.x + b.half.x && Mathf.Abs(d.y) < a.half.y + b.half.y;
 		}
 
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = ~4)
+		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
 		{
 			return BoxCastAll(origin, size, angle, direction, distance, layerMask).FirstOrDefault();
 		}
 
-		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = ~4)
+		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask = ~4)
 		{
 			var dir = direction.normalized;
 			var hits = new List<RaycastHit2D>();

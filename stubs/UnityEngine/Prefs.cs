@@ -45,7 +45,6 @@ namespace UnityEngine
 		public static void Register(string path, Object asset) { assets[path] = asset; }
 		internal static void Reset() { assets.Clear(); }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
@@ -57,7 +56,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld, Desktop }
 
 	public static class SystemInfo
 	{
