@@ -52,7 +52,8 @@ public class GMBase : MonoBehaviour
 		BattleManager.Instance.State = RaceState.Finished;
 		if (GameController.onWaitClickFinished != null)
 			GameController.onWaitClickFinished();
-		GUIManager.Instance.EndGame.ShowPodium();
+		// The podium waits for the last flights to the panel (a base taken flies there in 0.7 s).
+		GameController.Instance.WaitForSecondsAndDo(1, () => GUIManager.Instance.EndGame.ShowPodium());
 	}
 
 	public virtual int GetExtraScore(TankControl tank)

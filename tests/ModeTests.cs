@@ -221,7 +221,7 @@ public class ModeTests : GameTest
 		Do("wait 8");
 		Assert.Contains("[BattleStatusHUD] Sudden death! Next kill wins", Shown());
 		Assert.NotEqual(RaceState.Finished, BattleManager.Instance.State);
-		Do("hold Keypad8 2.5", "wait 0.5");
+		Do("hold Keypad8 2.5", "wait 1.5");
 		Assert.Equal(RaceState.Finished, BattleManager.Instance.State);
 		Assert.Equal("Player 1", GUIManager.Instance.EndGame.racers[0].transform.Find("1 Name").GetComponent<UILabel>().text);
 	}
