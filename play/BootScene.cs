@@ -365,6 +365,8 @@ public class BootScene
 
 		var bullet = Prefab("Bullet");
 		bullet.tag = "Bullet";
+		// Bullets have their own layer, which GameBalance.NPCShotLayer leaves out.
+		bullet.layer = 8;
 		var bc = bullet.AddComponent<CircleCollider2D>();
 		bc.isTrigger = true;
 		bc.radius = 0.1f;
@@ -454,7 +456,10 @@ public class BootScene
 
 		var mine = Prefab("Mine");
 		mine.AddComponent<Animator>();
-		mine.AddComponent<CircleCollider2D>().isTrigger = true;
+		// Its trigger is off until it arms (Mine.Activate turns it on, as the engine's "Mine" clip did).
+		var mc = mine.AddComponent<CircleCollider2D>();
+		mc.isTrigger = true;
+		mc.enabled = false;
 		var m = mine.AddComponent<Mine>();
 		m.sprite = Add<SpriteRenderer>(mine, "Sprite");
 		m.activationTime = 1;

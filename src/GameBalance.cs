@@ -15,7 +15,8 @@ public class GameBalance : MonoBehaviour
 	public float NPCRadarDistance = 6f;
 	public float NPCAlertRadarDistance = 12f;
 	public float NPC_UpdateInterval = 0.5f;
-	public LayerMask NPCShotLayer = -1;
+	// Every layer but the bullets' (8), so an NPC's shot cast is not stopped by a bullet in flight.
+	public LayerMask NPCShotLayer = ~(1 << 8);
 
 	public TrackType forceOnlineMap = TrackType.NONE;
 	public TrackType[] maps = {

@@ -39,6 +39,7 @@ public class Mine : MonoBehaviour
     {
         animator = GetComponent<Animator>();
         animator.Play("Mine");
+        GetComponent<Collider2D>().enabled = true;
     }
 
     public void OnTriggerEnter2D(Collider2D other)

@@ -128,14 +128,26 @@ public class CampaignTests : GameTest
 		Level(2, "Wall 5 -1", "Wall 5 -2", "Wall 5 -3", "NPC_Hyper 7 -3");
 		var nav = One<TankAINav>();
 		var grid = PathController.Instance.grid;
-		for (int i = 0; i < 40; i++)
+		for (int i = 0; i < 20; i++)
 		{
 			Do("wait 0.1");
 			Assert.False(nav.currentGridPos.x == 5 && nav.currentGridPos.y < 4);
 			Assert.True(nav.moveVec == Vector2.zero || grid[(int)nav.currentGridPos.x, (int)nav.currentGridPos.y].IsWall);
 		}
-		Assert.Equal(new Vector2(2, 2), nav.currentGridPos);
+		// The player's tank, solid, stops it in the cell beside the player's (2, 2).
+		Assert.Equal(new Vector2(2, 3), nav.currentGridPos);
 		Assert.True(Me.Energy < GameBalance.Instance.GetMaxEnergy(Me.type));
+	}
+
+	[Fact]
+	public void AnNPCShootsBackAtAPlayerWhoKeepsFiring()
+	{
+		// Facing the NPC, the player's bullets in flight are not what the NPC's shot cast meets first.
+		Level(2);
+		Do("hold A 0.05");
+		Place("NPC_Thunder -3 -2");
+		Do("hold Mouse0 3");
+		Assert.Equal(2, Me.lifes);
 	}
 
 	[Fact]

@@ -141,6 +141,19 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void Driving_BlocksAndTanksStopATank_ItemsAreDrivenOver()
+	{
+		Match("click Designer Place \"Block 5 -2\"", "click Designer Place \"Item_Shield 7 -2\"");
+		Do("hold RightArrow 4", "hold A 4");
+		Assert.Contains("Player 1 rank 0 lives 3 energy 4 shield 0", Panel(TankColor.Red));
+		Assert.Contains("Player 2 rank 0 lives 3 energy 4 shield 3", Panel(TankColor.Green));
+		Assert.Equal(4.05f, Tank(0).transform.position.x, 0.05f);
+		Assert.Equal(5.95f, Tank(1).transform.position.x, 0.05f);
+		Do("hold DownArrow 1", "hold S 1", "hold RightArrow 1");
+		Assert.Equal(0.9f, Tank(1).transform.position.x - Tank(0).transform.position.x, 0.05f);
+	}
+
+	[Fact]
 	public void Fire_AtTheTurretRate_BulletsComeBackFromThePool()
 	{
 		Match();

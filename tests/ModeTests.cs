@@ -64,21 +64,34 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
-	public void MineArmsAfterItsDelayAndBlastsOnlyARivalStillInReach()
+	public void MineArmsAfterItsDelayAndBlastsOnlyARivalOnItThenAndStillInReach()
 	{
+		// Its own player's tank stays on it; a rival drives over it before it arms.
 		Match(0, "Item_Mine 4 -2");
 		Do("hold RightArrow 0.7", "key Keypad7");
 		var mine = Object.FindObjectOfType<Mine>();
-		Assert.False(mine.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Mine"));
+		Tank(1).transform.position = mine.transform.position;
+		Do("wait 0.5");
+		Tank(1).transform.position = new Vector3(14, -2);
 		Do("wait 1");
-		Assert.True(mine.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Mine"));
 		Assert.Equal(4, Tank(0).Energy);
+		Assert.Equal(4, Tank(1).Energy);
+		Assert.True(mine);
 
 		Do("hold DownArrow 0.3", "hold A 3", "wait 1");
 		Assert.Equal(3, Tank(1).Energy);
 		Assert.False(mine);
 
-		// A rival that sets the next mine off but is gone before the blast keeps its energy.
+		// A rival on the next mine before it arms is hit once it arms.
+		Do("key Keypad7", "hold DownArrow 0.3");
+		mine = Object.FindObjectOfType<Mine>();
+		Tank(1).transform.position = mine.transform.position;
+		Do("wait 0.5");
+		Assert.Equal(3, Tank(1).Energy);
+		Do("wait 1");
+		Assert.Equal(2, Tank(1).Energy);
+
+		// A rival that sets the last mine off but is gone before the blast keeps its energy.
 		Tank(1).transform.position = new Vector3(14, -2);
 		Do("key Keypad7", "hold DownArrow 1");
 		mine = Object.FindObjectOfType<Mine>();
@@ -87,7 +100,7 @@ public class ModeTests : GameTest
 		Engine.Step();
 		Tank(1).transform.position = new Vector3(14, -2);
 		Do("wait 1");
-		Assert.Equal(3, Tank(1).Energy);
+		Assert.Equal(2, Tank(1).Energy);
 		Assert.False(mine);
 	}
 

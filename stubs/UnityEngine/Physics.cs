@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: plain 2D physics (velocity moves, trigger events, box casts).
+// Stand-in for the Unity engine: plain 2D physics (velocity moves that solids stop, trigger events, box casts).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,13 @@ namespace UnityEngine
 		{
 			parts.RemoveAll(c => c.destroyed);
 			foreach (var c in parts.ToArray())
-				if (c is Rigidbody2D rb && c.go.activeInHierarchy) rb.transform.position += (Vector3)(rb.velocity * dt);
+				if (c is Rigidbody2D rb && c.go.activeInHierarchy)
+				{
+					var from = rb.transform.position;
+					var before = Blocked(rb);
+					rb.transform.position += (Vector3)(rb.velocity * dt);
+					if (Blocked(rb).Except(before).Any()) rb.transform.position = from;
+				}
 			var cols = Colliders();
 			var bodies = cols.Select(c => (object)c.GetComponentInParent<Rigidbody2D>() ?? c.go).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D)>();
@@ -71,6 +77,14 @@ namespace UnityEngine
 			foreach (var p in contacts)
 				if (!now.Contains(p) && !p.Item1.destroyed && !p.Item2.destroyed) Send(p, "OnTriggerExit2D");
 			contacts = now;
+		}
+
+		// The body's solid colliders paired with the other objects' solid colliders that they overlap.
+		static List<(Collider2D, Collider2D)> Blocked(Rigidbody2D rb)
+		{
+			var solid = Colliders().Where(c => !c.isTrigger).ToArray();
+			return (from a in solid where a.GetComponentInParent<Rigidbody2D>() == rb
+					from b in solid where b.GetComponentInParent<Rigidbody2D>() != rb && Overlap(a, b) select (a, b)).ToList();
 		}
 
 		static void Send((Collider2D a, Collider2D b) p, string msg)
