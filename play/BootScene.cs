@@ -13,17 +13,22 @@ using Object = UnityEngine.Object;
 public class BootScene
 {
 	public static GameObject root, prefabs;
+	// The device the game runs on, as the start's option names it: none (this desktop), { "phone" } or
+	// { "ouya", gamer name }; kept for the next Build, as a restart is on the same device.
+	public static string[] device = { };
 
 	// Fresh engine and services (optionally the GameSparks stand-in's first state), the scene built
 	// under an inactive root, then the root activated so Awake, OnEnable and Start run.
 	public static void Build(string gsStateJson = null)
 	{
 		Engine.Reset();
+		// A phone and an OUYA both answer as Android handhelds.
+		Application.platform = device.Length > 0 ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		PhotonNetwork.Reset();
 		Everyplay.Reset();
 		MNPopup.shown.Clear();
-		OuyaSDK.gamer = null;
+		OuyaSDK.gamer = device.Length > 1 ? new OuyaSDK.GamerInfo { uuid = "ouya-" + device[1], username = device[1] } : null;
 		InputManager.ActiveDevice = new InputDevice("Default");
 		TouchManager.ControlsEnabled = true;
 		GSServer.Reset();
@@ -100,6 +105,7 @@ public class BootScene
 	static GameController Managers()
 	{
 		var app = Add<ApplicationManager>(root, "ApplicationManager");
+		app.isOuya = device.Length > 1;
 		app.stores.Add(app.gameObject.AddComponent<StoreAppleController>());
 		foreach (var t in new[] { typeof(LeaderboardController), typeof(UserManager), typeof(NetworkManager), typeof(PushNotificationsController),
 			typeof(CacheManager), typeof(GameBalance), typeof(AIController), typeof(PathController), typeof(GameObjectPool), typeof(EtceteraController), typeof(OuyaUserInfo) })
@@ -155,7 +161,7 @@ public class BootScene
 		menu.creditsIncreaser = menu.creditsInfo.gameObject.AddComponent<ScoreIncreaser>();
 		menu.selectedBt.AddComponent<ButtonActivator>();
 		Add<UIWidget>(menu.selectedBt, "Selection Background");
-		Add<UIWidget>(menu.gameObject, "Console Button").gameObject.AddComponent<DisableConsoleBt>().offsetX = 100;
+		Label(menu.gameObject, "Console Button", "Console").gameObject.AddComponent<DisableConsoleBt>().offsetX = 100;
 		Label(Fill(Add<BonusWidget>(menu.gameObject, "BonusWidget")).claimButton, "Label", "Claim bonus");
 		var promo = Add<PromotionWidget>(menu.gameObject, "PromotionWidget");
 		promo.tween = Add<TweenPosition>(promo.gameObject, "Banner");

@@ -1,15 +1,26 @@
 // The start: builds the boot scene and runs the frame loop on commands read one a line.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using InControl;
 using UnityEngine;
 
 public class Program
 {
+	static Dictionary<string, InputDevice> pads = new Dictionary<string, InputDevice>();
+
 	public static void Main(string[] args)
 	{
+		// --device phone, or --device ouya <gamer name>; another argument is the GameSparks state file.
+		int d = Array.IndexOf(args, "--device");
+		if (d >= 0)
+		{
+			BootScene.device = args.Skip(d + 1).Take(args[d + 1] == "ouya" ? 2 : 1).ToArray();
+			args = args.Take(d).Concat(args.Skip(d + 1 + BootScene.device.Length)).ToArray();
+		}
 		BootScene.Build(args.Length > 0 ? File.ReadAllText(args[0]) : null);
 		Engine.Run(0.1f);
 		for (string line; !Engine.quitRequested && (line = Console.ReadLine()) != null;)
@@ -57,6 +68,27 @@ public class Program
 				break;
 			case "wait":
 				Engine.Run(Seconds(a[1]));
+				break;
+			case "answer":
+				MNPopup.Answer(Enum.Parse<MNDialogResult>(a[1], true));
+				break;
+			case "pad":
+				// A controller, plugged in on first use, is the active device while its control is pressed.
+				if (!pads.TryGetValue(a[1], out var pad))
+					pads[a[1]] = pad = new InputDevice(a[1]);
+				var active = InputManager.ActiveDevice;
+				var control = Enum.Parse<InputControlType>(a[2], true);
+				InputManager.ActiveDevice = pad;
+				pad.Press(control);
+				Engine.Run(a.Length > 3 ? Seconds(a[3]) : Engine.StepTime);
+				pad.Release(control);
+				InputManager.ActiveDevice = active;
+				break;
+			case "network":
+				// Without a network the Photon connection drops too.
+				Application.internetReachability = a[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				if (a[1] == "off")
+					PhotonNetwork.Disconnect();
 				break;
 			case "join":
 				PhotonNetwork.AddRemotePlayer(a[1]);

@@ -12,6 +12,7 @@ public class ApplicationManager : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		isMobile = Application.isMobilePlatform;
+		// The engine reports the OUYA as a mobile platform; its controllers are not touch controls.
+		isMobile = Application.isMobilePlatform && !isOuya;
 	}
 }

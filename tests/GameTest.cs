@@ -12,9 +12,19 @@ public abstract class GameTest
 		Boot();
 	}
 
-	protected static void Boot(string gsState = null)
+	// On this desktop, or on the device the start's --device option names ("phone"; "ouya", gamer name).
+	protected static void Boot(string gsState = null, params string[] device)
 	{
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("tank").FullName;
+		BootScene.device = device;
+		BootScene.Build(gsState);
+		Engine.Run(0.1f);
+	}
+
+	// The game quits (prefs written) and starts again on the same device.
+	protected static void Restart(string gsState = null)
+	{
+		PlayerPrefs.Save();
 		BootScene.Build(gsState);
 		Engine.Run(0.1f);
 	}

@@ -1,5 +1,4 @@
 using System.Linq;
-using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -21,14 +20,6 @@ public class MatchTests : GameTest
 	static void Place(string piece)
 	{
 		Do("click Designer Place \"" + piece + "\"");
-	}
-
-	static void PadPress(InputDevice pad)
-	{
-		InputManager.ActiveDevice = pad;
-		pad.Press(InputControlType.Action3);
-		Do("wait 0.1");
-		pad.Release(InputControlType.Action3);
 	}
 
 	[Fact]
@@ -56,10 +47,7 @@ public class MatchTests : GameTest
 		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key Keypad0", "key F", "key F");
 		Assert.Equal(2, Select.players.Count(p => p.ready));
 
-		var pad1 = new InputDevice("Pad 1");
-		PadPress(pad1);
-		PadPress(pad1);
-		PadPress(new InputDevice("Pad 2"));
+		Do("pad \"Pad 1\" Action3", "pad \"Pad 1\" Action3", "pad \"Pad 2\" Action3");
 		Assert.Equal(4, Select.players.Count(p => p.ready));
 		Do("click PlayerSelection OnNextClicked", "wait 1");
 		var pad = BattleManager.Instance.playerList[2];
@@ -76,6 +64,39 @@ public class MatchTests : GameTest
 		Do("click PlayerSelection OnNextClicked", "wait 1");
 		Assert.Equal("Player 0", BattleManager.Instance.playerList.Single().photonPlayer.name);
 		Assert.Equal(TankColor.Green, BattleManager.Instance.playerList[0].color);
+	}
+
+	// Issue 15, job 2: two pads claim two slots with Action3, then drive, fire and place a power-up.
+	[Fact]
+	public void Pads_ClaimSlots_DriveFireAndPlacePowerUps()
+	{
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "pad A Action3", "pad B Action3", "click PlayerSelection OnNextClicked", "wait 1",
+			"click TrackSelection OnNextClicked", "wait 3", "pad B LeftStickUp 0.5", "pad A Action1 1.5", "wait 1");
+		Assert.Contains("Player 2 rank 0 lives 3 energy 4", Panel(TankColor.Green));
+		Do("pad B DPadDown 0.5", "pad A Action1 0.5", "wait 1");
+		Assert.Contains("Player 2 rank 0 lives 3 energy 2", Panel(TankColor.Green));
+		Place("Item_Mine 3 -2");
+		Do("wait 1", "pad A DPadRight 0.3", "pad A Action2");
+		Assert.Single(LevelController.Instance.ctr.GetComponentsInChildren<Mine>());
+	}
+
+	// Issue 15, job 3: on a phone a pad player has the touch scheme; a pause hides the power-up touch buttons, resuming brings them back.
+	[Fact]
+	public void Phone_PadPlayerTouchScheme_PauseHidesPowerupTouchButtonsResumeRestores()
+	{
+		Boot(null, "phone");
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "pad A Action3", "key Alpha0", "click PlayerSelection OnNextClicked", "wait 1",
+			"click TrackSelection OnNextClicked", "wait 3");
+		Assert.Equal(PlayerInputSetup.InputType.Mobile, BattleManager.Instance.playerList[0].Input.Type);
+		var touch = MobileInput.Instance;
+		Place("Item_Mine 3 -2");
+		Do("wait 1", "pad A LeftStickRight 0.3");
+		Assert.True(touch.touchBtPW[0].enabled);
+		Do("click PauseScreen Show");
+		Assert.False(touch.touchBtPW[0].enabled || touch.defaultTouchBt[0].enabled);
+		Do("click PauseScreen OnResumeClicked");
+		Assert.True(touch.touchBtPW[0].enabled);
+		Assert.False(touch.touchBt[0].enabled);
 	}
 
 	[Fact]

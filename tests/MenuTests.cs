@@ -12,14 +12,6 @@ public class MenuTests : GameTest
 	static GUIManager Gui { get { return GUIManager.Instance; } }
 	static int Held { get { return Convert.ToInt32(GSServer.goods["credits"]); } }
 
-	// The game quits (prefs written) and starts again on the same device.
-	static void Restart(string gsState)
-	{
-		PlayerPrefs.Save();
-		BootScene.Build(gsState);
-		Engine.Run(0.1f);
-	}
-
 	static void StartCampaign()
 	{
 		Do("click MainMenu OnCampaignClicked", "wait 1", "click Campaign OnNextClicked");

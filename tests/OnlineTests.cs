@@ -72,14 +72,11 @@ public class OnlineTests : GameTest
 		Assert.Contains("You need a credit to play online", Shown());
 
 		Boot("{\"credits\":3}");
-		PhotonNetwork.Disconnect();
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Do("wait 0.1", "click MainMenu OnOnlineRaceClicked", "wait 1");
+		Do("network off", "click MainMenu OnOnlineRaceClicked", "wait 1");
 		Assert.Contains("No internet connection", Shown());
 		Assert.DoesNotContain("[WaitingPlayerScreen]", Shown());
 
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Do("click MainMenu OnOnlineRaceClicked", "wait 1");
+		Do("network on", "click MainMenu OnOnlineRaceClicked", "wait 1");
 		Assert.Contains("[WaitingPlayerScreen]", Shown());
 		Assert.True(PhotonNetwork.inRoom);
 	}

@@ -20,15 +20,6 @@ public class ServicesTests : GameTest
 		return w.ToString();
 	}
 
-	// The app ends (prefs saved) and starts again on the same device.
-	static void Restart(string gsState = null, bool mobile = false)
-	{
-		PlayerPrefs.Save();
-		BootScene.Build(gsState);
-		ApplicationManager.Instance.isMobile = mobile;
-		Engine.Run(0.1f);
-	}
-
 	static string AppData(string data, string downloadable = null)
 	{
 		return "{\"scriptData\":{\"appData\":{" + data + "}}" + (downloadable == null ? "" : ",\"downloadables\":{\"promoTest\":\"" + downloadable + "\"}") + "}";
@@ -166,44 +157,41 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
-	public void UpdateAlertOnlyForANewerVersionAndItsNativeDialogQuitsToo()
+	public void UpdateAlertOnlyForANewerVersionAndOnAPhoneItsNativeYesOpensTheStoreAndQuits()
 	{
 		Boot(AppData("\"version\":\"1.0\""));
 		Assert.DoesNotContain("[ErrorDialog]", Shown());
 		Assert.Empty(MNPopup.shown);
-		Boot(AppData("\"version\":\"1.0.1\""));
-		MNPopup.Answer(MNDialogResult.NO);
+		Boot(AppData("\"version\":\"1.0.1\""), "phone");
+		Assert.Contains("Store page: market://details?id=com.pelmemex.fire", Logged("answer YES"));
 		Assert.True(Engine.quitRequested);
 	}
 
+	// Issue 15, jobs 1 and 3: a phone asks for pushes at its first start and for a rating from its fourth; the answers take effect.
 	[Fact]
-	public void RatingIsCountedEachStartButNeverAskedHereNorAfterRatedOrDeclined()
+	public void PhoneAsksForPushesOnceAndForARatingAfterThreeStarts_RemindAsksAgain_RatedNever()
 	{
 		for (int i = 0; i < 4; i++)
 			Restart();
-		Assert.Equal(5, PlayerPrefs.GetInt("rateApp"));
 		Assert.Empty(MNPopup.shown);
-		Assert.DoesNotContain(Analytics.events, e => e.name == "RateAppAsked");
-		PlayerPrefs.SetInt("rateApp", -1);
-		Restart();
-		Assert.Equal(-1, PlayerPrefs.GetInt("rateApp"));
-	}
-
-	[Fact]
-	public void PushAlertOnFirstMobileStartOnlyAndYesRegisters()
-	{
-		Restart(null, true);
+		Boot(null, "phone");
 		Assert.Equal("Notifications", MNPopup.shown.Single().title);
-		MNPopup.Answer(MNDialogResult.NO);
-		Assert.False(PushNotificationsController.Instance.pushEnabled);
-		Restart(null, true);
-		Assert.Empty(MNPopup.shown);
-
-		Boot();
-		Restart(null, true);
-		MNPopup.Answer(MNDialogResult.YES);
+		Do("answer YES");
 		Assert.True(PushNotificationsController.Instance.pushEnabled);
 		Restart();
+		Restart();
+		Assert.Empty(MNPopup.shown);
+		Restart();
+		Assert.Equal("Please rate us", MNPopup.shown.Single().title);
+		Do("answer REMIND");
+		for (int i = 0; i < 3; i++)
+			Restart();
+		Assert.Empty(MNPopup.shown);
+		Restart();
+		Assert.Contains("OpenURL: market://details?id=com.pelmemex.fire", Logged("answer RATED"));
+		Restart();
+		Assert.Empty(MNPopup.shown);
+		Assert.Equal(-1, PlayerPrefs.GetInt("rateApp"));
 		Assert.True(PushNotificationsController.Instance.pushEnabled);
 	}
 
@@ -222,15 +210,22 @@ public class ServicesTests : GameTest
 		Assert.False(selected.transform.Find("Selection Background").GetComponent<UIWidget>().enabled);
 	}
 
+	// Issue 15, job 3: on an OUYA the gamer's info is kept (also on a later failure), the console button and highlight
+	// show, no push alert, and player selection takes pads (as controllers) but not the second keyboard.
 	[Fact]
-	public void OuyaGamerInfoKeptOnSuccessAndKeptOnLaterFailure()
+	public void OuyaKeepsTheGamerShowsItsButtonsAndTakesPadsAsControllers()
 	{
-		OuyaSDK.gamer = new OuyaSDK.GamerInfo { uuid = "u-1", username = "ouyaFan" };
+		Boot(null, "ouya", "Ann");
 		Do("wait 1");
 		OuyaSDK.gamer = null;
 		OuyaUserInfo.Instance.UpdateGamerInfo();
 		Assert.True(OuyaUserInfo.Instance.infoRetrieved);
-		Assert.Equal("u-1", OuyaUserInfo.Instance.GamerUUID);
-		Assert.Equal("ouyaFan", OuyaUserInfo.Instance.GamerUserName);
+		Assert.Equal("Ann", OuyaUserInfo.Instance.GamerUserName);
+		Assert.Contains("  Console", Shown());
+		Assert.True(GUIManager.Instance.MainMenu.selectedBt.GetComponent<ButtonActivator>().enabled);
+		Assert.Empty(MNPopup.shown);
+
+		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key F", "pad A Action3", "click PlayerSelection OnNextClicked", "wait 1");
+		Assert.Equal(PlayerInputSetup.InputType.Controller, BattleManager.Instance.playerList.Single().Input.Type);
 	}
 }

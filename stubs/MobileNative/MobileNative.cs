@@ -24,6 +24,8 @@ public abstract class MNPopup
 	{
 		var last = shown[shown.Count - 1];
 		shown.RemoveAt(shown.Count - 1);
+		// Rating takes the user to the store page the dialog was given.
+		if (last is MobileNativeRateUs rate && result == MNDialogResult.RATED) Application.OpenURL(rate.url);
 		if (last.OnComplete != null) last.OnComplete(result);
 	}
 }

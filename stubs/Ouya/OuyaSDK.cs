@@ -1,4 +1,4 @@
-// Stand-in for the OUYA console SDK: no console here, so gamer info fails unless a gamer was set.
+// Stand-in for the OUYA console SDK: gamer info of the gamer signed in (the start's --device ouya <name>), else it fails.
 using System.Linq;
 using UnityEngine;
 
@@ -22,6 +22,7 @@ public static class OuyaSDK
 
 	public static void requestGamerInfo()
 	{
+		if (gamer != null) Debug.Log("OUYA gamer: " + gamer.username);
 		foreach (var l in Object.FindObjectsOfType<MonoBehaviour>().OfType<IRequestGamerInfoListener>())
 			if (gamer != null) l.RequestGamerInfoOnSuccess(gamer);
 			else l.RequestGamerInfoOnFailure(-1, "No OUYA console");

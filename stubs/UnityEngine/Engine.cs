@@ -202,9 +202,10 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string dataPath = Path.Combine(Path.GetTempPath(), "TankBattleData");
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		// Set by the start for the device it runs on (stand-in only).
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.WP8Player; } }
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
