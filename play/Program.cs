@@ -59,7 +59,16 @@ public class Program
 				Engine.Run(Seconds(a[1]));
 				break;
 			case "join":
-				PhotonNetwork.AddRemotePlayer(a[1]);
+				var props = new ExitGames.Client.Photon.Hashtable();
+				foreach (var kv in a.Skip(2).Select(s => s.Split('=', 2)))
+					props[kv[0]] = Value(kv[1]);
+				PhotonNetwork.AddRemotePlayer(a[1])?.SetCustomProperties(props);
+				break;
+			case "leave":
+				PhotonNetwork.RemoveRemotePlayer(a[1]);
+				break;
+			case "from":
+				From(a[1], a[2], a.Skip(3).ToArray());
 				break;
 			case "show":
 				Console.Write(BootScene.Shown());
@@ -69,6 +78,41 @@ public class Program
 				return;
 		}
 		Engine.Run(0.1f);
+	}
+
+	// What another player's client sends: `rpc <method> <values…>`, `event <code> <values…>` or `state <values…>`.
+	static void From(string sender, string what, string[] a)
+	{
+		var values = a.Skip(what == "state" ? 0 : 1).Select(Value).ToArray();
+		switch (what)
+		{
+			case "rpc":
+				PhotonNetwork.ReceiveRPC(sender, a[0], values);
+				break;
+			case "event":
+				PhotonNetwork.ReceiveEvent(sender, byte.Parse(a[0]), values.Length == 1 ? values[0] : values);
+				break;
+			case "state":
+				PhotonNetwork.ReceiveState(sender, values);
+				break;
+			default:
+				throw new ArgumentException("from " + sender + " rpc, event or state");
+		}
+	}
+
+	// A typed value: 7 an int, 0.5 a double, (short)7 a short, 2,-1 or 2,-1,0 a vector, else the word.
+	static object Value(string s)
+	{
+		if (s.StartsWith("(short)"))
+			return short.Parse(s.Substring(7));
+		if (int.TryParse(s, out int i))
+			return i;
+		if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
+			return d;
+		if (!s.Contains(','))
+			return s;
+		var v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+		return v.Length == 2 ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
 	}
 
 	static KeyCode Key(string name)

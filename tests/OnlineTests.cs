@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Online play on the Photon stand-in: what goes to the other clients is read from PhotonNetwork.sent, and what
-// comes from them is the RPC or event called on this client as their message would.
+// Online play on the Photon stand-in: what goes to the other clients is read from PhotonNetwork.sent, and the
+// other clients join, leave and send with the start's commands.
 public class OnlineTests : GameTest
 {
 	static BattleManager BM { get { return BattleManager.Instance; } }
@@ -25,9 +25,9 @@ public class OnlineTests : GameTest
 		Do("click MainMenu OnOnlineRaceClicked", "wait 1", "click ChangeNameDialog OnOkClicked", "wait 1");
 	}
 
-	// Bob (rank 7, 900 points) joins and, as the earlier starter, sends the map; his copy stands at (14, -2).
+	// Bob (rank 7, 900 points) joins and, as the earlier starter, sends the map; his tank is made at (14, -2).
 	// A piece ("HQ 12 -2") is put in the level as a level designer would.
-	static PhotonPlayer Match(TrackType track, string piece = null)
+	static void Match(TrackType track, string piece = null)
 	{
 		EnterLobby();
 		if (piece != null)
@@ -36,14 +36,7 @@ public class OnlineTests : GameTest
 			var g = Object.Instantiate(Resources.Load<GameObject>("Prefabs/" + a[0]), new Vector3(int.Parse(a[1]), int.Parse(a[2])), Quaternion.identity);
 			g.transform.parent = Resources.Load<GameObject>("Prefabs/Level").transform;
 		}
-		var bob = PhotonNetwork.AddRemotePlayer("Bob");
-		bob.customProperties["rank"] = 7;
-		bob.customProperties["points"] = 900;
-		Do("wait 0.5");
-		BM.EvtSender.OnEvent(4, (int)track, bob.ID);
-		Do("wait 3");
-		Tank(1).photonView.Deliver(bob, PhotonNetwork.time, new Vector3(14, -2, 0), Vector2.zero, new Vector2(-1, 0));
-		return bob;
+		Do("join Bob rank=7 points=900", "wait 0.5", "from Bob event 4 " + (int)track, "wait 3");
 	}
 
 	// 1. Online from the menu
@@ -96,16 +89,12 @@ public class OnlineTests : GameTest
 		Assert.Equal("Textures/DESK_linux", slots[0].platform.mainTexture.name);
 		Assert.False(Lobby.nextBt.isEnabled);
 
-		var bob = PhotonNetwork.AddRemotePlayer("Bob");
-		bob.customProperties["credits"] = 7;
-		bob.customProperties["platform"] = "Android";
-		Do("wait 0.2");
+		Do("join Bob credits=7 platform=Android");
 		Assert.Equal(new[] { "Bob", "7", "MOBILE_android" }, new[] { slots[1].playerName.text, slots[1].credits.text, slots[1].platform.mainTexture.name.Substring(9) });
 		Assert.Contains("Waiting for opponents - (2)", Shown());
 		Assert.True(Lobby.nextBt.isEnabled);
 
-		PhotonNetwork.RemoveRemotePlayer(bob);
-		Do("wait 0.2");
+		Do("leave Bob");
 		Assert.Equal("Player 2", slots[1].playerName.text);
 		Assert.Contains("Waiting for opponents - (1)", Shown());
 		Assert.False(Lobby.nextBt.isEnabled);
@@ -115,11 +104,23 @@ public class OnlineTests : GameTest
 	public void LobbyJoinsARoomAlreadyOpen()
 	{
 		Boot("{\"credits\":3}");
-		PhotonNetwork.AddRemotePlayer("Bob");
-		Do("click MainMenu OnOnlineRaceClicked", "wait 1", "click ChangeNameDialog OnOkClicked", "wait 1");
+		Do("join Bob", "click MainMenu OnOnlineRaceClicked", "wait 1", "click ChangeNameDialog OnOkClicked", "wait 1");
 		Assert.Equal(2, PhotonNetwork.room.playerCount);
 		Assert.Equal(new[] { "Bob", "Player" }, Lobby.players.Take(2).Select(s => s.playerName.text));
 		Assert.True(Lobby.nextBt.isEnabled);
+	}
+
+	[Fact]
+	public void AFullRoomRefusesAJoin()
+	{
+		EnterLobby();
+		Do("join Bob", "join Carl", "join Dan", "join Eve");
+		Assert.Equal(4, PhotonNetwork.room.playerCount);
+		Assert.Equal(new[] { "Player", "Bob", "Carl", "Dan" }, Lobby.players.Select(s => s.playerName.text));
+
+		Boot("{\"credits\":3}");
+		Do("join Bob", "join Carl", "join Dan", "join Eve", "click MainMenu OnOnlineRaceClicked", "wait 1", "click ChangeNameDialog OnOkClicked", "wait 1");
+		Assert.False(PhotonNetwork.inRoom);
 	}
 
 	// 3. Starting
@@ -181,14 +182,13 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void ShotsAreSentAndOnlyTheHitTanksOwnerAppliesTheDamage()
 	{
-		var bob = Match(TrackType.Map_FirstFury);
+		Match(TrackType.Map_FirstFury);
 		Do("key Mouse0", "wait 1.5");
 		Assert.Equal(2.6f, ((Vector3)((object[])Event(2).Single())[0]).x, 3);
 		Assert.Empty(Object.FindObjectsOfType<Bullet>());
 		Assert.Equal(4, Tank(1).Energy);
 
-		BM.EvtSender.OnEvent(2, new object[] { new Vector3(13, -2, 0), new Vector3(-1, 0, 0) }, bob.ID);
-		Do("wait 1.5");
+		Do("from Bob event 2 13,-2,0 -1,0,0", "wait 1.5");
 		Assert.Equal(3, Tank(0).Energy);
 		Assert.Equal(new object[] { (short)3, (short)3, (short)0 }, Sent("UpdateLife").Single());
 	}
@@ -215,26 +215,26 @@ public class OnlineTests : GameTest
 	{
 		Match(TrackType.Map_FirstFury);
 		var b = Tank(1);
-		b.sync.UpdateLife(2, 3, 0);
+		Do("from Bob rpc UpdateLife 2 3 0");
 		Assert.Equal(new[] { 2, 3 }, new[] { b.lifes, b.Energy });
-		b.sync.ChangeTankType((int)PWType.Tank_Overload);
+		Do("from Bob rpc ChangeTankType " + (int)PWType.Tank_Overload);
 		Assert.Equal(TankType.Overload, b.type);
-		b.sync.ActivatePW((int)PWType.Turret);
-		b.sync.SpawnDefense(new Vector2(10, -6), (short)PWType.Turret);
-		Do("wait 0.1");
+		Do("from Bob rpc ActivatePW " + (int)PWType.Turret, "from Bob rpc SpawnDefense 10,-6 " + (int)PWType.Turret);
 		Assert.Equal(b, Object.FindObjectsOfType<TurretDefense>().Single().tankCreator);
-		b.sync.HoleFX();
+		Do("from Bob rpc HoleFX");
 		Assert.False(b.enabled);
-		b.sync.Die(PhotonNetwork.player.ID, (short)DeathType.Explosion);
+		Do("from Bob rpc Die 1 0");
 		Assert.Equal(1, b.lifes);
 		Assert.Equal(1, BM.playerList[0].kills);
-		Assert.Empty(PhotonNetwork.sent);
+		// Only this client's own tank's state goes out, at the send rate: where it stands, unmoved, facing right.
+		Assert.Equal(new[] { "OnPhotonSerializeView" }, PhotonNetwork.sent.Select(m => m.method).Distinct());
+		Assert.Equal(new object[] { new Vector3(2, -2, 0), Vector2.zero, new Vector2(1, 0) }, PhotonNetwork.sent.Last().args);
 	}
 
 	[Fact]
 	public void StructureAndItemDeathsAreSentAndReceived()
 	{
-		var bob = Match(TrackType.Map_FirstFury);
+		Match(TrackType.Map_FirstFury);
 		Do("click Designer Place \"Block 5 -2 Shield\"", "click Designer Place \"Block 8 -8 Health\"", "click Designer Place \"Block 9 -8 Mine\"", "key Mouse0", "wait 1.5");
 		Assert.Equal(new object[] { (short)205 }, Sent("DestroyStructure").Single());
 		Assert.Equal(new object[] { new Vector3(5, -2, 0), (short)PWType.Shield, (short)205 }, (object[])Event(1).Single());
@@ -242,14 +242,12 @@ public class OnlineTests : GameTest
 		Assert.Equal(new object[] { (short)205, true }, Sent("DestroyItem").Single());
 
 		// Bob broke the block at (8, -8): its death, then its item; then he picks the item.
-		Level.DestroyStructure(808);
-		BM.EvtSender.OnEvent(1, new object[] { new Vector3(8, -8, 0), (short)PWType.Health, (short)808 }, bob.ID);
+		Do("from Bob rpc DestroyStructure 808", "from Bob event 1 8,-8,0 (short)" + (int)PWType.Health + " (short)808");
 		Assert.False(Level.dictStructures.ContainsKey(808));
 		var item = Level.dictItems[808];
-		Level.DestroyItem(808, false);
+		Do("from Bob rpc DestroyItem 808 false");
 		// An item whose block still stands here comes from the block.
-		BM.EvtSender.OnEvent(1, new object[] { new Vector3(9, -8, 0), (short)PWType.Mine, (short)809 }, bob.ID);
-		Do("wait 0.1");
+		Do("from Bob event 1 9,-8,0 (short)" + (int)PWType.Mine + " (short)809");
 		Assert.False(item);
 		Assert.Equal(PWType.Mine, Level.dictItems[809].type);
 	}
@@ -295,20 +293,20 @@ public class OnlineTests : GameTest
 	// 5. Remote movement
 
 	[Fact]
-	public void RemoteTankIsDrawnATenthOfASecondBackBetweenTheStatesAroundThatTime()
+	public void RemoteTankStaysPutWhileSilentAndIsDrawnATenthOfASecondBehindItsStates()
 	{
-		var bob = Match(TrackType.Map_FirstFury);
-		var view = Tank(1).photonView;
+		Match(TrackType.Map_FirstFury);
 		var tr = Tank(1).transform;
-		double t = PhotonNetwork.time;
-		view.Deliver(bob, t - 0.5, new Vector3(0, -4, 0), Vector2.zero, new Vector2(1, 0));
-		view.Deliver(bob, t + 0.5, new Vector3(10, -4, 0), Vector2.zero, new Vector2(1, 0));
-		Engine.Step();
-		Assert.Equal(4.2f, tr.position.x, 2);
+		Do("wait 2");
+		Assert.Equal(new Vector3(14, -2, 0), tr.position);
+		// The state goes out at the command's last frame (commands end on the send rate's tenths) and is reached a tenth later.
+		Do("from Bob state 4,-2,0 0,0 -1,0");
+		Assert.Equal(new[] { 12, 10, 8, 6, 4, 4.0 }, Enumerable.Range(0, 6).Select(_ => { Engine.Step(); return Math.Round(tr.position.x, 3); }));
 
-		// Only the newest twenty are kept: a time before all of them shows the oldest kept.
+		// Bob's client stops sending. Only the newest twenty states are kept: a time before all of them shows the oldest kept.
+		Do("leave Bob");
 		for (int i = 1; i <= 25; i++)
-			view.Deliver(bob, t + i, new Vector3(i, -4, 0), Vector2.zero, new Vector2(1, 0));
+			Tank(1).photonView.Deliver(PhotonNetwork.time + i, new Vector3(i, -4, 0), Vector2.zero, new Vector2(1, 0));
 		Engine.Step();
 		Assert.Equal(6f, tr.position.x, 3);
 	}
@@ -316,14 +314,15 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void RemoteTankIsExtrapolatedForHalfASecondThenEasedTowardThatPoint()
 	{
-		var bob = Match(TrackType.Map_FirstFury);
+		Match(TrackType.Map_FirstFury);
+		Do("leave Bob");
 		var view = Tank(1).photonView;
 		var tr = Tank(1).transform;
 		Engine.Run(1.2f);
-		view.Deliver(bob, PhotonNetwork.time - 1, new Vector3(0, -2, 0), Vector2.zero, new Vector2(1, 0));
+		view.Deliver(PhotonNetwork.time - 1, new Vector3(0, -2, 0), Vector2.zero, new Vector2(1, 0));
 		Engine.Step();
 		Assert.Equal(12.6f, tr.position.x, 2);
-		view.Deliver(bob, PhotonNetwork.time - 0.2, new Vector3(0, -4, 0), new Vector2(5, 0), new Vector2(1, 0));
+		view.Deliver(PhotonNetwork.time - 0.2, new Vector3(0, -4, 0), new Vector2(5, 0), new Vector2(1, 0));
 		Engine.Step();
 		Assert.Equal(0.6f, tr.position.x, 2);
 	}
@@ -351,10 +350,7 @@ public class OnlineTests : GameTest
 	{
 		Match(TrackType.Map_FirstFury);
 		for (int i = 0; i < 3; i++)
-		{
-			Tank(1).sync.Die(PhotonNetwork.player.ID, (short)DeathType.Explosion);
-			Do("wait 2");
-		}
+			Do("from Bob rpc Die 1 0", "wait 2");
 		Assert.Contains("+100", Shown());
 		Assert.Equal(new long[] { 100, 1, 3, 1, 3 }, new[] { Board("highscore"), Board("total_wins"), Board("total_kills"), Board("total_matches"), Credits });
 

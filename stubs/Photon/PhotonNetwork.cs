@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN's PhotonNetwork: one room on this machine, callbacks delivered next frame, calls for others recorded.
+// Stand-in for Photon PUN's PhotonNetwork: one room on this machine, callbacks delivered next frame, calls and states for others recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +22,7 @@ public class RoomOptions { public byte maxPlayers; }
 public class RaiseEventOptions { }
 public class TypedLobby { }
 
-// A call meant for other clients: an RPC (view, method) or an event (code, content in args[0]).
+// A call meant for other clients: an RPC (view, method), an event (code, content in args[0]) or a view's state (OnPhotonSerializeView).
 public class PhotonMessage
 {
 	public string method;
@@ -43,6 +43,9 @@ public static class PhotonNetwork
 	static int lastId;
 	static List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 	static PhotonHandler handler;
+	const int sendRateOnSerialize = 10; // PUN's default: the game sets none
+	static int lastTick;
+	static Dictionary<PhotonView, object[]> states = new Dictionary<PhotonView, object[]>();
 
 	public static void Reset()
 	{
@@ -54,6 +57,8 @@ public static class PhotonNetwork
 		later.Clear();
 		_room = null;
 		lastId = 0;
+		lastTick = 0;
+		states.Clear();
 	}
 
 	public static double time { get { return Time.realtimeSinceStartup; } }
@@ -81,14 +86,14 @@ public static class PhotonNetwork
 		Later(() => connectionState = ConnectionState.Disconnected);
 	}
 
-	// The machine's one room: a random join fails while there is none, a create fails while there is one.
+	// The machine's one room: a random join fails while there is none or it is full, a create fails while there is one.
 	public static bool JoinRandomRoom() { return Join(false, null, 0); }
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return Join(true, roomName, roomOptions.maxPlayers); }
 
 	static bool Join(bool create, string roomName, int maxPlayers)
 	{
 		if (!connected || inRoom) return false;
-		if (create == (_room != null))
+		if (create == (_room != null) || !create && _room.playerCount >= _room.maxPlayers)
 		{
 			Later(() => Broadcast(create ? "OnPhotonCreateRoomFailed" : "OnPhotonRandomJoinFailed"));
 			return true;
@@ -117,6 +122,11 @@ public static class PhotonNetwork
 	public static PhotonPlayer AddRemotePlayer(string name)
 	{
 		if (_room == null) _room = new Room { name = Guid.NewGuid().ToString("N").Substring(0, 8), maxPlayers = 4 };
+		if (_room.playerCount >= _room.maxPlayers)
+		{
+			Debug.Log("Photon refuses " + name + ": the room is full");
+			return null;
+		}
 		var p = new PhotonPlayer(false, ++lastId, name);
 		_room.players.Add(p);
 		if (inRoom) Later(() => Broadcast("OnPhotonPlayerConnected", p));
@@ -124,10 +134,53 @@ public static class PhotonNetwork
 	}
 
 	// Stand-in only: a player leaves the room.
-	public static void RemoveRemotePlayer(PhotonPlayer p)
+	public static void RemoveRemotePlayer(string name)
 	{
-		if (_room == null || !_room.players.Remove(p)) return;
+		var p = Remote(name);
+		_room.players.Remove(p);
 		if (inRoom) Later(() => Broadcast("OnPhotonPlayerDisconnected", p));
+	}
+
+	// Stand-in only: what another player's client sends: an RPC on one of its views or a scene view, an event, the state of its view.
+	public static void ReceiveRPC(string sender, string method, object[] values)
+	{
+		int id = Remote(sender).ID;
+		if (!UnityEngine.Object.FindObjectsOfType<PhotonView>().Where(v => v.ownerId == id || v.isSceneView).OrderBy(v => v.isSceneView).Any(v => v.Receive(method, values)))
+			throw new ArgumentException("no RPC " + method);
+	}
+
+	public static void ReceiveEvent(string sender, byte eventCode, object content)
+	{
+		OnEventCall?.Invoke(eventCode, content, Remote(sender).ID);
+	}
+
+	public static void ReceiveState(string sender, object[] state)
+	{
+		int id = Remote(sender).ID;
+		states[UnityEngine.Object.FindObjectsOfType<PhotonView>().First(v => v.ownerId == id)] = state;
+	}
+
+	static PhotonPlayer Remote(string name)
+	{
+		return _room?.players.Find(p => !p.isLocal && p.name == name) ?? throw new ArgumentException(name + " is not in the room");
+	}
+
+	// As in PUN, at its send rate: this client writes its own views' states (recorded, not logged), and each other
+	// player's client sends the last state given for its view (at first, its state as made here).
+	internal static void SendStates()
+	{
+		int tick = (int)(time * sendRateOnSerialize + 0.001);
+		bool due = tick != lastTick;
+		lastTick = tick;
+		if (!inRoom) return;
+		foreach (var v in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+		{
+			if (!_room.players.Exists(p => p.ID == v.ownerId)) continue;
+			if (v.isMine && due)
+				sent.Add(new PhotonMessage { view = v, method = "OnPhotonSerializeView", args = v.Serialize(null, time) });
+			else if (!v.isMine && (due || !states.ContainsKey(v)))
+				v.Serialize(states.TryGetValue(v, out var s) ? s : states[v] = v.Serialize(null, time), time);
+		}
 	}
 
 	// Events go to the others only (no options are read); recorded.
@@ -167,5 +220,9 @@ public static class PhotonNetwork
 
 public class PhotonHandler : UnityEngine.MonoBehaviour
 {
-	void Update() { PhotonNetwork.RunDue(); }
+	void Update()
+	{
+		PhotonNetwork.RunDue();
+		PhotonNetwork.SendStates();
+	}
 }

@@ -29,14 +29,14 @@ public class PhotonPlayer
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-// Only reading: states arrive from the others (PhotonView.Deliver); this client's own are not sent.
+// States: read as they arrive from the others (PhotonView.Deliver), written for this client's own views.
 public class PhotonStream
 {
-	readonly object[] data;
+	internal readonly List<object> data;
 	int next;
-	internal PhotonStream(object[] data) { this.data = data; }
-	public bool isWriting { get { return false; } }
-	public void Serialize<T>(ref T obj) { obj = (T)data[next++]; }
+	internal PhotonStream(object[] data) { isWriting = data == null; this.data = new List<object>(data ?? new object[0]); }
+	public readonly bool isWriting;
+	public void Serialize<T>(ref T obj) { if (isWriting) data.Add(obj); else obj = (T)data[next++]; }
 }
 
 public struct PhotonMessageInfo

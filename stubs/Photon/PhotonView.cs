@@ -1,4 +1,7 @@
-// Stand-in for Photon PUN's PhotonView: ownership, RPCs (all meant for the others) recorded, states from others delivered.
+// Stand-in for Photon PUN's PhotonView: ownership, RPCs (all meant for the others) recorded, states written and read, RPCs from others delivered.
+using System;
+using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -16,15 +19,39 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		PhotonNetwork.Record(this, methodName, 0, parameters);
 	}
 
-	// Stand-in only: a state sent by the view's owner arrives (OnPhotonSerializeView with a reading stream).
-	public void Deliver(PhotonPlayer sender, double timestamp, params object[] data)
+	// Stand-in only: a state sent by the view's owner arrives, stamped with the given time.
+	public void Deliver(double timestamp, params object[] data)
+	{
+		Serialize(data, timestamp);
+	}
+
+	// OnPhotonSerializeView reads a state sent by the view's owner, or writes this view's own when none is given.
+	internal object[] Serialize(object[] data, double timestamp)
+	{
+		var stream = new PhotonStream(data);
+		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
+			Invoke(mb, mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.NonPublic), stream, new PhotonMessageInfo(timestamp));
+		return stream.data.ToArray();
+	}
+
+	// Stand-in only: another client's RPC arrives, its values converted to the method's parameters; false if no component has it.
+	internal bool Receive(string method, object[] values)
 	{
 		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
 		{
-			var m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.NonPublic);
-			try { m?.Invoke(mb, new object[] { new PhotonStream(data), new PhotonMessageInfo(timestamp) }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			var m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.IsDefined(typeof(PunRPC)));
+			if (m == null) continue;
+			var p = m.GetParameters();
+			Invoke(mb, m, values.Select((v, i) => v is IConvertible ? Convert.ChangeType(v, p[i].ParameterType, CultureInfo.InvariantCulture) : v).ToArray());
+			return true;
 		}
+		return false;
+	}
+
+	static void Invoke(object target, MethodInfo m, params object[] args)
+	{
+		try { m?.Invoke(target, args); }
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
 }
 
