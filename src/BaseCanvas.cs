@@ -24,8 +24,17 @@ public class BaseCanvas : MonoBehaviour
 		Hide();
 	}
 
+	// Widgets refresh in OnEnable (EveryplayWidget, ButtonActivator), so a hidden screen's scripts are
+	// enabled afresh; the screen stays active, as the coroutines of a hidden screen run on.
 	public virtual void Show()
 	{
+		if (!panel.enabled)
+			foreach (MonoBehaviour w in GetComponentsInChildren<MonoBehaviour>())
+				if (w.enabled)
+				{
+					w.enabled = false;
+					w.enabled = true;
+				}
 		panel.enabled = true;
 		if (!GUIManager.Instance.activeCanvas.Contains(this))
 			GUIManager.Instance.activeCanvas.Add(this);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 // A list of item views under this object, one copy of itemView per item.
@@ -7,7 +6,6 @@ public class BaseItemListView : MonoBehaviour
 {
 	// Inactive template view with a BaseItemView component.
 	public GameObject itemView;
-	public Action<BaseItem> onItemClicked;
 	public List<BaseItemView> baseItemViewList = new List<BaseItemView>();
 	public ItemAdapter adapter;
 
@@ -41,7 +39,6 @@ public class BaseItemListView : MonoBehaviour
 				go.SetActive(true);
 				BaseItemView view = go.GetComponent<BaseItemView>();
 				view.Setup(item);
-				view.SetOnClickListener(listView.onItemClicked);
 				listView.baseItemViewList.Add(view);
 			}
 		}

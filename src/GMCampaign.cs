@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 // Campaign of ten levels: a level is won when all its NPC bases fall and lost when the player's
 // tank is out of lives.
@@ -86,16 +85,6 @@ public class GMCampaign : GMBase
 				npc.AutoDestruct();
 		}
 		GameController.Instance.PauseAllCars(false);
-
-		Analytics.CustomEvent("Campaign", new Dictionary<string, object>
-		{
-			{ "level", currentLevel },
-			{ "won", PlayerWon },
-			{ "tanks", scoreCamp.tankAmount },
-			{ "turrets", scoreCamp.turretAmount },
-			{ "rescues", scoreCamp.rescueAmount },
-			{ "time", scoreCamp.timeAmount }
-		});
 
 		if (GameController.onWaitClickFinished != null)
 			GameController.onWaitClickFinished();

@@ -134,15 +134,15 @@ public class HQStructure : Structure
 	/// </summary>
 	public void SyncShot(int power, TankControl attacker)
 	{
-		base.TakeHitAttacker(power, attacker);
 		_attacker = attacker;
+		base.TakeHitAttacker(power, attacker);
 		StatusFeedback();
 	}
 
     public override void TakeHitAttacker(int power, TankControl attacker)
     {
-		base.TakeHitAttacker(power, attacker);
 		_attacker = attacker;
+		base.TakeHitAttacker(power, attacker);
 		StatusFeedback();
 
 		if (!PhotonNetwork.inRoom)

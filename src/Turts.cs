@@ -113,6 +113,13 @@ public class TripleTurret : Turret {
         if (particle) {
             particle.Play(true);
         }
+        BattleManager.Instance.EvtSender.BroadCastShot(_bulletSpawnPoint.position, _bulletSpawnPoint.right);
+    }
+
+    public override void Fire(Vector2 pos, Vector2 dir) {
+        base.Fire(pos, dir);
+        StartCoroutine(FireBurst(delay));
+        StartCoroutine(FireBurst(delay * 2));
     }
 
     IEnumerator FireBurst(float time) {

@@ -219,7 +219,6 @@ public class CampaignTests : GameTest
 		Assert.Equal(new[] { "100", "0", "0", s.timeScore.ToString() }, w.scores.Select(x => x.scoreLB.text));
 		Assert.Equal((100 + s.timeScore).ToString(), w.scoreLB.GetComponent<UILabel>().text);
 		Assert.True(w.newHiScore.activeSelf);
-		Assert.Equal("1", LastEvent("Campaign", "tanks"));
 		Do("click \"Score Widget\" OnClosedClicked", "wait 1");
 		Assert.Equal(1, Mode.currentLevel);
 		Assert.True(Flag(0, "Flag"));
@@ -228,7 +227,6 @@ public class CampaignTests : GameTest
 		Assert.False(w.newHiScore.activeSelf);
 		Assert.Equal(1, Mode.currentLevel);
 		Assert.True(Flag(1, "Flag Lose"));
-		Assert.Equal("False", LastEvent("Campaign", "won"));
 	}
 
 	[Fact]

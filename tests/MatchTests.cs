@@ -3,7 +3,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-// Issue 9, jobs 1-4: player selection, track selection, driving and firing, power-ups.
+// Before and in a match: player selection, track selection, driving and firing, power-ups.
 public class MatchTests : GameTest
 {
 	static PlayerSelectionScreen Select { get { return GUIManager.Instance.PlayerSelection; } }

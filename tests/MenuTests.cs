@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Issue 8, jobs 1-5: start-up credits, daily bonus, leaderboards, store, settings.
+// The menus: start-up credits, daily bonus, leaderboards, store, settings.
 public class MenuTests : GameTest
 {
 	static GUIManager Gui { get { return GUIManager.Instance; } }
@@ -197,7 +197,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void StorePacksComeFromTheCatalogueAndAFinishedAdGivesACredit()
+	public void StorePacksComeFromTheCatalogueAndAFinishedAdGivesOneCredit()
 	{
 		Boot("{\"credits\":2,\"virtualGoods\":[{\"shortCode\":\"credits_pack_1\",\"currency1Cost\":6},{\"shortCode\":\"credits_pack_3\",\"currency1Cost\":50}]}");
 		var shown = OpenStore();
@@ -211,6 +211,9 @@ public class MenuTests : GameTest
 		Assert.Equal(3, GSManager.Instance.creditsHandler.Credits);
 		Assert.Equal(0, Gui.MainMenu.wonPackId);
 		Assert.Contains("You won a credit", Shown());
+		Do("click ErrorDialog OnYesClicked", "click StoreScreen OnWatchClicked");
+		Assert.Equal(3, Held);
+		Assert.Contains("No video available now", Shown());
 		Do("click ErrorDialog OnYesClicked", "click StoreScreen OnBackClicked");
 		Assert.StartsWith("[MainMenu]", Shown());
 		Do("wait 3");

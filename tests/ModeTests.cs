@@ -164,7 +164,7 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
-	public void ProtectYourBaseLosingTheBaseEndsTheTankAndGivesTheBaseToTheAttacker()
+	public void ProtectYourBaseLosingTheBaseEndsTheTankAndGivesTheBaseToTheLastHitter()
 	{
 		Do("click MainMenu OnLocalRaceClicked", "wait 1", "key Alpha0", "key F", "click PlayerSelection OnPlayerReady \"PlayerSelection/Player 3\"",
 			"click PlayerSelection OnNextClicked", "wait 0.5");
@@ -173,7 +173,10 @@ public class ModeTests : GameTest
 		// A base with no tank near it is nobody's and goes.
 		Assert.True(Piece<HQStructure>(8, -6).Dead);
 
-		Do("wait 2", "hold Keypad8 3", "wait 1");
+		// Player 2 hits its own base four times; Player 1's fifth hit takes it.
+		Do("key A", "key F", "wait 1", "key F", "wait 1", "key F", "wait 1", "key F", "wait 1");
+		Assert.Equal(1, Piece<HQStructure>(12, -2).energy);
+		Do("key Keypad8", "wait 2");
 		Assert.Contains("Player 2 out bases 0", Panel(TankColor.Green));
 		Assert.Contains(" bases 1", Panel(TankColor.Red));
 		Assert.True(Tank(1).Dead);

@@ -191,6 +191,14 @@ public class OnlineTests : GameTest
 		Do("wait 1.5");
 		Assert.Equal(3, Tank(0).Energy);
 		Assert.Equal(new object[] { (short)3, (short)3, (short)0 }, Sent("UpdateLife").Single());
+
+		// A Thunder tank's shot is sent too, and a received one fires its three bullets.
+		Do("click Designer Place \"Item_Tank_Thunder 2 -2\"", "wait 1", "key Mouse0", "wait 1.5");
+		Assert.Equal(2, Event(2).Length);
+		Tank(1).sync.ChangeTankType((int)PWType.Tank_Thunder);
+		BM.EvtSender.OnEvent(2, new object[] { new Vector3(13, -2, 0), new Vector3(-1, 0, 0) }, bob.ID);
+		Do("wait 0.3");
+		Assert.Equal(3, Object.FindObjectsOfType<Bullet>().Length);
 	}
 
 	[Fact]
@@ -276,6 +284,14 @@ public class OnlineTests : GameTest
 		Assert.True(((DOMStructure)Level.dictStructures[202])._isDominated);
 		Assert.Equal(new object[] { (short)202, (short)100 }, Sent("DominateStructure").Single());
 		Assert.Single(Sent("SyncBaseEnergy"));
+
+		// A received killing hit is Bob's side's: the base is nobody's here, though this player hit it last.
+		Do("key Mouse0", "wait 4");
+		Assert.Equal(1, hq.energy);
+		Level.SyncBaseEnergy(212, 1);
+		Do("wait 1");
+		Assert.False(hq);
+		Assert.Equal(0, GameController.Instance.GetGameMode().GetExtraScore(Tank(0)));
 	}
 
 	[Fact]

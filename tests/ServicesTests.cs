@@ -47,6 +47,11 @@ public class ServicesTests : GameTest
 		return Analytics.events.Last().data[key];
 	}
 
+	static string RecIcon()
+	{
+		return BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName;
+	}
+
 	// Job 6
 	[Fact]
 	public void HelpButtonSwapsTrackSelectionForHelpAndBack()
@@ -121,12 +126,13 @@ public class ServicesTests : GameTest
 	{
 		Boot("{\"leaderboards\":{\"highscore\":[{\"userId\":\"test-user\",\"userName\":\"Player\",\"country\":\"US\",\"score\":1234}]}}");
 		Do("click \"MainMenu/EveryplayWidget\" OnRecBtClicked");
-		Assert.Equal("everyStop", BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName);
+		Assert.Equal("everyStop", RecIcon());
 		Do(LocalMatch);
 		Assert.Equal(new[] { "StartRecording" }, Everyplay.calls);
 		Do("hold Keypad8 10", "wait 1");
 		Assert.Contains("[EndGame]", Shown());
 		Assert.True(EveryplayController.Instance.HasVideo);
+		Assert.True(BootScene.Find("EndGame/EveryplayWidget/shareCtr").activeSelf);
 
 		var log = Logged("click \"EndGame/EveryplayWidget\" OnShareClicked", "click \"EndGame/EveryplayWidget\" OnEveryPlayClicked",
 			"click \"EndGame/shareCtr\" OnShareClicked", "click \"EndGame/shareCtr\" OnTwitterClicked", "click \"EndGame/shareCtr\" OnFacebookClicked",
@@ -145,10 +151,11 @@ public class ServicesTests : GameTest
 		Restart();
 		Do("wait 1");
 		Assert.True(EveryplayController.Instance.ShouldRec);
+		Assert.Equal("everyStop", RecIcon());
 		Do("click \"MainMenu/EveryplayWidget\" OnRecBtClicked");
 		Assert.Equal("Stop", LastEvent("Rec"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Everyplay_Rec"));
-		Assert.Equal("everyRec", BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName);
+		Assert.Equal("everyRec", RecIcon());
 		Do(LocalMatch);
 		Assert.Contains("[HUD]", Shown());
 		Assert.Empty(Everyplay.calls);

@@ -37,7 +37,10 @@ namespace UnityEngine.Advertisements
 		public static void Show(string zone, ShowOptions options)
 		{
 			Debug.Log("Advertisement.Show " + zone);
-			if (options != null && options.resultCallback != null) options.resultCallback(ready ? nextResult : ShowResult.Failed);
+			// Showing an ad uses it up.
+			ShowResult result = ready ? nextResult : ShowResult.Failed;
+			ready = false;
+			if (options != null && options.resultCallback != null) options.resultCallback(result);
 		}
 	}
 }
