@@ -192,9 +192,7 @@ public class OnlineTests : GameTest
 		// A Thunder tank's shot is sent too, and a received one fires its three bullets.
 		Do("click Designer Place \"Item_Tank_Thunder 2 -2\"", "wait 1", "key Mouse0", "wait 1.5");
 		Assert.Equal(2, Event(2).Length);
-		Tank(1).sync.ChangeTankType((int)PWType.Tank_Thunder);
-		BM.EvtSender.OnEvent(2, new object[] { new Vector3(13, -2, 0), new Vector3(-1, 0, 0) }, bob.ID);
-		Do("wait 0.3");
+		Do("from Bob rpc ChangeTankType " + (int)PWType.Tank_Thunder, "from Bob event 2 13,-2,0 -1,0,0", "wait 0.2");
 		Assert.Equal(3, Object.FindObjectsOfType<Bullet>().Length);
 	}
 
