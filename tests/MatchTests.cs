@@ -66,7 +66,7 @@ public class MatchTests : GameTest
 		Assert.Equal(TankColor.Green, BattleManager.Instance.playerList[0].color);
 	}
 
-	// Issue 15, job 2: two pads claim two slots with Action3, then drive, fire and place a power-up.
+	// Two pads claim two slots with Action3, then drive, fire and place a power-up.
 	[Fact]
 	public void Pads_ClaimSlots_DriveFireAndPlacePowerUps()
 	{
@@ -80,7 +80,7 @@ public class MatchTests : GameTest
 		Assert.Single(LevelController.Instance.ctr.GetComponentsInChildren<Mine>());
 	}
 
-	// Issue 15, job 3: on a phone a pad player has the touch scheme; a pause hides the power-up touch buttons, resuming brings them back.
+	// On a phone a pad player has the touch scheme; a pause hides the power-up touch buttons, resuming brings them back.
 	[Fact]
 	public void Phone_PadPlayerTouchScheme_PauseHidesPowerupTouchButtonsResumeRestores()
 	{

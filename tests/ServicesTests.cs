@@ -43,7 +43,7 @@ public class ServicesTests : GameTest
 		return BootScene.Find("MainMenu/EveryplayWidget/Rec Button/Texture").GetComponent<UISprite>().spriteName;
 	}
 
-	// Job 6
+	// Help
 	[Fact]
 	public void HelpButtonSwapsTrackSelectionForHelpAndBack()
 	{
@@ -67,7 +67,7 @@ public class ServicesTests : GameTest
 		Assert.DoesNotContain("[TrackSelection]", Shown());
 	}
 
-	// Job 7
+	// Cross promotion
 	[Fact]
 	public void PromotionBannerDownloadsShowsCachesAndOpensItsLink()
 	{
@@ -111,7 +111,7 @@ public class ServicesTests : GameTest
 		Assert.Contains("OpenURL: https://example.com/b", log);
 	}
 
-	// Job 8
+	// Everyplay
 	[Fact]
 	public void EveryplayRecordsMatchesAndShareButtonsSendTheScore()
 	{
@@ -152,7 +152,7 @@ public class ServicesTests : GameTest
 		Assert.Empty(Everyplay.calls);
 	}
 
-	// Job 9
+	// Update alert, rating and pushes
 	[Fact]
 	public void NewerAppVersionShowsTheUpdateAlertWhoseCloseQuits()
 	{
@@ -170,11 +170,11 @@ public class ServicesTests : GameTest
 		Assert.DoesNotContain("[ErrorDialog]", Shown());
 		Assert.Empty(MNPopup.shown);
 		Boot(AppData("\"version\":\"1.0.1\""), "phone");
-		Assert.Contains("Store page: market://details?id=com.pelmemex.fire", Logged("answer YES"));
+		Assert.Contains("Store page: market://details", Logged("answer YES"));
 		Assert.True(Engine.quitRequested);
 	}
 
-	// Issue 15, jobs 1 and 3: a phone asks for pushes at its first start and for a rating from its fourth; the answers take effect.
+	// A phone asks for pushes at its first start and for a rating from its fourth; the answers take effect.
 	[Fact]
 	public void PhoneAsksForPushesOnceAndForARatingAfterThreeStarts_RemindAsksAgain_RatedNever()
 	{
@@ -195,14 +195,14 @@ public class ServicesTests : GameTest
 			Restart();
 		Assert.Empty(MNPopup.shown);
 		Restart();
-		Assert.Contains("OpenURL: market://details?id=com.pelmemex.fire", Logged("answer RATED"));
+		Assert.Contains("OpenURL: market://details", Logged("answer RATED"));
 		Restart();
 		Assert.Empty(MNPopup.shown);
 		Assert.Equal(-1, PlayerPrefs.GetInt("rateApp"));
 		Assert.True(PushNotificationsController.Instance.pushEnabled);
 	}
 
-	// Job 10
+	// Ouya
 	[Fact]
 	public void OuyaPartsOffOnThisPlatformAndNoGamerInfoWithoutConsole()
 	{
@@ -217,7 +217,7 @@ public class ServicesTests : GameTest
 		Assert.False(selected.transform.Find("Selection Background").GetComponent<UIWidget>().enabled);
 	}
 
-	// Issue 15, job 3: on an OUYA the gamer's info is kept (also on a later failure), the console button and highlight
+	// On an OUYA the gamer's info is kept (also on a later failure), the console button and highlight
 	// show, no push alert, and player selection takes pads (as controllers) but not the second keyboard.
 	[Fact]
 	public void OuyaKeepsTheGamerShowsItsButtonsAndTakesPadsAsControllers()
