@@ -233,7 +233,11 @@ public class CampaignScreen : BaseCanvas
     {
         ballonAnim.gameObject.SetActive(true);
         ballonAnim.enabled = generalAnim.enabled = true;
-        // The coroutine is kept so that Hide can stop it.
+        // The coroutine is kept so that Hide, or the next call, can stop it.
+        if (coroutine != null)
+        {
+            StopCoroutine(coroutine);
+        }
         coroutine = PlayGenWait();
         StartCoroutine(coroutine);
         ballonAnim.Play("ballon general");

@@ -245,10 +245,16 @@ public class DOMStructure : Structure
         foreach (KeyValuePair<TankControl, float> item in tanks)
         {
             // A destroyed tank key means the list is stale, so all progress is rebuilt from
-            // scratch at zero.
+            // scratch at zero; a point whose owner is gone is neutral again.
             if (item.Key == null)
             {
                 UpdateTanks();
+                if (currentTank == null)
+                {
+                    _isNeutral = true;
+                    _isDominated = false;
+                    UpdateColor(TankColor.Yellow);
+                }
                 return;
             }
         }

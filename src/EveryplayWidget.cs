@@ -41,7 +41,7 @@ public class EveryplayWidget : MonoBehaviour {
 			}
 
 			if(tween){
-				tween.gameObject.transform.position = tween.from;
+				tween.gameObject.transform.localPosition = tween.from;
 				if(EveryplayController.Instance.HasVideo)
 					tween.PlayForward();
 			}

@@ -24,8 +24,6 @@ public class HQStructure : Structure
     {
         base.Start();
 
-		StartCoroutine(WaitInit());
-
         // Energy at start is the full-health value, so the bar shows energy over it, for example
         // 30 of 120 gives a scale of 0.25.
         initialStatus = energy;
@@ -38,6 +36,8 @@ public class HQStructure : Structure
         StatusFeedback();
 
         SetupLayer();
+
+		StartCoroutine(WaitInit());
     }
 
 	public virtual IEnumerator WaitInit()

@@ -1,23 +1,25 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using DG.Tweening;
 
 public class HowToPlayDialog : BaseCanvas
 {
     private Action<bool> _callback;
 
-    UIKeyBinding[] keyBindinds;
+    List<UIKeyBinding> keyBindinds = new List<UIKeyBinding>();
 
     public override void Show()
     {
         base.Show();
+        keyBindinds.Clear();
         foreach (BaseCanvas obj in GUIManager.Instance.activeCanvas)
         {
             // Skip this dialog so its own key bindings stay enabled while those of the other open
             // panels are switched off.
             if (obj == this)
                 continue;
-            keyBindinds = obj.panel.GetComponentsInChildren<UIKeyBinding>();
+            keyBindinds.AddRange(obj.panel.GetComponentsInChildren<UIKeyBinding>());
             if (keyBindinds != null)
             {
                 foreach (UIKeyBinding currButton in keyBindinds)

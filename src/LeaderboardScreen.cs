@@ -116,6 +116,7 @@ public class LeaderboardScreen : BaseCanvas
 		else
 		{
 			GSManager.Instance.CheckErrors(action);
+			canClick = true;
 		}
 	}
 
@@ -375,6 +376,7 @@ public class LeaderboardScreen : BaseCanvas
 			}
 			string side = leftAnimSide ? "left" : "right";
 			_animator.Play("leaderboard " + side + " out");
+			firstTime = false;
 			canClick = false;
 			// An empty tab is requested at once, and old items are cleared once the out animation
 			// has finished.

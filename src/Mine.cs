@@ -55,7 +55,8 @@ public class Mine : MonoBehaviour
                 return;
 
             // The blast comes attackTime later, and hits only if the tank is still within
-            // attackDistance then.
+            // attackDistance then; the mine is spent, so later tanks no longer set it off.
+            dead = true;
             this.WaitForSecondsAndDo(attackTime, HitTank);
             SoundManager.Instance.PlaySound(sfxClip);
         }

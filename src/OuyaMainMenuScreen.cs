@@ -64,10 +64,11 @@ public class OuyaMainMenuScreen : MainMenuScreen{
             creditsIncreaser.StartFX(true);
             // The coin animation starts after the pack's delay and stops after its duration;
             // resetting to -1 keeps a later Show from replaying it.
+            int packId = wonPackId;
             MonoEx.WaitForSecondsAndDo(this, delays[wonPackId], () =>
             {
                 coinFeed.Play("coin win");
-                MonoEx.WaitForSecondsAndDo(this, duration[wonPackId], () =>
+                MonoEx.WaitForSecondsAndDo(this, duration[packId], () =>
                 {
                     coinFeed.SetTrigger("stop");
                     wonPackId = -1;

@@ -75,9 +75,9 @@ public class PauseScreen : BaseCanvas
         {
             tweener.Kill();
         }
+        blur = LevelController.Instance.levelCamera.GetComponent<Blur>();
         if (ApplicationManager.Instance.isMobile == false && ApplicationManager.Instance.isOuya == false && blur)
         {
-            blur = LevelController.Instance.levelCamera.GetComponent<Blur>();
             blur.enabled = true;
             blur.blurSize = 0;
             // SetUpdate(true) uses unscaled time, so the fade still runs while timeScale is 0.

@@ -101,6 +101,7 @@ public class PromotionWidget : MonoBehaviour {
 			txt = new Texture2D(www.texture.width, www.texture.height, www.texture.format, false);
 			www.LoadImageIntoTexture(txt);
 			texture.mainTexture = txt;
+			CacheManager.Instance.SaveImage(imageFileName, www.bytes);
 		} else {
 			Debug.LogError(www.error);
 		}
@@ -108,8 +109,6 @@ public class PromotionWidget : MonoBehaviour {
 		// Shown even after a failed download, with whatever texture the widget already had.
 		ShowPromotion();
 
-		// Runs after a failed download too, saving that response's bytes under the same file name.
-		CacheManager.Instance.SaveImage(imageFileName, www.bytes);
 		www.Dispose();
 	}
 		

@@ -24,6 +24,10 @@ public class RewardScreen : BaseCanvas
 		// Layer 1 has full weight while spinning; OnRandom drops it to 0 when the player stops.
 		warAnimator.SetLayerWeight(1, 1f);
         warAnimator.Play("war bounce");
+        cherryFX.SetActive(false);
+        firewoksFX.SetActive(false);
+        foreach (GameObject coinFX in coinsFX)
+            coinFX.SetActive(false);
         stopBt.isEnabled = true;
         if (!SoundManager.Instance.isMusicDisabled)
         {

@@ -12,8 +12,7 @@ public class SendFeedback : MonoBehaviour {
 	}
 
 	public void SendEmail(){
-		// The subject goes into the mailto link unescaped.
-		Application.OpenURL("mailto:feedback@studio.example?subject=" + subject);
+		Application.OpenURL("mailto:feedback@studio.example?subject=" + System.Uri.EscapeDataString(subject));
 	}
 
 	public void Facebook(){

@@ -238,4 +238,10 @@ public class TankAI : TankControl
 			this.StopPursuit();
 		}
 	}
+	
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		AIController.OnTargetDied -= this.OnTargetDied;
+	}
 }

@@ -304,7 +304,7 @@ public class TankControl : MonoBehaviour, ITrackable {
         AIController.Instance.RemoveTarget(this);
     }
 
-    void OnDestroy() {
+    protected virtual void OnDestroy() {
         Unregister();
     }
 

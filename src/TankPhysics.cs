@@ -219,4 +219,8 @@ public class TankPhysics : MonoBehaviour {
         _floorCount = 0;
         floor = null;
     }
+
+    void OnDestroy() {
+        GameController.OnTankDied -= OnTankDied;
+    }
 }

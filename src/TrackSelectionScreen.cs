@@ -52,6 +52,7 @@ public class TrackSelectionScreen :  BaseCanvas{
 		}
 		
         trackType = t.trackType;
+        leaderId = System.Array.IndexOf(tracks, t);
     }
 	
 	public void OnBackClicked(){

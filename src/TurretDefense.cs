@@ -166,6 +166,11 @@ public class TurretDefense : Structure, ITrackable
             canShot = false;
     }
 
+    void OnDestroy()
+    {
+        GameController.OnTankDied -= OnTankDied;
+    }
+
 	public override void Die ()
 	{
 		base.Die();

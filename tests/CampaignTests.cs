@@ -112,7 +112,7 @@ public class CampaignTests : GameTest
 	[Fact]
 	public void NextLevelHasNoneOfTheLastLevelsWallsOrHostages()
 	{
-		Level(2, "Hostage 8 -6", "Wall 9 -6");
+		Level(2, "Hostage 8 -6", "Wall 9 -6", "NPC_Hyper 15 -8");
 		Assert.True(One<SoldierHostage>());
 		Play(false);
 		Do("click Campaign OnNextClicked", "click ErrorDialog OnYesClicked", "wait 3");
@@ -120,6 +120,9 @@ public class CampaignTests : GameTest
 		Place("NPC_Hyper 6 -3");
 		Do("wait 0.5");
 		Assert.Equal(Me.GetTr().name, One<TankAINav>().targetName);
+		// Nor do its tanks and turret still hear of deaths.
+		var npcs = (System.Delegate)typeof(AIController).GetField("OnTargetDied", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Assert.All(GameController.OnTankDied.GetInvocationList().Concat(npcs.GetInvocationList()), l => Assert.True((Object)l.Target));
 	}
 
 	[Fact]

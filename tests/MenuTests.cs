@@ -174,6 +174,22 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AfterACachedShowOrAFailedTabDownloadTheNextTabSlidesInAndTheArrowsWork()
+	{
+		Boot(Boards());
+		Do("click MainMenu OnLeaderboardsClicked", "wait 1", "key Escape", "wait 61", "click MainMenu OnLeaderboardsClicked", "wait 1");
+		Do("click Leaderboard OnNext", "wait 1");
+		Assert.Equal(3, Rows().Length);
+		Assert.True(Gui.Leaderboard._animator.GetCurrentAnimatorStateInfo(0).IsName("leaderboard right In"));
+
+		GS.Available = false;
+		Do("click Leaderboard OnNext", "wait 1");
+		GS.Available = true;
+		Do("click Leaderboard OnNext", "wait 1");
+		Assert.Equal(4, Gui.Leaderboard.Tab);
+	}
+
+	[Fact]
 	public void FailedLeaderboardDownloadShowsTheError()
 	{
 		Boot("{\"available\":false}");
@@ -289,13 +305,16 @@ public class MenuTests : GameTest
 	public void SettingsDialogsReturnToSettingsAndHowToPlayMutesOtherKeys()
 	{
 		var key = BootScene.Add<UIKeyBinding>(Gui.MainMenu.gameObject, "Back Key");
-		Do("click Settings Show", "click Settings OnSafeArea");
+		var loadingKey = BootScene.Add<UIKeyBinding>(Gui.Loading.panel.gameObject, "Back Key");
+		Do("click Loading Show", "click Settings Show", "click Settings OnSafeArea");
 		Assert.Contains("[SafeArea]", Shown());
 		Do("click SafeArea OnOkClicked", "click Settings OnHowToPlayClicked");
 		Assert.Contains("[HowToPlay]", Shown());
 		Assert.False(key.enabled);
-		Do("key Escape");
+		Assert.False(loadingKey.enabled);
+		Do("key Escape", "click Loading Hide");
 		Assert.True(key.enabled);
+		Assert.True(loadingKey.enabled);
 		Assert.Contains("[Settings]", Shown());
 		Do("click Settings OnCreditsClicked");
 		Assert.Contains("[Credits]", Shown());

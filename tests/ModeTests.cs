@@ -91,7 +91,8 @@ public class ModeTests : GameTest
 		Do("wait 1");
 		Assert.Equal(2, Tank(1).Energy);
 
-		// A rival that sets the last mine off but is gone before the blast keeps its energy.
+		// A rival that sets the last mine off but is gone before the blast keeps its energy; the layer's
+		// tank that comes onto it before the blast does not take the rival's place.
 		Tank(1).transform.position = new Vector3(14, -2);
 		Do("key Keypad7", "hold DownArrow 1");
 		mine = Object.FindObjectOfType<Mine>();
@@ -99,8 +100,10 @@ public class ModeTests : GameTest
 		Engine.Step();
 		Engine.Step();
 		Tank(1).transform.position = new Vector3(14, -2);
+		Tank(0).transform.position = mine.transform.position;
 		Do("wait 1");
 		Assert.Equal(2, Tank(1).Energy);
+		Assert.Equal(4, Tank(0).Energy);
 		Assert.False(mine);
 	}
 
@@ -195,6 +198,11 @@ public class ModeTests : GameTest
 		Assert.True(Tank(1).Dead);
 		Assert.Equal(1, GameController.Instance.GetGameMode().GetExtraScore(Tank(0)));
 		Assert.NotEqual(RaceState.Finished, BattleManager.Instance.State);
+
+		// A base put in once the tanks are set up takes its tank's colour at once.
+		int x = Mathf.RoundToInt(Tank(0).transform.position.x), y = Mathf.RoundToInt(Tank(0).transform.position.y);
+		Do("click Designer Place \"HQ " + x + " " + y + "\"");
+		Assert.Equal(TankColor.Red.ConvertTankColor(), Piece<HQStructure>(x, y).GetComponent<SpriteRenderer>().color);
 	}
 
 	[Fact]
@@ -229,6 +237,22 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
+	public void DominationPointWhoseOwnerIsGoneIsNeutralAndTakenAgain()
+	{
+		Match(6, "DOM 2 -2");
+		var dom = Piece<DOMStructure>(2, -2);
+		Do("wait 4.5");
+		Assert.Equal(Tank(0), dom.currentTank);
+		Object.Destroy(Tank(0).gameObject);
+		Do("wait 0.5");
+		Assert.False(dom._isDominated);
+		Tank(1).transform.position = new Vector3(3, -2);
+		Do("wait 4.5");
+		Assert.Equal(Tank(1), dom.currentTank);
+		Assert.True(dom._isDominated);
+	}
+
+	[Fact]
 	public void DominationDrawGoesToSuddenDeathAndTheNextDeathDecides()
 	{
 		Match(6);
@@ -253,8 +277,13 @@ public class ModeTests : GameTest
 		var at = Tank(0).transform.position;
 		Do("hold RightArrow 1");
 		Assert.Equal(at, Tank(0).transform.position);
+		// On this desktop the level blurs behind the pause screen, and clears again on resume.
+		var blur = LevelController.Instance.levelCamera.GetComponent<Blur>();
+		Assert.True(blur.enabled);
+		Assert.Equal(6, blur.blurSize);
 
 		Do("click PauseScreen OnResumeClicked", "hold RightArrow 1");
+		Assert.False(blur.enabled);
 		Assert.StartsWith("[HUD]", Shown());
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Tank(0).transform.position.x > at.x + 1);

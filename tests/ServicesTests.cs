@@ -109,6 +109,11 @@ public class ServicesTests : GameTest
 		var log = Logged("click PromotionWidget OnBannerClicked");
 		Assert.Equal("CLICKED", LastEvent("result_store_link"));
 		Assert.Contains("OpenURL: https://example.com/b", log);
+
+		// A download that fails leaves the cached image as it was.
+		Restart(AppData("\"use_default_url\":true,\"default_url\":\"https://example.com/c\"", file + ".gone"));
+		Do("wait 1");
+		Assert.Equal(Png(48), File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "promotion.png")));
 	}
 
 	// Everyplay
