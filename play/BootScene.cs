@@ -31,9 +31,10 @@ public class BootScene
 		OuyaSDK.gamer = device.Length > 1 ? new OuyaSDK.GamerInfo { uuid = "ouya-" + device[1], username = device[1] } : null;
 		InputManager.ActiveDevice = new InputDevice("Default");
 		TouchManager.ControlsEnabled = true;
-		GSServer.Reset();
 		if (gsStateJson != null)
 			GSServer.Load(gsStateJson);
+		else
+			GSServer.Reset();
 		Localization.language = "English";
 		root = new GameObject("Boot");
 		root.SetActive(false);
@@ -400,15 +401,7 @@ public class BootScene
 		sh.fxParticle = fx[0];
 		Fill(sh);
 
-		// Campaign pieces a level designer places: an NPC base (energy bar in "Status/Bkg/Fill") and a block that frees a hostage.
-		var npcBase = Prefab("NPCBase");
-		npcBase.AddComponent<SpriteRenderer>();
-		npcBase.AddComponent<BoxCollider2D>();
-		Add<SpriteRenderer>(npcBase, "Shadow");
-		Add<SpriteRenderer>(Add<SpriteRenderer>(Go(npcBase, "Status"), "Bkg").gameObject, "Fill");
-		var nb = npcBase.AddComponent<NPCStructure>();
-		nb.energy = 3;
-		nb.fxParticle = fx[0];
+		// A campaign piece a level designer places: a block that frees a hostage.
 		var block = Prefab("HostageBlock");
 		block.AddComponent<SpriteRenderer>();
 		block.AddComponent<BoxCollider2D>();
@@ -418,19 +411,19 @@ public class BootScene
 		bs.spawnItem = sh;
 
 		// Hazard and game mode pieces: a block, an invincible wall, an explosive block, a flag's point, a
-		// headquarters and a domination point (bars in "Status/Bkg/Fill"), a hole and a flag.
+		// headquarters, a domination point and the campaign's NPC base (bars in "Status/Bkg/Fill"), a hole and a flag.
 		foreach (var (n, t) in new[] { ("Block", typeof(Structure)), ("Wall", typeof(Structure)), ("Explosive", typeof(Explosive)),
-			("FlagBase", typeof(FlagStructure)), ("HQ", typeof(HQStructure)), ("DOM", typeof(DOMStructure)) })
+			("FlagBase", typeof(FlagStructure)), ("HQ", typeof(HQStructure)), ("DOM", typeof(DOMStructure)), ("NPCBase", typeof(NPCStructure)) })
 		{
 			var g = Prefab(n);
 			g.AddComponent<SpriteRenderer>();
 			Add<SpriteRenderer>(g, "Shadow");
 			if (n != "FlagBase" && n != "DOM")
 				g.AddComponent<BoxCollider2D>();
-			if (n == "HQ" || n == "DOM")
+			if (n == "HQ" || n == "DOM" || n == "NPCBase")
 				Add<SpriteRenderer>(Add<SpriteRenderer>(Go(g, "Status"), "Bkg").gameObject, "Fill");
 			var s = (Structure)g.AddComponent(t);
-			s.energy = n == "HQ" ? 5 : 1;
+			s.energy = n == "HQ" ? 5 : n == "NPCBase" ? 3 : 1;
 			s.invincible = n == "Wall";
 			s.fxParticle = fx[0];
 			if (s is Explosive e)

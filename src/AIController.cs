@@ -33,8 +33,8 @@ public class AIController : MonoBehaviour
 
 	public void RemoveTarget(ITrackable target)
 	{
-		targetList.Remove(target);
-		TargetDied(target);
+		if (targetList.Remove(target))
+			TargetDied(target);
 	}
 
 	void TargetDied(ITrackable target)

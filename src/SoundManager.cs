@@ -70,7 +70,7 @@ public class SoundManager : MonoBehaviour
 
 	public void StopPodium()
 	{
-		musicSource.Stop();
+		StopSoundtrack();
 	}
 
 	// A clip already playing goes on; with music off the clip is only kept for ToggleMusic.

@@ -8,7 +8,7 @@ public class CampaignTests : GameTest
 {
 	static CampaignScreen Camp { get { return GUIManager.Instance.Campaign; } }
 	static GMCampaign Mode { get { return GMCampaign.Instance; } }
-	static TankControl Me { get { return GameController.Instance.tankList[0]; } }
+	static TankControl Me { get { return Tank(0); } }
 	static int Credits { get { return GSManager.Instance.creditsHandler.Credits; } }
 	static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
@@ -18,12 +18,6 @@ public class CampaignTests : GameTest
 		Boot("{\"credits\":" + credits + "}");
 		Do("click MainMenu OnCampaignClicked", "wait 2", "click Campaign OnNextClicked", "wait 1");
 		Place(pieces);
-	}
-
-	static void Place(params string[] pieces)
-	{
-		foreach (var p in pieces)
-			Do("click Designer Place \"" + p + "\"");
 	}
 
 	static bool Flag(int level, string state)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -38,5 +39,23 @@ public abstract class GameTest
 	protected static string Shown()
 	{
 		return BootScene.Shown();
+	}
+
+	// Pieces put in the level being played, as a level designer would.
+	protected static void Place(params string[] pieces)
+	{
+		foreach (var p in pieces)
+			Do("click Designer Place \"" + p + "\"");
+	}
+
+	protected static TankControl Tank(int i)
+	{
+		return GameController.Instance.tankList[i];
+	}
+
+	// A player's panel line in what is shown.
+	protected static string Panel(TankColor c)
+	{
+		return Shown().Split('\n').FirstOrDefault(l => l.StartsWith("[Player Status " + c + "]"));
 	}
 }

@@ -6,8 +6,6 @@ using Xunit;
 public class MatchTests : GameTest
 {
 	static PlayerSelectionScreen Select { get { return GUIManager.Instance.PlayerSelection; } }
-	static TankControl Tank(int i) { return GameController.Instance.tankList[i]; }
-	static string Panel(TankColor c) { return Shown().Split('\n').First(l => l.StartsWith("[Player Status " + c + "]")); }
 
 	// Two players on one keyboard (Key0: keypad and arrows; F: WASD and mouse), the given track commands, then the match.
 	static void Match(params string[] trackCommands)
@@ -17,11 +15,6 @@ public class MatchTests : GameTest
 		Do("click TrackSelection OnNextClicked", "wait 3");
 	}
 
-	static void Place(string piece)
-	{
-		Do("click Designer Place \"" + piece + "\"");
-	}
-
 	[Fact]
 	public void PlayerSelection_KeysAndMouseClaimSlots_NextGoesToTrackSelection()
 	{
@@ -29,7 +22,7 @@ public class MatchTests : GameTest
 		Assert.False(Select.nextButton.activeSelf);
 		Do("key Alpha0", "key F", "click PlayerSelection OnPlayerReady \"PlayerSelection/Player 4\"");
 		Assert.Equal(3, Select.players.Count(p => p.ready));
-		Assert.Contains("Player 3\n  Press start", Shown().Replace("\r", ""));
+		Assert.Contains("Player 3\n  Press start", Shown());
 		Assert.True(Select.nextButton.activeSelf);
 
 		Do("click PlayerSelection OnNextClicked", "wait 1");

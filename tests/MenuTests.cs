@@ -21,7 +21,7 @@ public class MenuTests : GameTest
 	public void StartUpShowsAccountCreditsThenSavedOnesOfflineAndSendsOfflineSpends()
 	{
 		Boot("{\"credits\":7}");
-		Assert.StartsWith("[MainMenu]\n  7", Shown().Replace("\r", ""));
+		Assert.StartsWith("[MainMenu]\n  7", Shown());
 		Restart("{\"available\":false}");
 		Assert.Equal("7", Gui.MainMenu.creditsInfo.text);
 		StartCampaign();
@@ -66,7 +66,7 @@ public class MenuTests : GameTest
 		Do("wait 4");
 		Assert.Contains("Claim bonus", Shown());
 		Do("click BonusWidget OnClaimBonus");
-		Assert.StartsWith("[Reward]\n  5", Shown().Replace("\r", ""));
+		Assert.StartsWith("[Reward]\n  5", Shown());
 		Assert.False(Gui.MainMenu.panel.enabled);
 		Assert.Equal("3", Gui.MainMenu.creditsInfo.text);
 		Do("click Reward OnStopClicked", "wait 1");
@@ -88,7 +88,7 @@ public class MenuTests : GameTest
 	public void AwayBonusAtStartUpReplacesDailyAndFailBonusShowsCherry()
 	{
 		Boot("{\"scriptData\":{\"bonus\":1,\"bonusAway\":10}}");
-		Assert.StartsWith("[Reward]\n  10", Shown().Replace("\r", ""));
+		Assert.StartsWith("[Reward]\n  10", Shown());
 		Do("click Reward OnStopClicked", "wait 1");
 		Assert.True(Gui.Reward.coinsFX[2].activeSelf);
 		Assert.False(Gui.Reward.cherryFX.activeSelf);
@@ -194,7 +194,7 @@ public class MenuTests : GameTest
 	{
 		Boot("{\"available\":false}");
 		Do("click MainMenu OnLeaderboardsClicked", "wait 1");
-		Assert.Contains("[ErrorDialog]\n  Warning\n  The server does not answer", Shown().Replace("\r", ""));
+		Assert.Contains("[ErrorDialog]\n  Warning\n  The server does not answer", Shown());
 		Assert.Empty(Rows());
 	}
 
@@ -209,7 +209,7 @@ public class MenuTests : GameTest
 	{
 		Boot("{\"credits\":2,\"virtualGoods\":[{\"shortCode\":\"credits_pack_1\",\"currency1Cost\":6},{\"shortCode\":\"credits_pack_3\",\"currency1Cost\":50}]}");
 		var shown = OpenStore();
-		Assert.Contains("6 credits\n  15 credits\n  50 credits", shown.Replace("\r", ""));
+		Assert.Contains("6 credits\n  15 credits\n  50 credits", shown);
 		Do("click StoreScreen OnPack1Clicked", "wait 1");
 		Assert.DoesNotContain("[Loading]", Shown());
 		Assert.Equal(2, Held);
@@ -284,7 +284,7 @@ public class MenuTests : GameTest
 		Boot("{\"leaderboards\":{\"highscore\":[{\"userId\":\"u2\",\"userName\":\"Rival\",\"country\":\"BR\",\"score\":5}]}}");
 		OpenSettings();
 		Do("click Settings OnChangeName", "click ChangeNameDialog/nameInput set_value a!", "click ChangeNameDialog OnOkClicked");
-		Assert.StartsWith("[ErrorDialog]\n  Warning\n  Invalid name", Shown().Replace("\r", ""));
+		Assert.StartsWith("[ErrorDialog]\n  Warning\n  Invalid name", Shown());
 		Do("click ErrorDialog OnYesClicked");
 		Assert.StartsWith("[ChangeNameDialog]", Shown());
 		Do("click ChangeNameDialog/nameInput set_value Rival", "click ChangeNameDialog OnOkClicked");

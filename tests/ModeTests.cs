@@ -18,19 +18,8 @@ public class ModeTests : GameTest
 	{
 		for (int i = 0; i < rights; i++)
 			Do("click TrackSelection OnRightArrowClicked");
-		foreach (var p in pieces)
-			Do("click Designer Place \"" + p + "\"");
+		Place(pieces);
 		Do("click TrackSelection OnNextClicked", "wait 0.5");
-	}
-
-	static TankControl Tank(int i)
-	{
-		return GameController.Instance.tankList[i];
-	}
-
-	static string Panel(TankColor c)
-	{
-		return Shown().Split('\n').FirstOrDefault(l => l.StartsWith("[Player Status " + c + "]"));
 	}
 
 	static T Piece<T>(float x, float y) where T : Component
@@ -201,7 +190,7 @@ public class ModeTests : GameTest
 
 		// A base put in once the tanks are set up takes its tank's colour at once.
 		int x = Mathf.RoundToInt(Tank(0).transform.position.x), y = Mathf.RoundToInt(Tank(0).transform.position.y);
-		Do("click Designer Place \"HQ " + x + " " + y + "\"");
+		Place("HQ " + x + " " + y);
 		Assert.Equal(TankColor.Red.ConvertTankColor(), Piece<HQStructure>(x, y).GetComponent<SpriteRenderer>().color);
 	}
 
@@ -271,7 +260,7 @@ public class ModeTests : GameTest
 	{
 		Match(0);
 		Do("key Escape");
-		Assert.StartsWith("[PauseScreen]\n  ", Shown().Replace("\r", ""));
+		Assert.StartsWith("[PauseScreen]\n  ", Shown());
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(Tank(0).enabled);
 		var at = Tank(0).transform.position;

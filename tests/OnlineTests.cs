@@ -31,11 +31,7 @@ public class OnlineTests : GameTest
 	{
 		EnterLobby();
 		if (piece != null)
-		{
-			var a = piece.Split(' ');
-			var g = Object.Instantiate(Resources.Load<GameObject>("Prefabs/" + a[0]), new Vector3(int.Parse(a[1]), int.Parse(a[2])), Quaternion.identity);
-			g.transform.parent = Resources.Load<GameObject>("Prefabs/Level").transform;
-		}
+			Place(piece);
 		Do("join Bob rank=7 points=900", "wait 0.5", "from Bob event 4 " + (int)track, "wait 3");
 	}
 

@@ -51,8 +51,8 @@ public class ServicesTests : GameTest
 		var shown = Shown();
 		Assert.StartsWith("[HelpScreen]", shown);
 		Assert.DoesNotContain("[TrackSelection]", shown);
-		Assert.Contains("  Speed:3\n  Fire rate:0.35\n  Damage:1\n  Energy:4\n", shown.Replace("\r", ""));
-		Assert.EndsWith("  Energy:5\n  Invincible\n", shown.Replace("\r", ""));
+		Assert.Contains("  Speed:3\n  Fire rate:0.35\n  Damage:1\n  Energy:4\n", shown);
+		Assert.EndsWith("  Energy:5\n  Invincible\n", shown);
 		Do("click HelpScreen OnBackClicked");
 		Assert.StartsWith("[TrackSelection]", Shown());
 		Assert.DoesNotContain("[HelpScreen]", Shown());
@@ -162,7 +162,7 @@ public class ServicesTests : GameTest
 	public void NewerAppVersionShowsTheUpdateAlertWhoseCloseQuits()
 	{
 		Boot(AppData("\"version\":\"1.2\""));
-		Assert.Contains("[ErrorDialog]\n  Warning\n  Update Game\n\nYou must update game to play\n  OK\n", Shown().Replace("\r", ""));
+		Assert.Contains("[ErrorDialog]\n  Warning\n  Update Game\n\nYou must update game to play\n  OK\n", Shown());
 		Assert.Equal("Update Game", MNPopup.shown.Single().title);
 		Do("click ErrorDialog OnYesClicked");
 		Assert.True(Engine.quitRequested);

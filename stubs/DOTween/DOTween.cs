@@ -1,4 +1,4 @@
-// Stand-in for DOTween: tweens advanced each frame by one hidden runner object, with loops, auto-kill, unscaled update and completion callbacks.
+// Stand-in for DOTween: tweens advanced each frame by one hidden runner object, with loops, unscaled update and completion callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +13,7 @@ namespace DG.Tweening
 	{
 		internal float duration, elapsed;
 		internal int loops = 1, loopsDone;
-		internal bool autoKill = true, unscaled, killed, complete;
+		internal bool unscaled, killed, complete;
 		internal UnityEngine.Object target;
 		internal Action begin;
 		internal Action<float> apply;
@@ -24,7 +24,7 @@ namespace DG.Tweening
 			killed = true;
 		}
 
-		// One frame: the start value is taken on the first one; a loop count of -1 repeats forever.
+		// One frame: the start value is taken on the first one.
 		internal void Tick()
 		{
 			if ((object)target != null && target == null)
@@ -40,7 +40,7 @@ namespace DG.Tweening
 			elapsed += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
 			while (elapsed >= duration)
 			{
-				if (loops >= 0 && ++loopsDone >= loops)
+				if (++loopsDone >= loops)
 				{
 					apply(1f);
 					complete = true;
@@ -88,7 +88,7 @@ namespace DG.Tweening
 			{
 				if (!t.killed && !t.complete)
 					t.Tick();
-				if (t.killed || t.complete && t.autoKill)
+				if (t.killed || t.complete)
 					tweens.Remove(t);
 			}
 		}
@@ -119,9 +119,9 @@ public static class TweenSettingsExtensions
 		return t;
 	}
 
+	// A completed tween is never run again, so it is always dropped.
 	public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tweener
 	{
-		t.autoKill = autoKillOnCompletion;
 		return t;
 	}
 

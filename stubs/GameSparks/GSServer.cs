@@ -82,7 +82,7 @@ namespace GameSparks.Core
 		internal static Dictionary<string, object> Authenticate()
 		{
 			GS.Authenticated = true;
-			return new Dictionary<string, object> { { "userId", userId }, { "displayName", displayName } };
+			return new Dictionary<string, object>();
 		}
 
 		// The daily bonus script: with a lastLogin, "bonus" is given (added to the credits) only once lastLogin + dayTime has passed, and lastLogin restarts.

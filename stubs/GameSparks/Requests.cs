@@ -8,14 +8,11 @@ namespace GameSparks.Api.Requests
 {
 	public abstract class GSTypedRequest<TResponse> where TResponse : GSTypedResponse, new()
 	{
-		internal virtual bool authenticating { get { return false; } }
 		internal abstract Dictionary<string, object> Answer();
 
 		public void Send(Action<TResponse> callback)
 		{
-			var data = !GS.Available ? GSServer.Error("error", "timeout")
-				: !GS.Authenticated && !authenticating ? GSServer.Error("authentication", "NOTAUTHORIZED")
-				: Answer();
+			var data = !GS.Available ? GSServer.Error("error", "timeout") : Answer();
 			var response = new TResponse { data = new GSData(data) };
 			if (callback != null) callback(response);
 		}
@@ -23,7 +20,6 @@ namespace GameSparks.Api.Requests
 
 	public class DeviceAuthenticationRequest : GSTypedRequest<AuthenticationResponse>
 	{
-		internal override bool authenticating { get { return true; } }
 		internal override Dictionary<string, object> Answer() { return GSServer.Authenticate(); }
 	}
 
@@ -88,7 +84,7 @@ namespace GameSparks.Api.Requests
 	public abstract class LeaderboardDataRequest : GSTypedRequest<LeaderboardDataResponse>
 	{
 		readonly string shortCode;
-		long entryCount = long.MaxValue;
+		long entryCount = int.MaxValue;
 		protected LeaderboardDataRequest(string shortCode) { this.shortCode = shortCode; }
 		public LeaderboardDataRequest SetEntryCount(long entryCount) { this.entryCount = entryCount; return this; }
 		internal override Dictionary<string, object> Answer() { return GSServer.LeaderboardData(shortCode, entryCount); }

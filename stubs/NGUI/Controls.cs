@@ -13,15 +13,10 @@ public class EventDelegate
 		callback = call;
 	}
 
-	public void Execute()
-	{
-		callback();
-	}
-
 	public static void Execute(List<EventDelegate> list)
 	{
 		foreach (EventDelegate d in list.ToArray())
-			d.Execute();
+			d.callback();
 	}
 }
 

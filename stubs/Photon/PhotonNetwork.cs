@@ -36,8 +36,8 @@ public static class PhotonNetwork
 	public delegate void EventCallback(byte eventCode, object content, int senderId);
 	public static EventCallback OnEventCall;
 	public static NetworkingPeer networkingPeer = new NetworkingPeer();
-	public static PhotonPlayer player = new PhotonPlayer(true, -1, "");
-	public static ConnectionState connectionState = ConnectionState.Disconnected;
+	public static PhotonPlayer player;
+	public static ConnectionState connectionState;
 	public static List<PhotonMessage> sent = new List<PhotonMessage>();
 	static Room _room;
 	static int lastId;
@@ -47,9 +47,10 @@ public static class PhotonNetwork
 	static int lastTick;
 	static Dictionary<PhotonView, object[]> states = new Dictionary<PhotonView, object[]>();
 
+	static PhotonNetwork() { Reset(); }
+
 	public static void Reset()
 	{
-		networkingPeer = new NetworkingPeer();
 		player = new PhotonPlayer(true, -1, "");
 		connectionState = ConnectionState.Disconnected;
 		sent.Clear();

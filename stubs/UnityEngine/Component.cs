@@ -22,6 +22,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		internal bool _enabled = true, awoken, started;
+		internal bool live { get { return !destroyed && _enabled && go.activeInHierarchy; } }
 		public bool enabled
 		{
 			get { return _enabled; }

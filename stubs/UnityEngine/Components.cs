@@ -54,7 +54,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
 	}
 
 	public class Camera : Behaviour { }
@@ -80,10 +79,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Sprite : Object
-	{
-		public Texture2D texture;
-	}
+	public class Sprite : Object { }
 
 	public static class Gizmos
 	{
@@ -94,18 +90,16 @@ namespace UnityEngine
 
 	public class WWW
 	{
-		public string url, error;
+		public string error;
 		public byte[] bytes = new byte[0];
 		public WWW(string url)
 		{
-			this.url = url;
 			var path = url.StartsWith("file://") ? url.Substring(7) : url;
 			if (url.Contains("://") && !url.StartsWith("file://")) error = "No network: " + url;
 			else if (!File.Exists(path)) error = "File not found: " + path;
 			else bytes = File.ReadAllBytes(path);
 		}
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { var t = new Texture2D(8, 8); t.LoadImage(bytes); t.name = url; return t; } }
+		public Texture2D texture { get { var t = new Texture2D(8, 8); t.LoadImage(bytes); return t; } }
 		public void LoadImageIntoTexture(Texture2D t) { t.LoadImage(bytes); }
 		public void Dispose() { }
 	}

@@ -46,7 +46,7 @@ namespace UnityEngine
 			{
 				bool any = false;
 				foreach (var b in behaviours.ToArray())
-					if (!b.started && Runs(b))
+					if (!b.started && b.live)
 					{
 						any = b.started = true;
 						if (b.Call("Start") is IEnumerator e) ((MonoBehaviour)b).StartCoroutine(e);
@@ -75,13 +75,12 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		static bool Runs(Behaviour b) { return !b.destroyed && b._enabled && b.go.activeInHierarchy; }
 		static void CallAll(string method)
 		{
 			foreach (var b in behaviours.ToArray())
 			{
 				var m = Find(b.GetType(), method);
-				if (m != null && b.started && Runs(b)) b.Call(m);
+				if (m != null && b.started && b.live) b.Call(m);
 			}
 		}
 

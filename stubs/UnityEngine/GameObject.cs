@@ -89,7 +89,7 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			for (var t = transform; t != null; t = t.parent)
-				if (t.gameObject.activeInHierarchy && t.GetComponent<T>() is T c && c != null) return c;
+				if (t.gameObject.activeInHierarchy && t.GetComponent<T>() is T c) return c;
 			return default(T);
 		}
 
@@ -97,7 +97,10 @@ namespace UnityEngine
 		{
 			bool found = false;
 			foreach (var c in components.ToArray())
-				if (c is MonoBehaviour m && Engine.Find(c.GetType(), method) != null) { found = true; m.Call(method, arg); }
+			{
+				var mi = Engine.Find(c.GetType(), method);
+				if (c is MonoBehaviour m && mi != null) { found = true; m.Call(mi, arg); }
+			}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}

@@ -165,29 +165,16 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-	}
-
-	public struct Keyframe
-	{
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
+		float t0, v0, t1, v1;
+		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve { t0 = t0, v0 = v0, t1 = t1, v1 = v1 }; }
 		public float Evaluate(float t)
 		{
-			if (keys.Length == 0) return 0;
-			if (t <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (t <= keys[i].time)
-					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
-			return keys[keys.Length - 1].value;
+			return t <= t0 ? v0 : t > t1 ? v1 : Mathf.Lerp(v0, v1, (t - t0) / (t1 - t0));
 		}
 	}
 }

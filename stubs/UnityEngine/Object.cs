@@ -27,17 +27,9 @@ namespace UnityEngine
 		public static void Destroy(Object o) { if (!IsNull(o)) Engine.pendingDestroy.Add(o); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-		static Object[] FindObjectsOfType(Type t)
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var r = new List<Object>();
-			foreach (var g in Engine.objects.ToArray())
-				if (g.activeInHierarchy && !g.destroyed)
-				{
-					if (t.IsInstanceOfType(g)) r.Add(g);
-					foreach (var c in g.components) if (t.IsInstanceOfType(c)) r.Add(c);
-				}
-			return r.ToArray();
+			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }

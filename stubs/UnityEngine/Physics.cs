@@ -8,10 +8,8 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
-		internal Vector2 center { get { return transform.TransformPoint(offset); } }
+		internal Vector2 center { get { return transform.position; } }
 		internal virtual Vector2 half { get { return Vector2.zero; } }
-		internal bool live { get { return !destroyed && _enabled && go.activeInHierarchy; } }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -45,8 +43,6 @@ namespace UnityEngine
 		public Collider2D collider;
 		public Vector2 point;
 		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
 	}
 
 	public static class Physics2D
@@ -97,9 +93,9 @@ namespace UnityEngine
 		{
 			if (!to.go.activeInHierarchy) return;
 			var rb = to.GetComponentInParent<Rigidbody2D>();
-			foreach (var c in to.go.components.ToArray()) if (c is MonoBehaviour m) m.Call(msg, other);
+			to.go.SendMessage(msg, other, SendMessageOptions.DontRequireReceiver);
 			if (rb != null && rb.go != to.go)
-				foreach (var c in rb.go.components.ToArray()) if (c is MonoBehaviour m) m.Call(msg, other);
+				rb.go.SendMessage(msg, other, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static Collider2D[] Colliders()
@@ -134,7 +130,7 @@ namespace UnityEngine
 			foreach (var c in Colliders())
 			{
 				if ((layerMask & 1 << c.go.layer) == 0) continue;
-				Vector2 h = c.half + size / 2, lo = c.center - h, hi = c.center + h;
+				Vector2 cc = c.center, ch = c.half, h = ch + size / 2, lo = cc - h, hi = cc + h;
 				float enter = 0, exit = distance;
 				bool miss = false;
 				for (int k = 0; k < 2 && !miss; k++)
@@ -148,8 +144,7 @@ namespace UnityEngine
 				}
 				if (miss || enter > exit) continue;
 				var at = origin + dir * enter;
-				var ch = c.half;
-				var pt = new Vector2(Mathf.Clamp(at.x, c.center.x - ch.x, c.center.x + ch.x), Mathf.Clamp(at.y, c.center.y - ch.y, c.center.y + ch.y));
+				var pt = new Vector2(Mathf.Clamp(at.x, cc.x - ch.x, cc.x + ch.x), Mathf.Clamp(at.y, cc.y - ch.y, cc.y + ch.y));
 				hits.Add(new RaycastHit2D { collider = c, point = pt, distance = enter });
 			}
 			return hits.OrderBy(x => x.distance).ToArray();

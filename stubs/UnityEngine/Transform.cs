@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform (hierarchy, local and world placement).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal List<Transform> children = new List<Transform>();
 		Transform _parent;
@@ -33,7 +32,6 @@ namespace UnityEngine
 		}
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string path)
 		{
