@@ -18,12 +18,12 @@ public class EndGameScreen : BaseCanvas
         MobileInput.Instance.DisableAllTouchBts();
         this.WaitForSecondsAndDo(0.1f, () =>
         {
-            Part1();
+            ShowScreen();
         });
 
     }
 
-    private void Part1()
+    private void ShowScreen()
     {
         GUIManager.Instance.HUD.background.SetActive(true);
         GUIManager.Instance.HUD.Hide();

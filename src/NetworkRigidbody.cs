@@ -25,7 +25,7 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 	
 	public double m_ExtrapolationLimit = 0.5;
 	
-	private NetworkRigidbody.State[] m_BufferedState = new NetworkRigidbody.State[20];
+	private State[] m_BufferedState = new State[20];
 	
 	private void Start()
 	{
@@ -55,22 +55,22 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 		}
 		else
 		{
-			Vector3 pos = Vector3.zero;
-			Vector2 velocity2 = Vector2.zero;
-			Vector2 direction2 = Vector2.zero;
-			stream.Serialize(ref pos);
-			stream.Serialize(ref velocity2);
-			stream.Serialize(ref direction2);
+			Vector3 position = Vector3.zero;
+			Vector2 velocity = Vector2.zero;
+			Vector2 direction = Vector2.zero;
+			stream.Serialize(ref position);
+			stream.Serialize(ref velocity);
+			stream.Serialize(ref direction);
 			// The buffer is ordered newest first. Shifting drops the oldest of the 20 states.
 			for (int i = this.m_BufferedState.Length - 1; i >= 1; i--)
 			{
 				this.m_BufferedState[i] = this.m_BufferedState[i - 1];
 			}
-			NetworkRigidbody.State state;
+			State state;
 			state.timestamp = info.timestamp;
-			state.pos = pos;
-			state.velocity = velocity2;
-			state.direction = direction2;
+			state.pos = position;
+			state.velocity = velocity;
+			state.direction = direction;
 			this.m_BufferedState[0] = state;
 			this.m_TimestampCount = Mathf.Min(this.m_TimestampCount + 1, this.m_BufferedState.Length);
 			for (int j = 0; j < this.m_TimestampCount - 1; j++)
@@ -85,49 +85,49 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 	
 	private void Update()
 	{
-		double num = PhotonNetwork.time - this.m_InterpolationBackTime;
+		double interpolationTime = PhotonNetwork.time - this.m_InterpolationBackTime;
 		// Find the newest state at or before render time and lerp toward the next newer one.
 		// States at 10.00 and 10.05 with render time 10.02 give t = 0.4.
-		if (this.m_BufferedState[0].timestamp > num)
+		if (this.m_BufferedState[0].timestamp > interpolationTime)
 		{
 			for (int i = 0; i < this.m_TimestampCount; i++)
 			{
-				if (this.m_BufferedState[i].timestamp <= num || i == this.m_TimestampCount - 1)
+				if (this.m_BufferedState[i].timestamp <= interpolationTime || i == this.m_TimestampCount - 1)
 				{
-					NetworkRigidbody.State state = this.m_BufferedState[Mathf.Max(i - 1, 0)];
-					NetworkRigidbody.State state2 = this.m_BufferedState[i];
-					double d = state.timestamp - state2.timestamp;
+					State newer = this.m_BufferedState[Mathf.Max(i - 1, 0)];
+					State older = this.m_BufferedState[i];
+					double d = newer.timestamp - older.timestamp;
 					float t = 0f;
 					// Gaps under 0.0001 s skip the division, and t = 0 snaps to the older state.
-					if (d > 9.9999999747524271E-05)
+					if (d > 0.0001f)
 					{
-						t = (float)((num - state2.timestamp) / d);
+						t = (float)((interpolationTime - older.timestamp) / d);
 					}
-					base.transform.localPosition = Vector3.Lerp(state2.pos, state.pos, t);
-					this.tank.physics.Direction(state.direction);
-					base.GetComponent<Rigidbody2D>().velocity = state.velocity;
+					base.transform.localPosition = Vector3.Lerp(older.pos, newer.pos, t);
+					this.tank.physics.Direction(newer.direction);
+					base.GetComponent<Rigidbody2D>().velocity = newer.velocity;
 					break;
 				}
 			}
 		}
 		else
 		{
-			NetworkRigidbody.State state3 = this.m_BufferedState[0];
-			float num2 = (float)(num - state3.timestamp);
+			State latest = this.m_BufferedState[0];
+			float extrapolationLength = (float)(interpolationTime - latest.timestamp);
 			// Within 0.5 s the position is extrapolated by velocity. Past that, it eases 10% per
 			// frame toward the extrapolated point.
-			if (num2 < this.m_ExtrapolationLimit)
+			if (extrapolationLength < this.m_ExtrapolationLimit)
 			{
-				base.transform.position = state3.pos + (Vector3)state3.velocity * num2;
-				this.tank.physics.Direction(state3.direction);
-				base.GetComponent<Rigidbody2D>().velocity = state3.velocity;
+				base.transform.position = latest.pos + (Vector3)latest.velocity * extrapolationLength;
+				this.tank.physics.Direction(latest.direction);
+				base.GetComponent<Rigidbody2D>().velocity = latest.velocity;
 			}
 			else
 			{
-				Vector3 to = state3.pos + (Vector3)state3.velocity * num2;
+				Vector3 to = latest.pos + (Vector3)latest.velocity * extrapolationLength;
 				base.transform.position = Vector3.Lerp(base.transform.position, to, 0.1f);
-				this.tank.physics.Direction(state3.direction);
-				base.GetComponent<Rigidbody2D>().velocity = state3.velocity;
+				this.tank.physics.Direction(latest.direction);
+				base.GetComponent<Rigidbody2D>().velocity = latest.velocity;
 			}
 		}
 	}

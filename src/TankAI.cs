@@ -9,7 +9,7 @@ public class TankAI : TankControl
 {
 	private TankAINav nav;
 	
-	[HeaderAttribute("NPC Settings")]
+	[Header("NPC Settings")]
 	private SpriteRenderer status;
 	
 	protected LayerMask layerMask;
@@ -81,10 +81,10 @@ public class TankAI : TankControl
 	
 	public void InitializePosition()
 	{
-		Vector2 vector = this.nav.ConvertPos(this.physics.Tr.position);
-		this.physics.Tr.position = this.nav.GetGridPosition(vector);
-		this.nav.currentGridPos.x = vector.x;
-		this.nav.currentGridPos.y = vector.y;
+		Vector2 cell = this.nav.ConvertPos(this.physics.Tr.position);
+		this.physics.Tr.position = this.nav.GetGridPosition(cell);
+		this.nav.currentGridPos.x = cell.x;
+		this.nav.currentGridPos.y = cell.y;
 		this.nav.endGridPos = this.nav.currentGridPos;
 	}
 	
@@ -141,11 +141,11 @@ public class TankAI : TankControl
 		AIController.Instance.AlertNearbyTanks(this);
 	}
 	
-	public void OnPlayerDetected(bool b)
+	public void OnPlayerDetected(bool detected)
 	{
 		if (this.status != null)
 		{
-			this.status.enabled = b;
+			this.status.enabled = detected;
 		}
 	}
 	
@@ -158,10 +158,9 @@ public class TankAI : TankControl
 	{
 		base.Disable();
 		this.status.enabled = false;
-		Collider2D[] componentsInChildren = base.GetComponentsInChildren<Collider2D>();
-		foreach (Collider2D collider2D in componentsInChildren)
+		foreach (Collider2D collider in base.GetComponentsInChildren<Collider2D>())
 		{
-			collider2D.enabled = false;
+			collider.enabled = false;
 		}
 	}
 	
@@ -171,27 +170,27 @@ public class TankAI : TankControl
 	
 	/// <summary>
 	/// Fires at the first listed target whose collider is the first thing the cast hits. A
-	/// PLAYER-type hit counts only when its tank is not an NPC.
+	/// PlayerTank hit counts only when its tank is not an NPC.
 	/// </summary>
 	protected virtual void CheckShot()
 	{
 		foreach (ITrackable trackable in AIController.Instance.targetList)
 		{
-			Vector3 normalized = trackable.GetTr().position - this.physics.Tr.position;
-			normalized.Normalize();
-			RaycastHit2D raycastHit2D = this.CheckBoxCast(normalized);
-			if (raycastHit2D.collider != null)
+			Vector3 direction = trackable.GetTr().position - this.physics.Tr.position;
+			direction.Normalize();
+			RaycastHit2D hit = this.CheckBoxCast(direction);
+			if (hit.collider != null)
 			{
-				if (raycastHit2D.collider == trackable.GetCollider())
+				if (hit.collider == trackable.GetCollider())
 				{
 					if (trackable.GetTargetType() != TargetType.PlayerTank)
 					{
 						this.turret.RequestFire();
 						return;
 					}
-					// For PLAYER targets the hit collider is expected to sit under a TankControl.
-					TankControl componentInParent = raycastHit2D.collider.GetComponentInParent<TankControl>();
-					if (!componentInParent.NPC)
+					// For PlayerTank targets the hit collider is expected to sit under a TankControl.
+					TankControl tank = hit.collider.GetComponentInParent<TankControl>();
+					if (!tank.NPC)
 					{
 						this.turret.RequestFire();
 						return;
@@ -216,14 +215,13 @@ public class TankAI : TankControl
 	/// </summary>
 	protected bool IsShotable(RaycastHit2D hit)
 	{
-		TankControl componentInParent = hit.collider.GetComponentInParent<TankControl>();
-		if (componentInParent != null && componentInParent.NPC)
+		TankControl tank = hit.collider.GetComponentInParent<TankControl>();
+		if (tank != null && tank.NPC)
 		{
 			return false;
 		}
 		string tag = hit.collider.tag;
-		bool result = tag.Equals("Tank") || tag.Equals("Turret");
-		return result;
+		return tag.Equals("Tank") || tag.Equals("Turret");
 	}
 	
 	private void StopPursuit()

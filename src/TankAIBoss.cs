@@ -19,13 +19,13 @@ public class TankAIBoss : TankAI
 	{
 		// Swapping components gives a sideways offset for axis directions, so (1,0) becomes (0,1).
 		// For diagonals it gives no sideways offset.
-		Vector3 b = new Vector3(direction.y, direction.x, 0f);
-		b *= this.shotOffset;
+		Vector3 side = new Vector3(direction.y, direction.x, 0f);
+		side *= this.shotOffset;
 		Vector2 size = Vector2.one * this.shotSize;
-		Vector3 a = direction * (this.collSize + 0.1f + size.x / 2f);
-		this.origin1 = this.physics.Tr.position + b + a;
-		this.origin2 = this.physics.Tr.position - b + a;
-		this.origin3 = this.physics.Tr.position + a;
+		Vector3 ahead = direction * (this.collSize + 0.1f + size.x / 2f);
+		this.origin1 = this.physics.Tr.position + side + ahead;
+		this.origin2 = this.physics.Tr.position - side + ahead;
+		this.origin3 = this.physics.Tr.position + ahead;
 		Debug.DrawRay(this.origin1, direction);
 		Debug.DrawRay(this.origin2, direction);
 		Debug.DrawRay(this.origin3, direction);

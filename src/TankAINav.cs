@@ -23,33 +23,33 @@ public class TankAINav : MonoBehaviour
 		protected override float Heuristic(PathNode inStart, PathNode inEnd)
 		{
 			int distance = PathController.Instance.distance;
-			int num = Math.Abs(inStart.X - inEnd.X);
-			int num2 = Math.Abs(inStart.Y - inEnd.Y);
+			int dx = Math.Abs(inStart.X - inEnd.X);
+			int dy = Math.Abs(inStart.Y - inEnd.Y);
 			if (distance == 0)
 			{
-				return (float)Math.Sqrt((double)(num * num + num2 * num2));
+				return (float)Math.Sqrt(dx * dx + dy * dy);
 			}
 			if (distance == 1)
 			{
-				return (float)(num * num + num2 * num2);
+				return dx * dx + dy * dy;
 			}
 			if (distance == 2)
 			{
-				return (float)Math.Min(num, num2);
+				return Math.Min(dx, dy);
 			}
 			if (distance == 3)
 			{
-				return (float)(num * num2 + num + num2);
+				return dx * dy + dx + dy;
 			}
 			if (distance == 4)
 			{
-				return (float)(Math.Abs(inStart.X - inEnd.X) + Math.Abs(inStart.Y - inEnd.Y));
+				return dx + dy;
 			}
 			if (distance == 5)
 			{
-				return (float)(Math.Abs(inStart.X - inEnd.X) + Math.Abs(inStart.Y - inEnd.Y) - 1);
+				return dx + dy - 1;
 			}
-			return (float)(num * num + num2 * num2);
+			return dx * dx + dy * dy;
 		}
 		
 		/// <summary>
@@ -82,7 +82,7 @@ public class TankAINav : MonoBehaviour
 	
 	private float radarDistance;
 	
-	private TankAINav.MySolver<MyPathNode> aStar;
+	private MySolver<MyPathNode> aStar;
 	
 	private LinkedList<MyPathNode> path;
 	
@@ -113,7 +113,7 @@ public class TankAINav : MonoBehaviour
 		this.radarDistance = GameBalance.Instance.NPCRadarDistance;
 		// The solver works on the shared PathController grid, so walls one tank adds or removes
 		// change every tank's search.
-		this.aStar = new TankAINav.MySolver<MyPathNode>(this.pathController.grid);
+		this.aStar = new MySolver<MyPathNode>(this.pathController.grid);
 	}
 	
 	/// <summary>
@@ -124,21 +124,21 @@ public class TankAINav : MonoBehaviour
 	public void FindUpdatedPath(Vector2 current)
 	{
 		this.path = this.aStar.Search(current, this.endGridPos);
-		int num = 0;
+		int index = 0;
 		if (this.path == null)
 		{
 			return;
 		}
-		foreach (MyPathNode myPathNode in this.path)
+		foreach (MyPathNode node in this.path)
 		{
-			if (num == 1)
+			if (index == 1)
 			{
-				this.nextNode = myPathNode;
-				this.nextGridPos = new Vector2((float)myPathNode.X, (float)myPathNode.Y);
+				this.nextNode = node;
+				this.nextGridPos = new Vector2(node.X, node.Y);
 				this.HasPath = (this.nextNode != null);
 				break;
 			}
-			num++;
+			index++;
 		}
 		this.path.RemoveFirst();
 		this.path.RemoveFirst();
@@ -200,8 +200,8 @@ public class TankAINav : MonoBehaviour
 	
 	private void DetectNext()
 	{
-		Vector2 a = this.nextGridPos - this.currentGridPos;
-		this.dot = Vector3.Dot(a, this.tankAI.physics.Tr.right);
+		Vector2 toNext = this.nextGridPos - this.currentGridPos;
+		this.dot = Vector3.Dot(toNext, this.tankAI.physics.Tr.right);
 		Vector2 gridPosition = this.GetGridPosition(this.nextGridPos);
 		this.distance = Vector2.Distance(this.tankAI.physics.Tr.position, gridPosition);
 		// Advance only when the tank is within 0.1 of the next cell's centre and is not facing
@@ -212,7 +212,7 @@ public class TankAINav : MonoBehaviour
 			{
 				this.nextNode = this.path.First.Value;
 				this.path.RemoveFirst();
-				this.nextGridPos = new Vector2((float)this.nextNode.X, (float)this.nextNode.Y);
+				this.nextGridPos = new Vector2(this.nextNode.X, this.nextNode.Y);
 				this.GetNextMovement();
 			}
 			else
@@ -247,20 +247,20 @@ public class TankAINav : MonoBehaviour
 		{
 			return;
 		}
-		if ((float)this.nextNode.X > this.currentGridPos.x)
+		if (this.nextNode.X > this.currentGridPos.x)
 		{
 			this.moveVec.x = 1f;
 		}
-		if ((float)this.nextNode.X < this.currentGridPos.x)
+		if (this.nextNode.X < this.currentGridPos.x)
 		{
 			this.moveVec.x = -1f;
 		}
-		if ((float)this.nextNode.Y > this.currentGridPos.y)
+		if (this.nextNode.Y > this.currentGridPos.y)
 		{
 			// A larger grid row means lower in the world, so moveVec.y is negative.
 			this.moveVec.y = -1f;
 		}
-		if ((float)this.nextNode.Y < this.currentGridPos.y)
+		if (this.nextNode.Y < this.currentGridPos.y)
 		{
 			this.moveVec.y = 1f;
 		}
@@ -272,9 +272,8 @@ public class TankAINav : MonoBehaviour
 	/// </summary>
 	public Vector2 GetGridPosition(Vector2 pos)
 	{
-		float d = 0f;
-		float x = this.pathController.gridBox.transform.position.x + this.pathController.gridSize * pos.x - d;
-		float y = this.pathController.gridBox.transform.position.y + this.pathController.gridSize * pos.y + d;
+		float x = this.pathController.gridBox.transform.position.x + this.pathController.gridSize * pos.x;
+		float y = this.pathController.gridBox.transform.position.y + this.pathController.gridSize * pos.y;
 		y *= -1f;
 		return new Vector2(x, y);
 	}
@@ -289,8 +288,8 @@ public class TankAINav : MonoBehaviour
 		{
 			if (trackable.Trackable())
 			{
-				float num = Vector3.Distance(trackable.GetTr().position, this.tankAI.physics.Tr.position);
-				if (num < this.radarDistance)
+				float targetDistance = Vector3.Distance(trackable.GetTr().position, this.tankAI.physics.Tr.position);
+				if (targetDistance < this.radarDistance)
 				{
 					// This runs before target is reassigned, so the check can compare against the
 					// previous target.
@@ -307,16 +306,16 @@ public class TankAINav : MonoBehaviour
 	
 	private void CheckUpdateTargetPos(ITrackable newTarget)
 	{
-		Vector2 vector = this.ConvertPos(newTarget.GetTr().position);
+		Vector2 targetPos = this.ConvertPos(newTarget.GetTr().position);
 		// Replan only when the target's cell changed, or when switching to another target while a
 		// path exists.
-		if (this.endGridPos != vector)
+		if (this.endGridPos != targetPos)
 		{
-			this.UpdateTargetPos(vector);
+			this.UpdateTargetPos(targetPos);
 		}
 		else if (this.HasPath && this.target != newTarget)
 		{
-			this.UpdateTargetPos(vector);
+			this.UpdateTargetPos(targetPos);
 		}
 	}
 	
@@ -336,8 +335,8 @@ public class TankAINav : MonoBehaviour
 	
 	private void CheckLostTarget()
 	{
-		float num = Vector3.Distance(this.target.GetTr().position, this.tankAI.physics.Tr.position);
-		if (num > this.radarDistance)
+		float targetDistance = Vector3.Distance(this.target.GetTr().position, this.tankAI.physics.Tr.position);
+		if (targetDistance > this.radarDistance)
 		{
 			this.ResetTarget();
 		}
@@ -368,8 +367,8 @@ public class TankAINav : MonoBehaviour
 	public Vector2 ConvertPos(Vector3 position)
 	{
 		Vector2 result;
-		result.x = (float)Mathf.RoundToInt(position.x);
-		result.y = (float)Mathf.RoundToInt(position.y);
+		result.x = Mathf.RoundToInt(position.x);
+		result.y = Mathf.RoundToInt(position.y);
 		result.y = Mathf.Abs(result.y);
 		return result;
 	}
@@ -379,9 +378,9 @@ public class TankAINav : MonoBehaviour
 		Gizmos.color = Color.white;
 		if (this.path != null)
 		{
-			foreach (MyPathNode myPathNode in this.path)
+			foreach (MyPathNode node in this.path)
 			{
-				Vector3 gridPosition = this.GetGridPosition(new Vector2((float)myPathNode.X, (float)myPathNode.Y));
+				Vector3 gridPosition = this.GetGridPosition(new Vector2(node.X, node.Y));
 				Gizmos.DrawSphere(gridPosition, 0.2f);
 			}
 		}

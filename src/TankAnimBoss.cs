@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +10,7 @@ public class TankAnimBoss : TankAnimation
 	public override void ExplosionParticle()
 	{
 		this.PreExplosion();
-		this.WaitForSecondsAndDo(3f, new Action(this.DelayedExplosion));
+		this.WaitForSecondsAndDo(3f, this.DelayedExplosion);
 	}
 	
 	private void PreExplosion()

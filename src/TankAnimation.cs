@@ -51,8 +51,7 @@ public class TankAnimation : MonoBehaviour
 	public void UpdateTankType()
 	{
 		// Maps type into the animator's blend value, so type 2 gives 0.667.
-		float value = (float)this.tank.type / 3f;
-		this._animator.SetFloat("type", value);
+		this._animator.SetFloat("type", (float)this.tank.type / 3f);
 	}
 	
 	public void UpdateTankColor()
@@ -64,10 +63,10 @@ public class TankAnimation : MonoBehaviour
 	{
 		// Speeds above 0.2 count as moving. The animation then plays at speed 1; otherwise it
 		// freezes at speed 0.
-		float num = (!(this.physics.GetComponent<Rigidbody2D>().velocity.magnitude > 0.2f)) ? 0 : 1;
-		this.CheckAnimation(num);
+		float speed = this.physics.GetComponent<Rigidbody2D>().velocity.magnitude > 0.2f ? 1 : 0;
+		this.CheckAnimation(speed);
 		this.CheckSound();
-		this.tiresFX.enableEmission = (num > 0f);
+		this.tiresFX.enableEmission = (speed > 0f);
 	}
 	
 	private void CheckAnimation(float speed)
@@ -159,7 +158,6 @@ public class TankAnimation : MonoBehaviour
 		go.GetComponent<AudioSource>().enabled = !SoundManager.Instance.isSoundFXDisabled;
 		// Invincibility is not ended here. EndInvencible does that separately.
 		yield return new WaitForSeconds(0.5f);
-		yield break;
 	}
 	
 	public void RebornTank()
@@ -213,12 +211,9 @@ public class TankAnimation : MonoBehaviour
 		}
 		// Pitch is the speed ratio times 2.2, clamped to 0.3–2.7. Velocity 3 with speed 5 gives
 		// 1.32. Volume is 0.5 above 0.2 speed, otherwise 0.
-		float num = this.physics.GetComponent<Rigidbody2D>().velocity.magnitude / this.physics.speed;
-		float num2 = 0f;
-		this.engineSource.volume = ((!(this.physics.GetComponent<Rigidbody2D>().velocity.magnitude > 0.2)) ? 0f : 0.5f);
-		num2 = num * 2.2f;
-		num2 = Mathf.Clamp(num2, 0.3f, 2.7f);
-		this.engineSource.pitch = num2;
+		float speedRatio = this.physics.GetComponent<Rigidbody2D>().velocity.magnitude / this.physics.speed;
+		this.engineSource.volume = this.physics.GetComponent<Rigidbody2D>().velocity.magnitude > 0.2 ? 0.5f : 0f;
+		this.engineSource.pitch = Mathf.Clamp(speedRatio * 2.2f, 0.3f, 2.7f);
 	}
 	
 	private void PlayEngineSound()
@@ -237,10 +232,8 @@ public class TankAnimation : MonoBehaviour
 	/// </summary>
 	public void SetupLayer()
 	{
-		int num = Mathf.RoundToInt(base.transform.position.y);
-		num = Mathf.Abs(num);
-		int num2 = num * 2;
-		this._sprite.sortingOrder = num2;
-		this._spriteShadow.sortingOrder = num2 - 1;
+		int order = Mathf.Abs(Mathf.RoundToInt(base.transform.position.y)) * 2;
+		this._sprite.sortingOrder = order;
+		this._spriteShadow.sortingOrder = order - 1;
 	}
 }
